@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MainSceneLoader : MonoBehaviour
+{
+    void Start()
+    {
+        Loading.MainSceneLoaded = true;
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Writes the XP breakdown from ExperienceManager into the texts that TransitionBars fades in, one
+/// value per category.
+/// </summary>
+public class ResultsXpDetails : MonoBehaviour {
+	public GUI3DText xpDistance;
+	public GUI3DText xpMonssi;
+	public GUI3DText xpBoost;
+	public GUI3DText xpBonus;
+
+	void Start () {
+		ExperienceManager experienceManager = MonoBehaviorSingleton<ExperienceManager>.Instance;
+		xpDistance.SetTags (new object[] { experienceManager.xpLevelDetail });
+		xpMonssi.SetTags (new object[] { experienceManager.xpMonsiDetail} );
+		xpBoost.SetTags (new object[] { experienceManager.xpBoostDetail} );
+		xpBonus.SetTags (new object[] { experienceManager.xpBonusDetail} );
+
+	}
+}

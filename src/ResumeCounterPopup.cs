@@ -1,0 +1,48 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows the whole seconds of the resume countdown, then hides the counter and shows the go text
+/// when it reaches 0.
+/// </summary>
+public class ResumeCounterPopup : MonoBehaviour 
+{
+	public GUI3DText TitleText;
+	public GUI3DText Text;
+	public GUI3DText GoTxt;
+
+	private int lastTimer;
+
+
+	void Awake()
+	{
+		Text.SetTags (new object[]{4f});
+	}
+
+	void OnEnable()
+	{
+		// Reset on each enable so the first timer value is always different and gets drawn.
+		lastTimer = 0;
+	}
+
+	void Update()
+	{
+		if(Text != null)
+		{
+			// Truncation makes a remaining time below 1 second show as 0, which triggers the go
+			// text.
+			int timer = (int)MonoBehaviorSingleton<GameLogic>.Instance.CurrentResumeTimer;
+			if(lastTimer != timer)
+			{
+				lastTimer = timer;
+				if(timer != 0)
+					Text.SetTags (new object[]{timer});
+				else {
+
+					TitleText.enabled = false;
+					Text.enabled = false;
+					GoTxt.gameObject.SetActive(true);
+				}
+			}
+		}
+	}
+}
