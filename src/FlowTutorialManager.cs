@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using I2.Loc;
 public enum FlowScreenEvns {
 	MissionSelectScreen,
 	LocationSelectScreen,
