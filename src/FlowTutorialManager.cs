@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 public enum FlowScreenEvns {
+	None,
 	MissionSelectScreen,
 	LocationSelectScreen,
 	MissionDetailsScreen,
@@ -155,6 +156,7 @@ public class FlowTutorialManager : MonoBehaviorSingleton<FlowTutorialManager> {
 	void FillEvaluatorsList() {
 		evals.Add(new SurvivalFirstDeathEval(FlowStates.FirstDeathOnSurvival));
 		evals.Add(new LocationUnlockedEval(FlowStates.LocationUnlocked));
+		evals.Add(new BoostTutorialEval(FlowStates.BoostTutorialStart));
 	}
 
 	/// <summary>

@@ -279,7 +279,7 @@ public class MissionDetailsScreen : MonoBehaviour, IBoostButtons
         // An Ok result adds a life and retries play, which then consumes that life.
         if (result == PopupResult.Ok)
         {
-            LivesManager.Instance.AddLife();
+            LivesManager.Instance.AddLife(1);
             OnPlayBtnClick();
         }
     }

@@ -34,6 +34,7 @@ public class PlayerAccount : MonoBehaviorSingleton<PlayerAccount>
 
 	public void SetActualCharId(int id)
 	{
+		playerGameState.changeCharacter |= id != playerSettings.ActualCharId;
 		playerSettings.ActualCharId = id;
 		Save ();
 	}

@@ -463,7 +463,7 @@ public class Shop : MonoBehaviorSingleton<Shop>, IInitCatalogs
         if (!check)
             return;
 
-        if (!playerAccount.playerGameState.jalbetiaRarity && characterJustPurchased.jalbetiaDefinition.rarity != CharacterRarity.Normal)
+        if (!playerAccount.playerGameState.jalbetiaRarity && characterJustPurchased.jalbetiaDefinition.rarity != RarityTypes.Normal)
         {
             playerAccount.playerGameState.jalbetiaRarity = true;
             FlowTutorialManager.Instance.Check();

@@ -47,11 +47,11 @@ public class BougthFirstJalbetiaEval : TutorialEvaluator {
 	}
 	public override void Load()
 	{
-		isDone = MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.boughtFreeCard;
+		isDone = MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.buyfreeCard;
 	}
 	public override bool Evaluate()
 	{
-		if (!isDone && MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.boughtFreeCard)
+		if (!isDone && MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.buyfreeCard)
 		{
 			isDone = true;
 			return isDone;

@@ -1,0 +1,66 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class Scene {
+
+	// The missions: their manager, the mission list with its row prefab, the mission details with
+	// the play and boost buttons, and the popups the details open.
+	partial void BuildMissions() {
+		AddManager<MissionManager>();
+
+		GameObject selector = Engine.Find("Gui/MissionSelector") ?? AddScreen("MissionSelector");
+		MissionSelectScreen list = selector.AddComponent<MissionSelectScreen>();
+		if(!selector.GetComponent<MissionSelectScreenTutorialContext>()) {
+			selector.AddComponent<MissionSelectScreenTutorialContext>();
+		}
+		list.items = AddChild(selector, "Items").transform;
+		list.missionButton = MissionButton();
+
+		GameObject details = Engine.Find("Gui/MissionDetails") ?? AddScreen("MissionDetails", typeof(GUI3D));
+		MissionDetailsScreen screen = details.AddComponent<MissionDetailsScreen>();
+		screen.PlayButton = AddChild(details, "PlayButton", typeof(Button)).GetComponent<Button>();
+		AddChild(details, "PlayMissionBtn", typeof(Button), typeof(PlayMissionBtn));
+		screen.addBoostBtns = new[] { BoostButton(details, ShopItemType.BoostXP), BoostButton(details, ShopItemType.BoostCoin) };
+		screen.cardPrefab = Engine.Find("Prefabs/Card") ?? Prefab("Card", typeof(Card));
+
+		// The requirement popup: its next button puts the training message in the popup's text.
+		GameObject tutora = Engine.Find("Popups/TutoraMessageMissionDetails") ?? AddPopup("TutoraMessageMissionDetails", typeof(GUI3DPopup));
+		GUI3DPopup popup = tutora.GetComponent<GUI3DPopup>();
+		if(!popup.text) {
+			popup.text = AddChild(tutora, "text", typeof(GUI3DText)).GetComponent<GUI3DText>();
+		}
+		TutoraMissionDetails next = tutora.AddComponent<TutoraMissionDetails>();
+		next.text = popup.text;
+		next.nextMessageBtn = AddChild(tutora, "nextMessageBtn", typeof(Button)).GetComponent<Button>();
+		if(Engine.Find("Popups/PurchaseLife") == null) {
+			AddPopup("PurchaseLife", typeof(GUI3DPopup));
+		}
+	}
+
+	// One row of the mission list: its layouts, lock, buttons and the side-quest icon (hidden until
+	// it fades in).
+	GameObject MissionButton() {
+		GameObject row = Prefab("MissionButton", typeof(MissionSelectBtn));
+		MissionSelectBtn btn = row.GetComponent<MissionSelectBtn>();
+		btn.layout = AddChild(row, "layout", typeof(GUI3DLayout)).GetComponent<GUI3DLayout>();
+		foreach(string name in new[] { "MainQuest", "BossMission", "SideQuest", "BossMissionDone", "AllQuestsCompleted" }) {
+			AddChild(btn.layout.gameObject, name);
+		}
+		btn.Locked = AddChild(row, "Locked", typeof(GUI3DGenericTransition));
+		btn.button1 = AddChild(row, "button1", typeof(Button)).GetComponent<Button>();
+		btn.button2 = AddChild(row, "button2", typeof(Button), typeof(Image)).GetComponent<Button>();
+		btn.button2.image = btn.button2.GetComponent<Image>();
+		btn.sideQuestIcon = AddChild(row, "sideQuestIcon", typeof(SideQuestIcon)).GetComponent<SideQuestIcon>();
+		btn.sideQuestIcon.gameObject.SetActive(false);
+		return row;
+	}
+
+	static AddBoostBtn BoostButton(GameObject parent, ShopItemType type) {
+		GameObject go = AddChild(parent, type.ToString(), typeof(Button), typeof(AddBoostBtn));
+		AddBoostBtn boost = go.GetComponent<AddBoostBtn>();
+		boost.boostType = type;
+		boost.button = go.GetComponent<Button>();
+		return boost;
+	}
+}

@@ -1,0 +1,104 @@
+using System;
+
+/// <summary>
+/// One achievement: its progress against the list's total and the rule of its type.
+/// </summary>
+public class Achievement {
+
+	public AchievementsType type;
+	public int current;
+	public int total;
+	public bool done;
+	public SocialManagerKeys keys;
+
+	public Achievement(string keyAndroid, string keyiTunes, AchievementsType type, int total) {
+		keys = new SocialManagerKeys(keyAndroid, keyiTunes);
+		this.type = type;
+		this.total = total;
+	}
+
+	/// <summary>
+	/// Accumulated types pass their running total; direct types pass 0 and read this run's value.
+	/// </summary>
+	public void CheckAchievement(float value) {
+		switch(type) {
+		case AchievementsType.MetersDirectly:
+			value = ScoreManager.Instance.Score;
+			break;
+		case AchievementsType.BallionsDirectly:
+			value = ScoreManager.Instance.GetCollectedCount(PickupType.SoftCash);
+			break;
+		case AchievementsType.MonssisDirectly:
+			value = ScoreManager.Instance.GetCollectedCountMonssis();
+			break;
+		}
+		Reach((int)value);
+	}
+
+	public void CheckLocation() {
+		Reach(PlayerAccount.Instance.GetLocationsUnlocked());
+	}
+
+	public void CheckCombo() {
+		ComboManager combo = ComboManager.Instance;
+		Reach(combo.isOnCombo ? (int)combo.comboMultiplier : 0);
+	}
+
+	public void CheckCardsCount() {
+		Reach(PlayerAccount.Instance.GetCharactersCount());
+	}
+
+	public void CheckPowerUp() {
+		Reach(PlayerAccount.Instance.GetPowerUpLevel(type.ToString()));
+	}
+
+	public void CheckSideQuest() {
+		Reach(PlayerAccount.Instance.playerGameState.sideQuestAcum);
+	}
+
+	/// <summary>
+	/// The total is the rarity to own (0 Normal, 1 Rare, ...).
+	/// </summary>
+	public void CheckCardRarity() {
+		int best = 0;
+		foreach(CharacterProgress character in PlayerAccount.Instance.characterProgress.Values) {
+			best = Math.Max(best, (int)character.jalbetiaDefinition.rarity);
+		}
+		Reach(best);
+	}
+
+	public void CheckCharacterFinished() {
+		int count = 0;
+		foreach(CharacterProgress character in PlayerAccount.Instance.characterProgress.Values) {
+			if(character.CharacterFinished) {
+				count++;
+			}
+		}
+		Reach(count);
+	}
+
+	public void CheckJalbetiaCapped() {
+		int count = 0;
+		foreach(CharacterProgress character in PlayerAccount.Instance.characterProgress.Values) {
+			if(character.IsCapped) {
+				count++;
+			}
+		}
+		Reach(count);
+	}
+
+	public void CheckJalbetiaRank() {
+		int best = 0;
+		foreach(CharacterProgress character in PlayerAccount.Instance.characterProgress.Values) {
+			best = Math.Max(best, character.Rank);
+		}
+		Reach(best);
+	}
+
+	void Reach(int value) {
+		current = value;
+		if(current >= total) {
+			done = true;
+		}
+	}
+}

@@ -1,0 +1,2 @@
+public class AchievementsMasterList : MasterList<AchievementsMasterList, AchievementsEntry> {
+}

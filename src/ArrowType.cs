@@ -1,0 +1,6 @@
+public enum ArrowType {
+	Left,
+	Right,
+	Up,
+	Down
+}

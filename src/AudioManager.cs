@@ -1,0 +1,42 @@
+using UnityEngine;
+
+/// <summary>
+/// Prints the sounds it is asked to play and keeps the volumes.
+/// </summary>
+public class AudioManager : MonoBehaviorSingleton<AudioManager> {
+
+	private float soundVolume = 1f;
+	private float musicVolume = 1f;
+
+	public float SoundVolume {
+		get { return soundVolume; }
+	}
+
+	public float MusicVolume {
+		get { return musicVolume; }
+	}
+
+	public void PlaySound(string soundName, bool overlap = true) {
+		Debug.Log("sound: " + soundName);
+	}
+
+	public void StopMusic() {
+		Debug.Log("music: stop");
+	}
+
+	public void PauseAllMusic() {
+		Debug.Log("music: pause");
+	}
+
+	public void UnPauseAllMusic() {
+		Debug.Log("music: resume");
+	}
+
+	public void SetSoundVolume(float volume) {
+		soundVolume = volume;
+	}
+
+	public void SetMusicVolume(float volume) {
+		musicVolume = volume;
+	}
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// A kicked ball: flies forward, knocks out the first alien it reaches and goes back to
+/// BallManager once Reach ahead of the player.
+/// </summary>
+public class BallBehaviour : MonoBehaviour {
+
+	public ShootType type;
+	public float Speed = 40f;
+	public float Reach = 40f;
+
+	void Update() {
+		transform.position += Vector3.forward * Speed * Time.deltaTime;
+
+		foreach(PickUpAlien alien in Object.FindObjectsOfType<PickUpAlien>()) {
+			if((alien.transform.position - transform.position).sqrMagnitude <= 4) {
+				alien.ItemPicked("Ball");
+				alien.gameObject.SetActive(false);
+				BallManager.Instance.Recycle(this);
+				return;
+			}
+		}
+
+		if(transform.position.z - CharHelper.GetPlayerTransform().position.z > Reach) {
+			BallManager.Instance.Recycle(this);
+		}
+	}
+}

@@ -1,0 +1,5 @@
+public class BoostCoinEntry {
+	public string Id;
+	public float Multiplier;
+	public float Duration;
+}

@@ -1,0 +1,2 @@
+public class BoostCoinMasterList : MasterList<BoostCoinMasterList, BoostCoinEntry> {
+}

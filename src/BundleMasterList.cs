@@ -1,0 +1,2 @@
+public class BundleMasterList : MasterList<BundleMasterList, BundleEntry> {
+}

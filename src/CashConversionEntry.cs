@@ -1,0 +1,4 @@
+public class CashConversionEntry {
+	public int SoftCash;
+	public int HardCash;
+}

@@ -1,0 +1,2 @@
+public class CashConversionMasterList : MasterList<CashConversionMasterList, CashConversionEntry> {
+}

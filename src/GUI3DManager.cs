@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Shows the screens, children of this object, by name. Data/GUI3DTransitions.txt maps each
+/// transition to the screens it shows: the first is the new state, the others stay shown with
+/// it (the top bar); a transition to a popup opens that popup. "back" returns to the previous
+/// state; going to a state already in the history goes back to it. The "start" transition runs
+/// on Start.
+/// </summary>
+public class GUI3DManager : MonoBehaviorSingleton<GUI3DManager> {
+
+	private GUI3DTransitionManager transitionManager = new GUI3DTransitionManager();
+	private Dictionary<string, string[]> transitions;
+	private List<string[]> history = new List<string[]>();
+	private string[] current;
+
+	public GUI3DTransitionManager TransitionManager {
+		get { return transitionManager; }
+	}
+
+	void Start() {
+		if(current == null) {
+			ExecuteTransition("start");
+		}
+	}
+
+	public void ExecuteTransition(string transitionName, GUI3DScreenParameters parameters = null, bool transition = true, object unknownArg = null) {
+		string[] screens;
+		bool back = transitionName == "back";
+		if(back) {
+			if(history.Count == 0) {
+				return;
+			}
+			screens = history[history.Count - 1];
+			history.RemoveAt(history.Count - 1);
+		} else {
+			if(!GetTransitions().TryGetValue(transitionName, out screens)) {
+				Debug.LogWarning("No transition " + transitionName);
+				return;
+			}
+			if(transform.Find(screens[0]) == null) {
+				GUI3DPopupManager.Instance.ShowPopup(screens[0]);
+				return;
+			}
+			int index = history.FindIndex(s => s[0] == screens[0]);
+			if(index >= 0) {
+				history.RemoveRange(index, history.Count - index);
+			} else if(current != null && current[0] != screens[0]) {
+				history.Add(current);
+			}
+		}
+		current = screens;
+		for(int i = 0; i < transform.childCount; i++) {
+			GameObject child = transform.GetChild(i).gameObject;
+			if(Array.IndexOf(screens, child.name) < 0) {
+				child.SetActive(false);
+			}
+		}
+		for(int i = 0; i < screens.Length; i++) {
+			GUI3D gui = GetGUI(screens[i]);
+			if(gui != null) {
+				gui.Show(i == 0 && !back, parameters);
+			}
+		}
+		transitionManager.ChangeState(screens[0]);
+	}
+
+	public GUI3D GetActiveGUI(string guiName) {
+		GUI3D gui = GetGUI(guiName);
+		return gui != null && gui.gameObject.activeSelf ? gui : null;
+	}
+
+	GUI3D GetGUI(string guiName) {
+		Transform child = transform.Find(guiName);
+		if(child == null) {
+			return null;
+		}
+		// A screen script added beside the generic GUI3D comes later and is the one used.
+		GUI3D[] components = child.gameObject.GetComponents<GUI3D>();
+		return components.Length > 0 ? components[components.Length - 1] : null;
+	}
+
+	Dictionary<string, string[]> GetTransitions() {
+		if(transitions == null) {
+			transitions = new Dictionary<string, string[]>();
+			foreach(string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Data", "GUI3DTransitions.txt"))) {
+				string[] words = line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+				if(words.Length > 1 && !line.StartsWith("#")) {
+					transitions[words[0]] = new ArraySegment<string>(words, 1, words.Length - 1).ToArray();
+				}
+			}
+		}
+		return transitions;
+	}
+}

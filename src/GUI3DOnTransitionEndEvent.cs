@@ -1,0 +1,5 @@
+/// <summary>
+/// Argument of GUI3DTransition.TransitionEndEvent.
+/// </summary>
+public class GUI3DOnTransitionEndEvent {
+}

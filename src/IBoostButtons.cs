@@ -1,0 +1,3 @@
+public interface IBoostButtons {
+	void OnPurchaseBoost(string id);
+}

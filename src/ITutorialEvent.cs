@@ -1,0 +1,3 @@
+public interface ITutorialEvent {
+	void On(FlowStates state);
+}

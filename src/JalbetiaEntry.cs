@@ -1,0 +1,5 @@
+public class JalbetiaEntry {
+	public JalbetiaTypes Type;
+	public RarityTypes Rarity;
+	public string Prefab;
+}

@@ -1,0 +1,2 @@
+public class JalbetiaMasterList : MasterList<JalbetiaMasterList, JalbetiaEntry> {
+}

@@ -1,0 +1,3 @@
+public class LevelExperienceEntry {
+	public int[] experiencePerRange;
+}

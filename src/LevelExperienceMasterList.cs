@@ -1,0 +1,2 @@
+public class LevelExperienceMasterList : MasterList<LevelExperienceMasterList, LevelExperienceEntry> {
+}

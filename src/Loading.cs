@@ -1,0 +1,4 @@
+public static class Loading {
+
+	public static bool MainSceneLoaded;
+}

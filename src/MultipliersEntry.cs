@@ -1,0 +1,3 @@
+public class MultipliersEntry {
+	public float multiplier;
+}

@@ -1,0 +1,2 @@
+public class MultipliersPerRankMasterList : MasterList<MultipliersPerRankMasterList, MultipliersEntry> {
+}

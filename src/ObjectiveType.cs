@@ -1,0 +1,6 @@
+public enum ObjectiveType {
+	CollectItem,
+	Time,
+	Distance,
+	DefeatBoss
+}

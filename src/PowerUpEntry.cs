@@ -1,0 +1,5 @@
+public class PowerUpEntry {
+	public PowerUpTypes Type;
+	public int[] PriceSoftCash;
+	public int[] PriceHardCash;
+}

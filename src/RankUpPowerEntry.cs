@@ -1,0 +1,4 @@
+public class RankUpPowerEntry {
+	public int cards;
+	public int softCash;
+}

@@ -1,0 +1,2 @@
+public class RankUpPowerMasterList : MasterList<RankUpPowerMasterList, RankUpPowerEntry> {
+}

@@ -1,0 +1,6 @@
+public enum RarityTypes {
+	Normal,
+	Rare,
+	Epic,
+	Legendary,
+}

@@ -1,0 +1,3 @@
+public class SettingEntry {
+	public int IntValue;
+}

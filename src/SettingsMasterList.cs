@@ -1,0 +1,2 @@
+public class SettingsMasterList : MasterList<SettingsMasterList, SettingEntry> {
+}

@@ -1,0 +1,5 @@
+public enum ShootType {
+	Ground,
+	Jump,
+	DoubleJump
+}

@@ -1,0 +1,8 @@
+public enum ShopItemType {
+	HardCash,
+	SoftCash,
+	PowerUp,
+	Bundle,
+	BoostCoin,
+	BoostXP,
+}

@@ -1,0 +1,2 @@
+public class ShopMasterList : MasterList<ShopMasterList, ShopEntry> {
+}

@@ -1,0 +1,4 @@
+public enum TextureType {
+	Items,
+	MissionList
+}

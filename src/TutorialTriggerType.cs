@@ -1,0 +1,19 @@
+public enum TutorialTriggerType {
+	Idle,
+	SwipeLeft,
+	SwipeRight,
+	Tap,
+	Jump,
+	DoubleJump,
+	Slide,
+	Smash,
+	AirEnemy_1,
+	AirEnemy_2,
+	FlyingEnemy_1,
+	Goalkepper_1,
+	Goalkepper_2,
+	RobustoEnemy_1,
+	RobustoEnemy_2,
+	RobustoEnemy_3,
+	RobustoEnemy_4
+}

@@ -1,0 +1,4 @@
+public class VirtualCurrencyEntry {
+	public string PriceDollars;
+	public string BundleId;
+}

@@ -1,0 +1,2 @@
+public class VirtualCurrencyMasterList : MasterList<VirtualCurrencyMasterList, VirtualCurrencyEntry> {
+}
