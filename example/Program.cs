@@ -68,7 +68,7 @@ public static class Program {
 				Input.SetButton("Fire1", true);
 				Frames(1);
 				Input.SetButton("Fire1", false);
-				Frames(1);
+				Frames(2);
 				break;
 			case "move":
 				string[] v = arg.Split(' ');
@@ -134,9 +134,13 @@ public static class Program {
 		return go;
 	}
 
-	static readonly string[] Shown = { "text", "Text", "fillAmount", "interactable", "value", "CurrentLayout", "title", "isOn" };
+	static readonly string[] Shown = { "text", "Text", "fillAmount", "interactable", "value", "CurrentLayout", "lastTrigger", "state" };
 
 	public static void Show(string path) {
+		if(path == "run") {
+			Scene.ShowRun();
+			return;
+		}
 		if(path == "account") {
 			PlayerAccount a = PlayerAccount.Instance;
 			Console.WriteLine("wallet: soft " + a.GetWallet().SoftCash + ", hard " + a.GetWallet().HardCash);

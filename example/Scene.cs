@@ -28,6 +28,9 @@ public partial class Scene {
 		s.BuildAfterRun();
 		s.BuildTutorial();
 		s.BuildSettings();
+		GameObject cam = AddChild(s.Managers, "Main Camera", typeof(CameraLookAtHelper));
+		cam.GetComponent<CameraLookAtHelper>().Target = s.Player ? s.Player.transform : null;
+		AddChild(Engine.Find("Popups/Processing"), "WaitIcon", typeof(WaitIconRotation));
 		foreach(GameObject root in new[] { s.Managers, s.Gui, s.Popups, s.Prefabs }) {
 			FillEmpty(root);
 		}

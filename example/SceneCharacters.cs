@@ -46,9 +46,6 @@ public partial class Scene {
 	void BuildAlbum() {
 		GameObject screen = Engine.Find("Gui/Album") ?? AddScreen("Album", typeof(GUI3D));
 		AlbumScreen album = screen.AddComponent<AlbumScreen>();
-		if(!screen.GetComponent<AlbumScreenTutorialContext>()) {
-			screen.AddComponent<AlbumScreenTutorialContext>().screenEvent = FlowScreenEvns.AlbumScreen;
-		}
 		album.cardPrefab = Engine.Find("Prefabs/Card");
 		album.uiScrollToSelection = AddChild(screen, "Scroll", typeof(UIScrollToSelection)).GetComponent<UIScrollToSelection>();
 		album.uiScrollToSelection.content = AddChild(album.uiScrollToSelection.gameObject, "Content").transform;
@@ -89,11 +86,10 @@ public partial class Scene {
 		details.layout = AddChild(screen, "Layout", typeof(GUI3DLayout)).GetComponent<GUI3DLayout>();
 		AddChild(details.layout.gameObject, "RankUp");
 		AddChild(details.layout.gameObject, "MaxRank");
-		if(!screen.GetComponent<CharacterDetailsTutorialContext>()) {
-			CharacterDetailsTutorialContext context = screen.AddComponent<CharacterDetailsTutorialContext>();
-			context.rankUpBtn = details.rankUpBtn;
-			context.backBtn = details.backBtn;
-		}
+		// The tutorial's context on this screen locks these two buttons.
+		CharacterDetailsTutorialContext context = screen.GetComponent<CharacterDetailsTutorialContext>() ?? screen.AddComponent<CharacterDetailsTutorialContext>();
+		context.rankUpBtn = details.rankUpBtn;
+		context.backBtn = details.backBtn;
 
 		GameObject popup = Engine.Find("Popups/CharacterDetailPopup") ?? AddPopup("CharacterDetailPopup");
 		UnityEngine.Object.Destroy(popup.GetComponent<GUI3DPopup>());

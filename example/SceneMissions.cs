@@ -5,27 +5,25 @@ using UnityEngine.UI;
 public partial class Scene {
 
 	// The missions: their manager, the mission list with its row prefab, the mission details with
-	// the play and boost buttons, and the popups the details open.
+	// the play and boost buttons (the card prefab is the characters' one), and the requirement popup.
+	// The list's tutorial context comes with the tutorial.
 	partial void BuildMissions() {
 		AddManager<MissionManager>();
 
-		GameObject selector = Engine.Find("Gui/MissionSelector") ?? AddScreen("MissionSelector");
+		GameObject selector = Engine.Find("Gui/MissionSelector");
 		MissionSelectScreen list = selector.AddComponent<MissionSelectScreen>();
-		if(!selector.GetComponent<MissionSelectScreenTutorialContext>()) {
-			selector.AddComponent<MissionSelectScreenTutorialContext>();
-		}
 		list.items = AddChild(selector, "Items").transform;
 		list.missionButton = MissionButton();
 
-		GameObject details = Engine.Find("Gui/MissionDetails") ?? AddScreen("MissionDetails", typeof(GUI3D));
+		GameObject details = Engine.Find("Gui/MissionDetails");
 		MissionDetailsScreen screen = details.AddComponent<MissionDetailsScreen>();
 		screen.PlayButton = AddChild(details, "PlayButton", typeof(Button)).GetComponent<Button>();
 		AddChild(details, "PlayMissionBtn", typeof(Button), typeof(PlayMissionBtn));
 		screen.addBoostBtns = new[] { BoostButton(details, ShopItemType.BoostXP), BoostButton(details, ShopItemType.BoostCoin) };
-		screen.cardPrefab = Engine.Find("Prefabs/Card") ?? Prefab("Card", typeof(Card));
+		screen.cardPrefab = Engine.Find("Prefabs/Card");
 
 		// The requirement popup: its next button puts the training message in the popup's text.
-		GameObject tutora = Engine.Find("Popups/TutoraMessageMissionDetails") ?? AddPopup("TutoraMessageMissionDetails", typeof(GUI3DPopup));
+		GameObject tutora = Engine.Find("Popups/TutoraMessageMissionDetails");
 		GUI3DPopup popup = tutora.GetComponent<GUI3DPopup>();
 		if(!popup.text) {
 			popup.text = AddChild(tutora, "text", typeof(GUI3DText)).GetComponent<GUI3DText>();
@@ -33,9 +31,6 @@ public partial class Scene {
 		TutoraMissionDetails next = tutora.AddComponent<TutoraMissionDetails>();
 		next.text = popup.text;
 		next.nextMessageBtn = AddChild(tutora, "nextMessageBtn", typeof(Button)).GetComponent<Button>();
-		if(Engine.Find("Popups/PurchaseLife") == null) {
-			AddPopup("PurchaseLife", typeof(GUI3DPopup));
-		}
 	}
 
 	// One row of the mission list: its layouts, lock, buttons and the side-quest icon (hidden until

@@ -23,9 +23,7 @@ public partial class Scene {
 		Trigger(TutorialTriggerType.SwipeLeft, 10);
 		Trigger(TutorialTriggerType.SwipeRight, 20);
 		CoinLine("Coins1", 0, 30, 50);
-		PickupType powerUp;
-		Enum.TryParse("PowerUp", out powerUp);
-		GameObject magnet = Pickup("Magnet", typeof(PickUpPowerUp), powerUp, 0, 110);
+		GameObject magnet = Pickup("Magnet", typeof(PickUpPowerUp), PickupType.PowerUp, 0, 110);
 		typeof(PickUpPowerUp).GetField("powerUpType", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(magnet.GetComponent<PickUpPowerUp>(), PowerUpTypes.PowerUpMagnet);
 		CoinLine("Coins2", 3.5f, 130, 40);
 		GameObject group = Place("PickUps", 0, 0, 200, typeof(PickUpsParent));
@@ -44,7 +42,7 @@ public partial class Scene {
 		forward.boxCollider = forward.GetComponent<BoxCollider>();
 		forward.rb = forward.GetComponent<Rigidbody>();
 		Robot_03 rising = Robot("RobotRising", typeof(Robot_03), 0, 400).GetComponent<Robot_03>();
-		rising.startPosY = -3;
+		rising.startPosY = -1;
 		Robot_01MovingASide aside = Robot("RobotAside", typeof(Robot_01MovingASide), 0, 480).GetComponent<Robot_01MovingASide>();
 		aside.animationCurve = AnimationCurve.Linear(0, 0, 1, 1);
 		aside.boxCollider = aside.GetComponent<BoxCollider>();
@@ -85,10 +83,10 @@ public partial class Scene {
 		GameObject counter = AddChild(game, "ResumeCounter", typeof(ResumeCounterPopup));
 		ResumeCounterPopup popup = counter.GetComponent<ResumeCounterPopup>();
 		popup.TitleText = AddChild(counter, "TitleText", typeof(GUI3DText)).GetComponent<GUI3DText>();
-		popup.TitleText.SetText("Game", "ResumeTxt");
+		popup.TitleText.text = "Get ready";
 		popup.Text = AddChild(counter, "Text", typeof(GUI3DText)).GetComponent<GUI3DText>();
 		popup.GoTxt = AddChild(counter, "GoTxt", typeof(GUI3DText)).GetComponent<GUI3DText>();
-		popup.GoTxt.SetText("Game", "GoTxt");
+		popup.GoTxt.text = "GO!";
 		popup.GoTxt.gameObject.SetActive(false);
 		counter.SetActive(false);
 		logic.ResumeCounter = popup;

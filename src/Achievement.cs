@@ -39,9 +39,11 @@ public class Achievement {
 		Reach(PlayerAccount.Instance.GetLocationsUnlocked());
 	}
 
+	/// <summary>
+	/// Counts the combos reached: the total is how many.
+	/// </summary>
 	public void CheckCombo() {
-		ComboManager combo = ComboManager.Instance;
-		Reach(combo.isOnCombo ? (int)combo.comboMultiplier : 0);
+		Reach(ComboManager.Instance.isOnCombo ? current + 1 : current);
 	}
 
 	public void CheckCardsCount() {

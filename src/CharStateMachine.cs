@@ -37,9 +37,14 @@ public class CharStateMachine : MonoBehaviour {
 	private Vector3 startPosition;
 	private bool bossFought;
 	private RobotsBehaviour hitRobot;
+	private Arrow lastArrow;
 
 	void Awake() {
 		startPosition = transform.position;
+	}
+
+	void Start() {
+		MonoBehaviorSingleton<BossGameManager>.Instance.SpawnArrow += a => lastArrow = a;
 	}
 
 	public void ResetPlayer() {
@@ -177,12 +182,14 @@ public class CharStateMachine : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Each shot and the ending have a cinematic (no art here) that ends after its time.
+	/// Each shot, a kick or an arrow that crossed, and the ending have a cinematic (no art here)
+	/// that ends after its time.
 	/// </summary>
 	void UpdateBossCinematics() {
 		BossGameManager boss = MonoBehaviorSingleton<BossGameManager>.Instance;
 		BossGameManager.State bossState = boss.CurrentState;
-		if(bossState == BossGameManager.State.WaitingForShootCinematic) {
+		bool crossed = bossState == BossGameManager.State.Playing && lastArrow != null && lastArrow.Percent >= 100;
+		if(bossState == BossGameManager.State.WaitingForShootCinematic || crossed) {
 			timer += Time.deltaTime;
 			if(timer >= ShootCinematicTime) {
 				timer = 0;

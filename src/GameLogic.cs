@@ -101,7 +101,6 @@ public class GameLogic : MonoBehaviorSingleton<GameLogic> {
 		if(currentMode != GameMode.Mission && !gameState.firstTimeSurvivalDeath) {
 			gameState.firstTimeSurvivalDeath = true;
 			MonoBehaviorSingleton<PlayerAccount>.Instance.Save();
-			MonoBehaviorSingleton<FlowTutorialManager>.Instance.Check();
 		}
 		MonoBehaviorSingleton<GUI3DManager>.Instance.ExecuteTransition("ToRevive");
 	}

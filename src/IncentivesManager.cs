@@ -14,7 +14,7 @@ public class IncentivesManager : MonoBehaviorSingleton<IncentivesManager> {
 	}
 
 	void OnRateClose(GUI3DPopup popup, PopupResult result) {
-		if(result == PopupResult.Yes) {
+		if(result == PopupResult.Ok) {
 			PlayerAccount.Instance.playerSettings.RatedApp = true;
 			PlayerAccount.Instance.Save();
 		}

@@ -1,5 +1,6 @@
 /// <summary>
-/// Order matters: every value from SpecialItem1 on is a special item (PickUpItem).
+/// Order matters: every value from SpecialItem1 on is a special item (PickUpItem). PowerUp is the
+/// power-up pickups' type (a pickup of type None is never collected).
 /// </summary>
 public enum PickupType {
 	None,
@@ -10,6 +11,7 @@ public enum PickupType {
 	AlienFly,
 	AlienAir,
 	AlienRobusto,
+	PowerUp,
 	SpecialItem1,
 	SpecialItem2,
 	SpecialItem3

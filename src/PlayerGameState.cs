@@ -9,7 +9,6 @@ using System.Collections.Generic;
 public class PlayerGameState {
 	public bool allLocationsUnlocked;
 	public bool boostPurchasedAlone;
-	public bool boughtFreeCard;
 	public bool boughtPowerUp;
 	public bool buyPowerUp;
 	public bool buyfreeCard;
@@ -60,7 +59,6 @@ public class PlayerGameState {
 		Hashtable result = new Hashtable();
 		result["allLocationsUnlocked"] = allLocationsUnlocked;
 		result["boostPurchasedAlone"] = boostPurchasedAlone;
-		result["boughtFreeCard"] = boughtFreeCard;
 		result["boughtPowerUp"] = boughtPowerUp;
 		result["buyPowerUp"] = buyPowerUp;
 		result["buyfreeCard"] = buyfreeCard;
@@ -98,7 +96,6 @@ public class PlayerGameState {
 			Hashtable state = (Hashtable)ht["playerGameState"];
 			if (state.ContainsKey("allLocationsUnlocked")) { allLocationsUnlocked = Convert.ToBoolean(state["allLocationsUnlocked"]); }
 			if (state.ContainsKey("boostPurchasedAlone")) { boostPurchasedAlone = Convert.ToBoolean(state["boostPurchasedAlone"]); }
-			if (state.ContainsKey("boughtFreeCard")) { boughtFreeCard = Convert.ToBoolean(state["boughtFreeCard"]); }
 			if (state.ContainsKey("boughtPowerUp")) { boughtPowerUp = Convert.ToBoolean(state["boughtPowerUp"]); }
 			if (state.ContainsKey("buyPowerUp")) { buyPowerUp = Convert.ToBoolean(state["buyPowerUp"]); }
 			if (state.ContainsKey("buyfreeCard")) { buyfreeCard = Convert.ToBoolean(state["buyfreeCard"]); }

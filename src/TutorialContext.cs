@@ -13,16 +13,26 @@ public class TutorialContext : MonoBehaviour, ITutorialEvent {
 	public FlowScreenEvns screenEvent = FlowScreenEvns.None;
 
 	bool started;
+	bool reopened;
+
+	// Registered on the first opening, before the screen's own script can send its event.
+	void Awake() {
+		FlowTutorialManager.Instance.AddListener(this);
+	}
 
 	public virtual void Start() {
 		started = true;
-		FlowTutorialManager.Instance.AddListener(this);
 		SendScreenEvent();
 	}
 
+	// A later opening sends on its first frame, as Start does, once the screen has been set up.
 	void OnEnable() {
-		// The first opening sends from Start, once the listener is registered.
-		if(started) {
+		reopened = started;
+	}
+
+	void Update() {
+		if(reopened) {
+			reopened = false;
 			SendScreenEvent();
 		}
 	}

@@ -13,7 +13,7 @@ public class TutorialFlowScreen : MonoBehaviorSingleton<TutorialFlowScreen> {
 	public void ShowMainPanel(FlowStates state, string layoutName) {
 		mainPanel.SetActive(true);
 		layout.LoadFromLayout(layoutName);
-		message.SetText("Tutorial", state.ToString());
+		message.SetText("FlowTutorial", state.ToString());
 	}
 
 	public void ShutDownMainPanel() {

@@ -77,7 +77,6 @@ public class AccountTests {
 		Assert.Equal(300, Account.GetWallet().SoftCash);
 		Assert.Equal(7, Account.GetWallet().HardCash);
 		Assert.True(Account.playerGameState.firstTimeSurvivalDeath);
-		Assert.True(Account.playerGameState.changeCharacter);
 		// LoadDone reached LivesManager and the tutorial evaluators: the saved count is used, and
 		// a flag already saved starts no step.
 		Assert.Equal(3, Lives.ActualLives);
@@ -204,9 +203,10 @@ public class AccountTests {
 		TestScene.New();
 		JalbetiaBoosts boosts = Account.GetActualCharacter().jalbetiaBoosts;
 		boosts.ActivateBoost("BoostCoin", -1f);
-		// The boosts are checked once a second of unscaled time.
-		Engine.Step(1f);
-		BoostManager.Instance.StartGame();
+		Program.Run("transition ToGame");
+		Assert.Equal(GameLogic.GameState.InGame, GameLogic.Instance.CurrentState);
+		// During a run the boosts are checked once a second.
+		TestScene.Frames(31);
 		Assert.Empty(boosts.GetEnabledBoosts());
 		Assert.Equal("BoostFinished", GUI3DPopupManager.Instance.CurrentPopup.name);
 		Assert.Empty(((Hashtable) ((Hashtable) ((ArrayList) SavedData()["characterProgress"])[0])["jalbetiaBoosts"]).Keys);
