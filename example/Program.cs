@@ -126,8 +126,25 @@ public static class Program {
 		return float.Parse(s, Inv);
 	}
 
+	// An object path; "Name[i]" is the i-th child of that name (from 0), as rows made from one prefab share it.
 	static GameObject Get(string path) {
-		GameObject go = Engine.Find(path);
+		string[] parts = path.Split('/');
+		GameObject go = Engine.Find(parts[0]);
+		for(int i = 1; i < parts.Length && go != null; i++) {
+			string name = parts[i];
+			int index = 0;
+			if(name.EndsWith("]") && name.Contains("[")) {
+				index = int.Parse(name.Substring(name.LastIndexOf('[') + 1).TrimEnd(']'), Inv);
+				name = name.Substring(0, name.LastIndexOf('['));
+			}
+			Transform t = go.transform;
+			go = null;
+			for(int c = 0; c < t.childCount && go == null; c++) {
+				if(t.GetChild(c).name == name && index-- == 0) {
+					go = t.GetChild(c).gameObject;
+				}
+			}
+		}
 		if(go == null) {
 			throw new Exception("no object at " + path);
 		}

@@ -25,12 +25,6 @@ public class AlbumScreen : GUI3DScreenWithParameters<ScreenParameters>
         {
             EmptySlot emptySlot = emptySlots[i].GetComponent<EmptySlot>();
 
-            // The card of an earlier opening is replaced.
-            foreach (Card oldCard in emptySlots[i].GetComponentsInChildren<Card>())
-            {
-                Destroy(oldCard.gameObject);
-            }
-
             CharacterProgress characterProgress = playerAccount.GetCharacterByType(emptySlot.jalbetiaType);
 
             // Characters the player does not own leave their slot empty.

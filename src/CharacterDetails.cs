@@ -53,9 +53,7 @@ public class CharacterDetails : GUI3DScreenWithParameters<CharacterScreenParamet
         // model.
         MonoBehaviorSingleton<Background3DEnabler>.Instance.RefreshMesh(actualChar.jalbetiaDefinition.MeshName);
 
-        // Removed first so that repeated inits do not stack handlers.
-        rankUpBtn.onClick.RemoveListener(OnRankUpBtn);
-        backBtn.onClick.RemoveListener(OnBackBtn);
+        // Listeners are added on every init and never removed, so repeated inits stack handlers.
         rankUpBtn.onClick.AddListener(OnRankUpBtn);
         backBtn.onClick.AddListener(OnBackBtn);
 
@@ -95,9 +93,9 @@ public class CharacterDetails : GUI3DScreenWithParameters<CharacterScreenParamet
         characterLevelTxt.SetTags(new object[]{ level });
 
         // Rank 1 shows no stars; rank r lights stars 0 to r-2, for example rank 3 lights two.
-        for (int i = 1; i <= rangeStars.Length; ++i)
+        for (int i = 1; i < rank; ++i)
         {
-            rangeStars[i-1].SetActive(i < rank);
+            rangeStars[i-1].SetActive(true);
         }
 
         // The button shows its disabled sprite when the character is not capped or is already at

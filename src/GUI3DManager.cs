@@ -8,14 +8,18 @@ using UnityEngine;
 /// transition to the screens it shows: the first is the new state, the others stay shown with
 /// it (the top bar); a transition to a popup opens that popup. "back" returns to the previous
 /// state; going to a state already in the history goes back to it. The "start" transition runs
-/// on Start.
+/// on Start. The screens that the table names on its "anew" line are made anew from their scene
+/// original each time they are shown, so that their Start runs again.
 /// </summary>
 public class GUI3DManager : MonoBehaviorSingleton<GUI3DManager> {
 
 	private GUI3DTransitionManager transitionManager = new GUI3DTransitionManager();
 	private Dictionary<string, string[]> transitions;
-	private List<string[]> history = new List<string[]>();
+	private List<KeyValuePair<string[], GUI3DScreenParameters>> history = new List<KeyValuePair<string[], GUI3DScreenParameters>>();
 	private string[] current;
+	private GUI3DScreenParameters currentParameters;
+	private Dictionary<string, GameObject> originals = new Dictionary<string, GameObject>();
+	private GameObject originalsHolder;
 
 	public GUI3DTransitionManager TransitionManager {
 		get { return transitionManager; }
@@ -34,7 +38,8 @@ public class GUI3DManager : MonoBehaviorSingleton<GUI3DManager> {
 			if(history.Count == 0) {
 				return;
 			}
-			screens = history[history.Count - 1];
+			screens = history[history.Count - 1].Key;
+			parameters = history[history.Count - 1].Value;
 			history.RemoveAt(history.Count - 1);
 		} else {
 			if(!GetTransitions().TryGetValue(transitionName, out screens)) {
@@ -45,27 +50,53 @@ public class GUI3DManager : MonoBehaviorSingleton<GUI3DManager> {
 				GUI3DPopupManager.Instance.ShowPopup(screens[0]);
 				return;
 			}
-			int index = history.FindIndex(s => s[0] == screens[0]);
+			int index = history.FindIndex(s => s.Key[0] == screens[0]);
 			if(index >= 0) {
 				history.RemoveRange(index, history.Count - index);
 			} else if(current != null && current[0] != screens[0]) {
-				history.Add(current);
+				history.Add(new KeyValuePair<string[], GUI3DScreenParameters>(current, currentParameters));
 			}
 		}
 		current = screens;
+		currentParameters = parameters;
 		for(int i = 0; i < transform.childCount; i++) {
 			GameObject child = transform.GetChild(i).gameObject;
 			if(Array.IndexOf(screens, child.name) < 0) {
 				child.SetActive(false);
 			}
 		}
+		// Going back re-inits only a screen made anew, with the parameters it had.
+		bool init = Renew(screens[0]) || !back;
 		for(int i = 0; i < screens.Length; i++) {
 			GUI3D gui = GetGUI(screens[i]);
 			if(gui != null) {
-				gui.Show(i == 0 && !back, parameters);
+				gui.Show(i == 0 && init, parameters);
 			}
 		}
 		transitionManager.ChangeState(screens[0]);
+	}
+
+	bool Renew(string screen) {
+		string[] anew;
+		Transform shown = transform.Find(screen);
+		if(!GetTransitions().TryGetValue("anew", out anew) || Array.IndexOf(anew, screen) < 0 || shown == null) {
+			return false;
+		}
+		GameObject original;
+		if(originals.TryGetValue(screen, out original)) {
+			Destroy(shown.gameObject);
+		} else {
+			if(originalsHolder == null) {
+				originalsHolder = new GameObject("GUI3DOriginals");
+				originalsHolder.SetActive(false);
+			}
+			original = shown.gameObject;
+			original.transform.SetParent(originalsHolder.transform, false);
+			originals[screen] = original;
+		}
+		GameObject copy = Instantiate(original, transform);
+		copy.name = screen;
+		return true;
 	}
 
 	public GUI3D GetActiveGUI(string guiName) {

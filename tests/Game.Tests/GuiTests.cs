@@ -65,6 +65,21 @@ public class GuiTests {
 	}
 
 	[Fact]
+	public void ScreenMadeAnewWorksEachTimeItIsShown() {
+		TestScene.New();
+		PlayerAccount.Instance.CreateMission(0, 0);
+		PlayerAccount.Instance.GetLocationProgress(0).Missions[0].PrimaryObjective = true;
+		Program.Run("transition ToMissionSelector");
+		Program.Run("click Gui/MissionSelector/Items/MissionButton(Clone)/button1");
+		Assert.Equal("First steps", Engine.Find("Gui/MissionDetails/missionName").GetComponent<GUI3DText>().text);
+		Program.Run("transition back");
+		Assert.Equal(3, Engine.Find("Gui/MissionSelector/Items").transform.childCount);
+		Program.Run("click Gui/MissionSelector/Items/MissionButton(Clone)[1]/button1");
+		Assert.True(Active("Gui/MissionDetails"));
+		Assert.Equal("Alien hunt", Engine.Find("Gui/MissionDetails/missionName").GetComponent<GUI3DText>().text);
+	}
+
+	[Fact]
 	public void PopupOpensByNameWithTextAndTitleAndClosesWithItsResult() {
 		TestScene.New();
 		GUI3DPopup popup = GUI3DPopupManager.Instance.ShowPopup("ErrorPopup", "No internet connection.", "Error");
