@@ -65,6 +65,9 @@ public class GUI3DManager : MonoBehaviorSingleton<GUI3DManager> {
 				child.SetActive(false);
 			}
 		}
+		// The state changes first, so that a screen's init has the last word (CharacterDetails
+		// shows its own character's model).
+		transitionManager.ChangeState(screens[0]);
 		// Going back re-inits only a screen made anew, with the parameters it had.
 		bool init = Renew(screens[0]) || !back;
 		for(int i = 0; i < screens.Length; i++) {
@@ -73,7 +76,6 @@ public class GUI3DManager : MonoBehaviorSingleton<GUI3DManager> {
 				gui.Show(i == 0 && init, parameters);
 			}
 		}
-		transitionManager.ChangeState(screens[0]);
 	}
 
 	bool Renew(string screen) {

@@ -71,6 +71,7 @@ public class CharactersTests {
 		c.Rank = 3;
 		c.XP = 50;
 		Details(JalbetiaTypes.BicycleKick);
+		Assert.NotNull(Engine.Find("Managers/Background3DEnabler/Model/BicycleKick"));
 		Assert.Equal("Bicycle Kick", Text("Gui/CharacterDetails/characterNameTxt"));
 		Assert.Equal("1 8", Text("Gui/CharacterDetails/rankUpPowerTxt"));
 		Assert.True(Engine.Find("Gui/CharacterDetails/Star2").activeSelf);
