@@ -35,7 +35,7 @@ public class TutorialTests {
 		Assert.Equal(FlowStates.FirstDeathOnSurvival, Flow.actualState);
 		Assert.True(PanelShown);
 		Assert.Equal("Up", Engine.Find("Popups/TutorialFlowScreen/mainPanel/layout").GetComponent<GUI3DLayout>().CurrentLayout);
-		Assert.Equal("FlowTutorial.FirstDeathOnSurvival", Engine.Find("Popups/TutorialFlowScreen/mainPanel/message").GetComponent<GUI3DText>().text);
+		Assert.Equal("Run as far as you can. Now try the missions!", Engine.Find("Popups/TutorialFlowScreen/mainPanel/message").GetComponent<GUI3DText>().text);
 		Assert.True(Free("Gui/Results/MainMenuBtn"));
 
 		Go("click Gui/Results/MainMenuBtn");
