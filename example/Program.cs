@@ -91,6 +91,16 @@ public static class Program {
 			case "show":
 				Show(arg);
 				break;
+			case "adfail":
+				if(arg == "request") {
+					MoPub.FailNextRequest = true;
+				} else {
+					MoPub.FailNextShow = true;
+				}
+				break;
+			case "online":
+				Application.internetReachability = arg == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+				break;
 			case "quit":
 				Engine.Quit();
 				return false;

@@ -37,14 +37,12 @@ public partial class Scene {
 		s.Managers.SetActive(true);
 		s.Gui.SetActive(true);
 		s.Popups.SetActive(true);
-		for(int i = 0; i < 10 && !IsReady(); i++) {
+		// The first frames: the server gets ready, the account loads, the first screen shows.
+		for(int i = 0; i < 10 && !PlayerAccount.Instance.IsReady; i++) {
 			Engine.Step(1f / 30f);
 		}
+		Engine.Step(1f / 30f);
 		return s;
-	}
-
-	static bool IsReady() {
-		return EarthRushServer.IsAvailable() && ((EarthRushServer) EarthRushServer.Instance).IsReady;
 	}
 
 	partial void BuildAccount();

@@ -14,6 +14,8 @@ public partial class Scene {
 		MissionSelectScreen list = selector.AddComponent<MissionSelectScreen>();
 		list.items = AddChild(selector, "Items").transform;
 		list.missionButton = MissionButton();
+		list.uiScrollToSelection = AddChild(selector, "uiScrollToSelection", typeof(UIScrollToSelection)).GetComponent<UIScrollToSelection>();
+		list.uiScrollToSelection.content = list.items;
 
 		GameObject details = Engine.Find("Gui/MissionDetails");
 		MissionDetailsScreen screen = details.AddComponent<MissionDetailsScreen>();
@@ -21,6 +23,16 @@ public partial class Scene {
 		AddChild(details, "PlayMissionBtn", typeof(Button), typeof(PlayMissionBtn));
 		screen.addBoostBtns = new[] { BoostButton(details, ShopItemType.BoostXP), BoostButton(details, ShopItemType.BoostCoin) };
 		screen.cardPrefab = Engine.Find("Prefabs/Card");
+		// The reward icons and their done overlays show only when SetRewards turns them on.
+		RewardsPanel rewards = AddChild(details, "ObjectiveReward", typeof(RewardsPanel)).GetComponent<RewardsPanel>();
+		rewards.life = AddChild(rewards.gameObject, "life");
+		rewards.money = AddChild(rewards.gameObject, "money");
+		rewards.lifeAlpha = AddChild(rewards.gameObject, "lifeAlpha");
+		rewards.moneyAlpha = AddChild(rewards.gameObject, "moneyAlpha");
+		foreach(GameObject icon in new[] { rewards.life, rewards.money, rewards.lifeAlpha, rewards.moneyAlpha }) {
+			icon.SetActive(false);
+		}
+		screen.ObjectiveReward = rewards;
 
 		// The requirement popup: its next button puts the training message in the popup's text.
 		GameObject tutora = Engine.Find("Popups/TutoraMessageMissionDetails");

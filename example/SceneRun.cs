@@ -79,6 +79,8 @@ public partial class Scene {
 			Debug.Log("hint: " + text + " [" + icon.name + "]");
 		};
 		tutorial.OnExitTutorial = () => hint.SetActive(false);
+		// The Game screen's floating text for a knocked-out alien.
+		AddManager<ExperienceManager>().enemyCatched += (xp, position) => Debug.Log("alien: +" + xp + " XP");
 
 		GameObject counter = AddChild(game, "ResumeCounter", typeof(ResumeCounterPopup));
 		ResumeCounterPopup popup = counter.GetComponent<ResumeCounterPopup>();
@@ -117,7 +119,8 @@ public partial class Scene {
 		GameLogic logic = GameLogic.Instance;
 		ScoreManager score = ScoreManager.Instance;
 		Vector3 p = CharHelper.GetPlayerTransform().position;
-		Console.WriteLine("run: " + logic.CurrentState + " " + logic.CurrentMode + ", timeScale " + Time.timeScale + ", player at " + p.x + " " + p.y + " " + p.z);
+		object move = typeof(CharStateMachine).GetField("state", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(CharHelper.GetCharStateMachine());
+		Console.WriteLine("run: " + logic.CurrentState + " " + logic.CurrentMode + ", timeScale " + Time.timeScale + ", player " + move + " at " + p.x + " " + p.y + " " + p.z);
 		string collected = "";
 		foreach(PickupType type in Enum.GetValues(typeof(PickupType))) {
 			if(score.GetCollectedCount(type) > 0) {

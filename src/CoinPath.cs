@@ -76,9 +76,8 @@ public class CoinPath : MonoBehaviour, IDrawbleItem
 		        {
 			        m = 2f;
 		        }
-		        // The first point is always taken, because the starting lastPosition is not zero.
-		        // A point that lands exactly at zero resets the spacing rule.
-		        if (lastPosition==Vector3.zero || (lastPosition - v).magnitude >= separation / m)
+		        // The first point is always taken.
+		        if (i == SpliceFrom || (lastPosition - v).magnitude >= separation / m)
 		        {
                     count++;
 			        lastPosition = v;
@@ -160,7 +159,7 @@ public void Apply()
 					m = 2f;
 				}
 				
-				if (lastPosition==Vector3.zero || (lastPosition - v).magnitude >= separation / m)
+				if (i == SpliceFrom || (lastPosition - v).magnitude >= separation / m)
 				{
 					lastPosition = v;
 					coinsToGenerate.Add(lastPosition);

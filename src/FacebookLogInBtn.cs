@@ -5,16 +5,9 @@ public class FacebookLogInBtn : ButtonBehavior
     private string logIn;
     private string logOut;
 
-    /// <summary>
-    /// Both labels are fetched on enable, so a language change shows up the next time this button
-    /// is enabled.
-    /// </summary>
     protected override void OnEnable()
     {
         base.OnEnable();
-
-		logIn = GUI3DLocalization.Instance.GetText("Settings", "Facebook");
-		logOut = GUI3DLocalization.Instance.GetText("Settings", "FacebookOut");
 
         CheckText();
     }
@@ -43,6 +36,9 @@ public class FacebookLogInBtn : ButtonBehavior
 
     private void CheckText()
     {
+		logIn = GUI3DLocalization.Instance.GetText("Settings", "Facebook");
+		logOut = GUI3DLocalization.Instance.GetText("Settings", "FacebookOut");
+
         if (MonoBehaviorSingleton<FacebookManager>.Instance.IsLoggedIn)
         {
 			btnText.SetTags(logOut);

@@ -13,6 +13,10 @@ public class GUI3D : MonoBehaviour {
 		OnGui3DRefresh();
 	}
 
+	public void Refresh() {
+		OnGui3DRefresh();
+	}
+
 	protected virtual void Init(GUI3DScreenParameters parameters) {
 	}
 

@@ -8,7 +8,7 @@ using UnityEngine;
 /// transition to the screens it shows: the first is the new state, the others stay shown with
 /// it (the top bar); a transition to a popup opens that popup. "back" returns to the previous
 /// state; going to a state already in the history goes back to it. The "start" transition runs
-/// on Start. The screens that the table names on its "anew" line are made anew from their scene
+/// once the player account has loaded. The screens that the table names on its "anew" line are made anew from their scene
 /// original each time they are shown, so that their Start runs again.
 /// </summary>
 public class GUI3DManager : MonoBehaviorSingleton<GUI3DManager> {
@@ -25,9 +25,19 @@ public class GUI3DManager : MonoBehaviorSingleton<GUI3DManager> {
 		get { return transitionManager; }
 	}
 
-	void Start() {
-		if(current == null) {
+	void Update() {
+		if(current == null && MonoBehaviorSingleton<PlayerAccount>.Instance.IsReady) {
 			ExecuteTransition("start");
+		}
+	}
+
+	/// <summary>
+	/// The state's screen is refreshed when it is on top again, after the last popup closed.
+	/// </summary>
+	public void RefreshCurrent() {
+		GUI3D gui = current != null ? GetActiveGUI(current[0]) : null;
+		if(gui != null) {
+			gui.Refresh();
 		}
 	}
 

@@ -2,8 +2,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// A popup shown by GUI3DPopupManager. Its OkButton closes it with Ok, its CloseButton with Cancel;
-/// Close raises PopupCloseEvent and then the callback given to ShowPopup. A message popup shows
-/// the text and title given to ShowPopup.
+/// Close raises PopupCloseEvent and then the callback given to ShowPopup, and once no popup is left
+/// the screen under it is refreshed. A message popup shows the text and title given to ShowPopup.
 /// </summary>
 public class GUI3DPopup : GUI3D {
 
@@ -47,6 +47,9 @@ public class GUI3DPopup : GUI3D {
 		}
 		if(callback != null) {
 			callback(this, result);
+		}
+		if(GUI3DPopupManager.Instance.CurrentPopup == null) {
+			MonoBehaviorSingleton<GUI3DManager>.Instance.RefreshCurrent();
 		}
 	}
 

@@ -21,7 +21,7 @@ public class GameLogic : MonoBehaviorSingleton<GameLogic> {
 	}
 
 	/// <summary>
-	/// The run's track: switched off and on at each start, so its coins, pickups and robots start over.
+	/// The run's track: switched off and on, all its parts, at each start, so its coins, pickups and robots start over.
 	/// </summary>
 	public GameObject Level;
 	public ResumeCounterPopup ResumeCounter;
@@ -79,7 +79,9 @@ public class GameLogic : MonoBehaviorSingleton<GameLogic> {
 		MonoBehaviorSingleton<PowerUpManager>.Instance.Reset();
 		MonoBehaviorSingleton<BoostManager>.Instance.StartGame();
 		InputManager.Reset();
-		Level.SetActive(true);
+		foreach(Transform part in Level.GetComponentsInChildren<Transform>(true)) {
+			part.gameObject.SetActive(true);
+		}
 		currentState = GameState.InGame;
 		Debug.Log("run: " + currentMode);
 	}

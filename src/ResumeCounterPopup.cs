@@ -20,8 +20,11 @@ public class ResumeCounterPopup : MonoBehaviour
 
 	void OnEnable()
 	{
-		// Reset on each enable so the first timer value is always different and gets drawn.
+		// Reset on each enable so the first timer value is always different and gets drawn, and
+		// the countdown shows again instead of the go text of the last revive.
 		lastTimer = 0;
+		TitleText.enabled = Text.enabled = true;
+		GoTxt.gameObject.SetActive(false);
 	}
 
 	void Update()

@@ -98,6 +98,7 @@ public class CharactersTests {
 		Assert.NotNull(Engine.Find("Managers/Background3DEnabler/Model/BicycleKick"));
 		TestScene.Restart();
 		Assert.Equal(JalbetiaTypes.BicycleKick, Account.GetActualCharacter().jalbetiaDefinition.jalbetiaType);
+		Assert.NotNull(Engine.Find("Managers/Background3DEnabler/Model/BicycleKick"));
 	}
 
 	[Fact]
@@ -115,6 +116,7 @@ public class CharactersTests {
 		Account.GetWallet().SoftCash = 1100;
 		Program.Run("click Popups/CharacterDetailPopup/Layout/RankUpCoins/Coins");
 		Assert.Equal(new[] { 2, 30, 1, 1, 100 }, new[] { c.Rank, c.LevelCap, c.Level, c.CardsCount, Account.GetWallet().SoftCash - 500 });
+		Assert.True(Engine.Find("Gui/CharacterDetails/Star1").activeSelf);
 		Assert.NotNull(Engine.Find("Managers/Background3DEnabler/Model/FlyingKick").GetComponent<JalbetiaPowerUp>());
 		Assert.Equal("powerup", Engine.Find("Managers/Background3DEnabler/Model/FlyingKick").GetComponent<Animator>().lastTrigger);
 		Assert.True(Engine.Find("Managers/EffectsFactory/LevelUpEffectNeo").activeSelf);

@@ -61,7 +61,7 @@ public class MissionsTests {
 		Assert.True(Row(0).ImPrimaryObjective.enabled);
 		Assert.False(Row(0).ImSecondaryObjective.enabled);
 		Assert.Equal("Alien hunt", Row(1).Name.text);
-		Assert.Equal("Collect 3 aliens", Row(1).TPrimaryObjective.text);
+		Assert.Equal("Collect 1 aliens", Row(1).TPrimaryObjective.text);
 		Assert.True(Row(1).Locked.activeSelf);
 		Assert.Equal(1, PlayerAccount.Instance.GetLocationProgress(0).lastMissionIdPlayed);
 
@@ -97,6 +97,8 @@ public class MissionsTests {
 		Assert.Equal("Run 200 meters", details.ObjectiveDescriptionTxt.text);
 		Assert.True(details.ObjectiveReward.money.activeSelf);
 		Assert.Equal("100", details.ObjectiveReward.moneyText.text);
+		Assert.False(details.ObjectiveReward.life.activeSelf);
+		Assert.False(details.ObjectiveReward.moneyAlpha.activeSelf);
 		Assert.False(details.ObjectiveDone.activeSelf);
 		Assert.Equal("Normal", CardLayout(details));
 
@@ -104,7 +106,7 @@ public class MissionsTests {
 		PrimaryDone(0, true);
 		details = Open(0);
 		Assert.Equal("Objective", details.missionObjectiveTitle.text);
-		Assert.Equal("Collect 30 ballions", details.ObjectiveDescriptionTxt.text);
+		Assert.Equal("Collect 15 ballions", details.ObjectiveDescriptionTxt.text);
 		Assert.True(details.ObjectiveDone.activeSelf);
 		Assert.Equal("2", details.ObjectiveReward.lifeText.text);
 		Assert.True(details.ObjectiveReward.lifeAlpha.activeSelf);

@@ -83,15 +83,15 @@ public class RunTests {
 	[Fact]
 	public void CoinsComeFromThePoolAndGoBack() {
 		StartMission(0, 0);
-		Assert.Equal(CoinsManager.Instance.PrecreateCount - 18, Pooled());
+		Assert.Equal(CoinsManager.Instance.PrecreateCount - 20, Pooled());
 		Go("wait 3");
-		Assert.Equal(3, ScoreManager.Instance.GetCollectedCount(PickupType.SoftCash));
+		Assert.Equal(4, ScoreManager.Instance.GetCollectedCount(PickupType.SoftCash));
 		Go("swipe right", "wait 4");
 		int collected = ScoreManager.Instance.GetCollectedCount(PickupType.SoftCash);
-		Assert.Equal(3, collected);
-		Assert.Equal(CoinsManager.Instance.PrecreateCount - 8, Pooled());
+		Assert.Equal(4, collected);
+		Assert.Equal(CoinsManager.Instance.PrecreateCount - 9, Pooled());
 
-		// The right lane's coins start at 135: a ball reaches them, the player not yet.
+		// The right lane's coins start at 130: a ball reaches them, the player not yet.
 		Go("tap", "frames 20");
 		Assert.True(PlayerAt.z < 125);
 		Assert.True(ScoreManager.Instance.GetCollectedCount(PickupType.SoftCash) > collected);
@@ -122,6 +122,8 @@ public class RunTests {
 
 		GameLogic.Instance.ResetGame();
 		Assert.True(Engine.Find("Level/PickUps/SpecialItem").activeSelf);
+		Assert.True(Engine.Find("Level/Magnet").activeSelf);
+		Assert.True(Engine.Find("Level/Alien").activeSelf);
 	}
 
 	[Fact]
@@ -167,25 +169,29 @@ public class RunTests {
 	[Fact]
 	public void AfterAReviveTheCountdownShowsSecondsThenGo() {
 		StartMission(0, 0);
-		Go("wait 1.5", "move 0 0 390", "wait 1");
-		Assert.Equal(GameLogic.GameState.Dead, GameLogic.Instance.CurrentState);
-		GameLogic.Instance.ReviveCharacter();
-		GUI3DText text = Engine.Find("Gui/Game/ResumeCounter/Text").GetComponent<GUI3DText>();
-		List<string> shown = new List<string>();
-		for(int i = 0; i < 150 && GameLogic.Instance.CurrentState != GameLogic.GameState.InGame; i++) {
-			Go("frames 1");
-			if(text.enabled && (shown.Count == 0 || shown[shown.Count - 1] != text.text)) {
-				shown.Add(text.text);
+		Go("wait 1.5");
+		// A second revive in the same run shows the countdown again.
+		foreach(string hit in new[] { "move 0 0 390", "move 3.5 0 299" }) {
+			Go(hit, "wait 1");
+			Assert.Equal(GameLogic.GameState.Dead, GameLogic.Instance.CurrentState);
+			GameLogic.Instance.ReviveCharacter();
+			GUI3DText text = Engine.Find("Gui/Game/ResumeCounter/Text").GetComponent<GUI3DText>();
+			List<string> shown = new List<string>();
+			for(int i = 0; i < 150 && GameLogic.Instance.CurrentState != GameLogic.GameState.InGame; i++) {
+				Go("frames 1");
+				if(text.enabled && (shown.Count == 0 || shown[shown.Count - 1] != text.text)) {
+					shown.Add(text.text);
+				}
+				if(Engine.Find("Gui/Game/ResumeCounter/GoTxt").activeSelf && !shown.Contains("GO")) {
+					shown.Add("GO");
+				}
 			}
-			if(Engine.Find("Gui/Game/ResumeCounter/GoTxt").activeSelf && !shown.Contains("GO")) {
-				shown.Add("GO");
-			}
+			Assert.Equal(new[] { "3", "2", "1", "GO" }, shown);
+			float z = PlayerAt.z;
+			Go("wait 1");
+			Assert.Equal(GameLogic.GameState.InGame, GameLogic.Instance.CurrentState);
+			Assert.True(PlayerAt.z > z + 10);
 		}
-		Assert.Equal(new[] { "3", "2", "1", "GO" }, shown);
-		float z = PlayerAt.z;
-		Go("wait 1");
-		Assert.Equal(GameLogic.GameState.InGame, GameLogic.Instance.CurrentState);
-		Assert.True(PlayerAt.z > z + 10);
 	}
 
 	[Fact]
