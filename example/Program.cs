@@ -171,7 +171,7 @@ public static class Program {
 		if(path == "account") {
 			PlayerAccount a = PlayerAccount.Instance;
 			Console.WriteLine("wallet: soft " + a.GetWallet().SoftCash + ", hard " + a.GetWallet().HardCash);
-			Console.WriteLine("lives: " + LivesManager.Instance.ActualLives + " canPlay " + LivesManager.Instance.canPlay + " next " + LivesManager.Instance.TimeToNextLife);
+			Console.WriteLine("lives: " + LivesManager.Instance.ActualLives + " canPlay " + LivesManager.Instance.canPlay + " next " + LivesManager.Instance.timeNextLife);
 			CharacterProgress c = a.GetActualCharacter();
 			if(c != null) {
 				Console.WriteLine("character: " + c.jalbetiaDefinition.jalbetiaType + " level " + c.Level + " rank " + c.Rank + " cards " + c.CardsCount);

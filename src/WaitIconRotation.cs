@@ -20,7 +20,7 @@ public class WaitIconRotation : MonoBehaviour
 
         // Subtracting the step keeps the leftover time: 12 degrees every 0.025 s is about 480
         // degrees a second, frame-rate independent.
-        if (timer >= Timer)
+        while (timer >= Timer)
         {
             timer -= Timer;
             transform.Rotate(Vector3.forward, DegreesCount);

@@ -10,8 +10,8 @@ public class EngineTests {
 		GameObject icon = new GameObject("icon");
 		icon.AddComponent<WaitIconRotation>();
 		Time.timeScale = 0f;
-		Engine.Step(0.025f);
-		Engine.Step(0.025f);
+		Engine.Step(0.06f);
+		Assert.Equal(24f, icon.transform.eulerAngles.z, 3);
 		Engine.Step(0.01f);
 		Assert.Equal(24f, icon.transform.eulerAngles.z, 3);
 	}
