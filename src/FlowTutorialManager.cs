@@ -156,6 +156,7 @@ public class FlowTutorialManager : MonoBehaviorSingleton<FlowTutorialManager> {
 	void FillEvaluatorsList() {
 		evals.Add(new SurvivalFirstDeathEval(FlowStates.FirstDeathOnSurvival));
 		evals.Add(new LocationUnlockedEval(FlowStates.LocationUnlocked));
+		evals.Add(new RankUpPowerEval(FlowStates.RankUpPowerFullAndCap));
 		evals.Add(new BoostTutorialEval(FlowStates.BoostTutorialStart));
 	}
 

@@ -45,6 +45,30 @@ public class TutorialTests {
 	}
 
 	[Fact]
+	public void ACappedCharacterWithItsCardsStartsTheRankUpStepThatTheMatrixMovesOn() {
+		TestScene.New();
+		PlayerAccount.Instance.SetAppOpenedByFirstTime();
+		State.firstTimeSurvivalDeath = true;
+		CharacterProgress c = PlayerAccount.Instance.GetActualCharacter();
+		c.IsCapped = true;
+		c.Level = 20;
+		c.CardsCount = MasterList<RankUpPowerMasterList, RankUpPowerEntry>.Instance.GetEntryById("Rank01").cards;
+		PlayerAccount.Instance.Save();
+		TestScene.Restart();
+		Go("transition ToSurvivalScreen", "transition ToGame", "wait 1.1", "move 0 0 395", "wait 1", "click Gui/Revive/noBtn", "wait 4");
+		Assert.Equal(FlowStates.RankUpPowerFullAndCap, Flow.actualState);
+		Assert.True(PanelShown);
+		Go("transition ToShop");
+		Assert.Equal(FlowStates.ShopRankUpPower, Flow.actualState);
+		Go("transition ToMainMenu");
+		Assert.Equal(FlowStates.MainMenuRankUp, Flow.actualState);
+		Assert.True(PanelShown);
+		Go("transition ToAlbum", "frames 1");
+		Assert.Equal(FlowStates.None, Flow.actualState);
+		Assert.False(PanelShown);
+	}
+
+	[Fact]
 	public void EachScreenOfTheMatrixSendsItsEventOnceWhenItOpens() {
 		TestScene.New();
 		Go("transition ToSurvivalScreen");
