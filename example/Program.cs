@@ -161,7 +161,7 @@ public static class Program {
 		return go;
 	}
 
-	static readonly string[] Shown = { "text", "Text", "fillAmount", "interactable", "value", "CurrentLayout", "lastTrigger", "state" };
+	static readonly string[] Shown = { "text", "fillAmount", "interactable", "value", "CurrentLayout", "lastTrigger", "state" };
 
 	public static void Show(string path) {
 		if(path == "run") {

@@ -12,7 +12,7 @@ public class Achievement {
 	public SocialManagerKeys keys;
 
 	public Achievement(string keyAndroid, string keyiTunes, AchievementsType type, int total) {
-		keys = new SocialManagerKeys(keyAndroid, keyiTunes);
+		keys = new SocialManagerKeys(keyAndroid);
 		this.type = type;
 		this.total = total;
 	}

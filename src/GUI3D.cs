@@ -13,10 +13,6 @@ public class GUI3D : MonoBehaviour {
 		OnGui3DRefresh();
 	}
 
-	public void Refresh() {
-		OnGui3DRefresh();
-	}
-
 	protected virtual void Init(GUI3DScreenParameters parameters) {
 	}
 

@@ -37,7 +37,7 @@ public class GUI3DManager : MonoBehaviorSingleton<GUI3DManager> {
 	public void RefreshCurrent() {
 		GUI3D gui = current != null ? GetActiveGUI(current[0]) : null;
 		if(gui != null) {
-			gui.Refresh();
+			gui.Show(false, null);
 		}
 	}
 

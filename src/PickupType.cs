@@ -12,7 +12,5 @@ public enum PickupType {
 	AlienAir,
 	AlienRobusto,
 	PowerUp,
-	SpecialItem1,
-	SpecialItem2,
-	SpecialItem3
+	SpecialItem1
 }

@@ -1,12 +1,10 @@
 /// <summary>
-/// The platform keys of one achievement.
+/// The platform key of one achievement.
 /// </summary>
 public class SocialManagerKeys {
 	public string androidKey;
-	public string iTunesKey;
 
-	public SocialManagerKeys(string androidKey, string iTunesKey) {
+	public SocialManagerKeys(string androidKey) {
 		this.androidKey = androidKey;
-		this.iTunesKey = iTunesKey;
 	}
 }

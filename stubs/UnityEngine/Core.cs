@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: objects, components, the scene hierarchy, lifecycle messages, coroutines,
+// Stand-in for the Unity engine: objects, components, the scene hierarchy, lifecycle messages,
 // Instantiate/Destroy and the host's frame step (Engine).
 using System;
 using System.Collections;
@@ -67,15 +67,11 @@ namespace UnityEngine {
 		}
 
 		public static T Instantiate<T>(T original) where T : Object {
-			return (T) Engine.Clone(original, null, false, Vector3.zero, Quaternion.identity);
+			return (T) Engine.Clone(original, null);
 		}
 
 		public static T Instantiate<T>(T original, Transform parent) where T : Object {
-			return (T) Engine.Clone(original, parent, false, Vector3.zero, Quaternion.identity);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
-			return (T) Engine.Clone(original, null, true, position, rotation);
+			return (T) Engine.Clone(original, parent);
 		}
 
 		public static void Destroy(Object obj) {
@@ -133,10 +129,6 @@ namespace UnityEngine {
 		internal Transform trans;
 		bool active = true;
 		public int layer;
-		public string tag = "Untagged";
-
-		public GameObject() : this("New Game Object") {
-		}
 
 		public GameObject(string name) {
 			this.name = name;
@@ -147,7 +139,6 @@ namespace UnityEngine {
 		}
 
 		public Transform transform { get { return trans; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 
 		public bool activeInHierarchy {
@@ -165,7 +156,6 @@ namespace UnityEngine {
 		internal void CopyStateFrom(GameObject src) {
 			active = src.active;
 			layer = src.layer;
-			tag = src.tag;
 		}
 
 		public T AddComponent<T>() where T : Component {
@@ -211,11 +201,7 @@ namespace UnityEngine {
 		}
 
 		public T GetComponentInChildren<T>() {
-			return GetComponentInChildren<T>(false);
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive) {
-			T[] found = GetComponentsInChildren<T>(includeInactive);
+			T[] found = GetComponentsInChildren<T>(false);
 			return found.Length > 0 ? found[0] : default(T);
 		}
 
@@ -242,24 +228,6 @@ namespace UnityEngine {
 				Collect(child.go, includeInactive, found);
 			}
 		}
-
-		public T GetComponentInParent<T>() {
-			for(Transform t = trans; !ReferenceEquals(t, null); t = t.parentT) {
-				T found = t.go.GetComponent<T>();
-				if(found != null) {
-					return found;
-				}
-			}
-			return default(T);
-		}
-
-		public void SendMessage(string methodName) {
-			foreach(Component c in components.ToArray()) {
-				if(c is MonoBehaviour) {
-					Engine.Send(c, methodName);
-				}
-			}
-		}
 	}
 
 	public class Component : Object {
@@ -267,16 +235,9 @@ namespace UnityEngine {
 
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.trans; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 	}
 
 	public class Behaviour : Component {
@@ -293,52 +254,12 @@ namespace UnityEngine {
 				}
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return m_Enabled && go.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour {
-
-		public Coroutine StartCoroutine(IEnumerator routine) {
-			return Engine.StartCoroutine(this, routine);
-		}
-
-		public void StopCoroutine(Coroutine routine) {
-			if(routine != null) {
-				routine.done = true;
-			}
-		}
-
-		public void StopAllCoroutines() {
-			foreach(Coroutine c in Engine.routines) {
-				if(c.owner == this) {
-					c.done = true;
-				}
-			}
-		}
-
-		public void Invoke(string methodName, float time) {
-			Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.timeAsDouble + time });
-		}
-
-		public void CancelInvoke() {
-			Engine.invokes.RemoveAll(i => i.owner == this);
-		}
-
-		public void CancelInvoke(string methodName) {
-			Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-		}
-
-		public bool IsInvoking() {
-			return Engine.invokes.Exists(i => i.owner == this);
-		}
-
-		public bool IsInvoking(string methodName) {
-			return Engine.invokes.Exists(i => i.owner == this && i.method == methodName);
-		}
 	}
 
-	public class Transform : Component, IEnumerable {
+	public class Transform : Component {
 		internal Transform parentT;
 		internal List<Transform> children = new List<Transform>();
 		Vector3 localPos;
@@ -348,18 +269,8 @@ namespace UnityEngine {
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
 		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-		public Transform parent { get { return parentT; } set { SetParent(value); } }
+		public Transform parent { get { return parentT; } }
 		public int childCount { get { return children.Count; } }
-
-		public Transform root {
-			get {
-				Transform t = this;
-				while(!ReferenceEquals(t.parentT, null)) {
-					t = t.parentT;
-				}
-				return t;
-			}
-		}
 
 		public Vector3 position {
 			get { return ReferenceEquals(parentT, null) ? localPos : parentT.TransformPoint(localPos); }
@@ -376,10 +287,7 @@ namespace UnityEngine {
 		}
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Transform GetChild(int index) {
 			return children[index];
@@ -474,10 +382,6 @@ namespace UnityEngine {
 			}
 			return t;
 		}
-
-		public IEnumerator GetEnumerator() {
-			return children.ToArray().GetEnumerator();
-		}
 	}
 
 	public class RectTransform : Transform {
@@ -487,49 +391,10 @@ namespace UnityEngine {
 		}
 	}
 
-	public class YieldInstruction {
-	}
-
-	public class WaitForSeconds : YieldInstruction {
-		internal float seconds;
-
-		public WaitForSeconds(float seconds) {
-			this.seconds = seconds;
-		}
-	}
-
-	public class WaitForSecondsRealtime : YieldInstruction {
-		internal float seconds;
-
-		public WaitForSecondsRealtime(float time) {
-			seconds = time;
-		}
-	}
-
-	public class WaitForEndOfFrame : YieldInstruction {
-	}
-
-	public class Coroutine : YieldInstruction {
-		internal MonoBehaviour owner;
-		internal IEnumerator routine;
-		internal Coroutine waitFor;
-		internal int frame;
-		internal double until, realUntil;
-		internal bool done;
-	}
-
 	// The host's side of the engine: frame step, reset and scene look-up.
 	public static class Engine {
 		internal static List<GameObject> objects = new List<GameObject>();
-		internal static List<Coroutine> routines = new List<Coroutine>();
-		internal static List<Invocation> invokes = new List<Invocation>();
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
-
-		internal class Invocation {
-			public MonoBehaviour owner;
-			public string method;
-			public double at;
-		}
 
 		public static void Step(float dt) {
 			Time.Advance(dt);
@@ -544,10 +409,7 @@ namespace UnityEngine {
 			foreach(Behaviour b in all) {
 				if(b.running && !b.started) {
 					b.started = true;
-					IEnumerator e = Send(b, "Start") as IEnumerator;
-					if(e != null) {
-						StartCoroutine((MonoBehaviour) b, e);
-					}
+					Send(b, "Start");
 				}
 			}
 			foreach(Behaviour b in all) {
@@ -555,18 +417,6 @@ namespace UnityEngine {
 					Send(b, "Update");
 				}
 			}
-			foreach(Invocation i in invokes.ToArray()) {
-				if(i.at <= Time.timeAsDouble && invokes.Remove(i) && i.owner) {
-					Send(i.owner, i.method);
-				}
-			}
-			foreach(Coroutine c in routines.ToArray()) {
-				if(!c.done && c.frame < Time.frameCount && (c.waitFor == null || c.waitFor.done)
-					&& Time.timeAsDouble >= c.until && Time.unscaledTimeAsDouble >= c.realUntil) {
-					Resume(c);
-				}
-			}
-			routines.RemoveAll(c => c.done);
 			foreach(Behaviour b in all) {
 				if(b.running && b.started) {
 					Send(b, "LateUpdate");
@@ -583,8 +433,6 @@ namespace UnityEngine {
 				}
 			}
 			objects.Clear();
-			routines.Clear();
-			invokes.Clear();
 			Time.Reset();
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Input.EndFrame();
@@ -615,16 +463,15 @@ namespace UnityEngine {
 			return null;
 		}
 
-		internal static object Send(Component target, string message) {
+		internal static void Send(Component target, string message) {
 			MethodInfo m = FindMethod(target.GetType(), message);
 			if(m == null) {
-				return null;
+				return;
 			}
 			try {
-				return m.Invoke(target, null);
+				m.Invoke(target, null);
 			} catch(TargetInvocationException e) {
 				Debug.LogException(e.InnerException);
-				return null;
 			}
 		}
 
@@ -656,9 +503,6 @@ namespace UnityEngine {
 				Send(b, "OnEnable");
 			} else if(!want && b.running) {
 				b.running = false;
-				if(!b.go.activeInHierarchy) {
-					routines.ForEach(r => r.done |= r.owner == b);
-				}
 				Send(b, "OnDisable");
 			}
 		}
@@ -720,48 +564,7 @@ namespace UnityEngine {
 			c.go.components.Remove(c);
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine) {
-			Coroutine c = new Coroutine { owner = owner, routine = routine };
-			if(!owner.go.activeInHierarchy) {
-				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
-			}
-			routines.Add(c);
-			Resume(c);
-			return c;
-		}
-
-		static void Resume(Coroutine c) {
-			if(!c.owner || !c.owner.go.activeInHierarchy) {
-				c.done = true;
-				return;
-			}
-			bool more;
-			try {
-				more = c.routine.MoveNext();
-			} catch(Exception e) {
-				Debug.LogException(e);
-				more = false;
-			}
-			if(!more) {
-				c.done = true;
-				return;
-			}
-			object y = c.routine.Current;
-			c.frame = Time.frameCount;
-			c.waitFor = null;
-			c.until = c.realUntil = 0;
-			if(y is WaitForSeconds) {
-				c.until = Time.timeAsDouble + ((WaitForSeconds) y).seconds;
-			} else if(y is WaitForSecondsRealtime) {
-				c.realUntil = Time.unscaledTimeAsDouble + ((WaitForSecondsRealtime) y).seconds;
-			} else if(y is Coroutine) {
-				c.waitFor = (Coroutine) y;
-			} else if(y is IEnumerator) {
-				c.waitFor = StartCoroutine(c.owner, (IEnumerator) y);
-			}
-		}
-
-		internal static Object Clone(Object original, Transform parent, bool setPose, Vector3 position, Quaternion rotation) {
+		internal static Object Clone(Object original, Transform parent) {
 			GameObject src = original as GameObject;
 			if(original is Component) {
 				src = ((Component) original).go;
@@ -779,9 +582,9 @@ namespace UnityEngine {
 					CopyFields(pair.Key, pair.Value, map);
 				}
 			}
-			if(setPose || ReferenceEquals(parent, null)) {
-				copy.trans.position = setPose ? position : src.trans.position;
-				copy.trans.rotation = setPose ? rotation : src.trans.rotation;
+			if(ReferenceEquals(parent, null)) {
+				copy.trans.position = src.trans.position;
+				copy.trans.rotation = src.trans.rotation;
 			}
 			RefreshTree(copy);
 			return map[original];

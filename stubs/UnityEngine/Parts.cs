@@ -1,7 +1,6 @@
-// Stand-in for the Unity engine: art placeholders (materials, textures, sprites, renderers, particles),
+// Stand-in for the Unity engine: art placeholders (materials, textures, sprites, renderers),
 // the animator (records what it is told), rigidbodies, box colliders and Physics.Raycast.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine {
 
@@ -17,15 +16,6 @@ namespace UnityEngine {
 		}
 	}
 
-	public class Texture2D : Texture {
-		public int width, height;
-
-		public Texture2D(int width, int height) {
-			this.width = width;
-			this.height = height;
-		}
-	}
-
 	public class Sprite : Object {
 	}
 
@@ -33,56 +23,19 @@ namespace UnityEngine {
 	}
 
 	public class Renderer : Component {
-		public bool enabled = true;
-		public Material material;
-	}
-
-	public class ParticleSystem : Component {
-		public bool isPlaying { get; private set; }
-
-		public void Play() {
-			isPlaying = true;
-		}
-
-		public void Stop() {
-			isPlaying = false;
-		}
 	}
 
 	public enum AnimatorUpdateMode {
-		Normal, AnimatePhysics, UnscaledTime
+		UnscaledTime
 	}
 
 	public class Animator : Behaviour {
 		public RuntimeAnimatorController runtimeAnimatorController;
 		public AnimatorUpdateMode updateMode;
-		public string lastTrigger, lastState;
-		Dictionary<string, object> parameters = new Dictionary<string, object>();
+		public string lastTrigger;
 
 		public void SetTrigger(string name) {
 			lastTrigger = name;
-		}
-
-		public void Play(string stateName) {
-			lastState = stateName;
-		}
-
-		public void SetBool(string name, bool value) {
-			parameters[name] = value;
-		}
-
-		public bool GetBool(string name) {
-			object v;
-			return parameters.TryGetValue(name, out v) && v is bool && (bool) v;
-		}
-
-		public void SetInteger(string name, int value) {
-			parameters[name] = value;
-		}
-
-		public int GetInteger(string name) {
-			object v;
-			return parameters.TryGetValue(name, out v) && v is int ? (int) v : 0;
 		}
 	}
 
@@ -97,14 +50,10 @@ namespace UnityEngine {
 
 	public class BoxCollider : Collider {
 		public Vector3 size = Vector3.one;
-		public Vector3 center;
 	}
 
 	public struct RaycastHit {
 		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
-		public Collider collider { get; internal set; }
-		public Transform transform { get { return collider ? collider.transform : null; } }
 	}
 
 	public static class Physics {
@@ -115,7 +64,7 @@ namespace UnityEngine {
 			return Raycast(origin, direction, out hit, maxDistance, layerMask);
 		}
 
-		// Boxes are axis-aligned: size and center scaled by the lossy scale, around the transform's position.
+		// Boxes are axis-aligned: size scaled by the lossy scale, around the transform's position.
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) {
 			hitInfo = new RaycastHit();
 			Vector3 dir = direction.normalized;
@@ -125,7 +74,7 @@ namespace UnityEngine {
 					continue;
 				}
 				Vector3 scale = box.transform.lossyScale;
-				Vector3 c = box.transform.position + Vector3.Scale(box.center, scale);
+				Vector3 c = box.transform.position;
 				Vector3 half = Vector3.Scale(box.size, scale) * 0.5f;
 				float near = float.NegativeInfinity, far = float.PositiveInfinity;
 				if(!Slab(origin.x, dir.x, c.x, Math.Abs(half.x), ref near, ref far) || !Slab(origin.y, dir.y, c.y, Math.Abs(half.y), ref near, ref far)
@@ -134,8 +83,6 @@ namespace UnityEngine {
 				}
 				best = near;
 				hitInfo.point = origin + dir * near;
-				hitInfo.distance = near;
-				hitInfo.collider = box;
 			}
 			return !float.IsPositiveInfinity(best);
 		}

@@ -39,14 +39,6 @@ namespace UnityEngine.Events {
 			calls.Add(call);
 		}
 
-		public void RemoveListener(UnityAction<T0> call) {
-			calls.RemoveAll(c => c.Equals(call));
-		}
-
-		public void RemoveAllListeners() {
-			calls.Clear();
-		}
-
 		public void Invoke(T0 arg0) {
 			foreach(UnityAction<T0> call in calls.ToArray()) {
 				call(arg0);
@@ -58,7 +50,7 @@ namespace UnityEngine.Events {
 namespace UnityEngine.UI {
 
 	public struct SpriteState {
-		public Sprite highlightedSprite, pressedSprite, selectedSprite, disabledSprite;
+		public Sprite disabledSprite;
 	}
 
 	public class Graphic : MonoBehaviour {
@@ -72,10 +64,6 @@ namespace UnityEngine.UI {
 
 	public class RawImage : Graphic {
 		public Texture texture;
-	}
-
-	public class Text : Graphic {
-		public string text = "";
 	}
 
 	public class Shadow : MonoBehaviour {
@@ -103,24 +91,23 @@ namespace UnityEngine.UI {
 	public class Button : Selectable {
 		ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-		public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+		public ButtonClickedEvent onClick { get { return m_OnClick; } }
 
 		public class ButtonClickedEvent : UnityEvent {
 		}
 	}
 
 	public class Slider : Selectable {
-		public float minValue = 0f, maxValue = 1f;
 		[SerializeField]
 		float m_Value;
 		SliderEvent m_OnValueChanged = new SliderEvent();
 
-		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+		public SliderEvent onValueChanged { get { return m_OnValueChanged; } }
 
 		public float value {
 			get { return m_Value; }
 			set {
-				float v = Mathf.Clamp(value, minValue, maxValue);
+				float v = Mathf.Clamp01(value);
 				if(v != m_Value) {
 					m_Value = v;
 					m_OnValueChanged.Invoke(v);

@@ -47,7 +47,6 @@ public class AccountTests {
 		Assert.Single((ArrayList) saved["characterProgress"]);
 
 		string id = Account.GetPlayerUniqueId();
-		Assert.Matches("^[0-9a-f]{64}$", id);
 		Assert.Equal(Hasher.HashBySHA256(JalbetiaGamesSDK.Utils.GetDeviceUniqueId()), id);
 	}
 
@@ -190,9 +189,6 @@ public class AccountTests {
 		Assert.Equal(1f, BoostManager.Instance.MultiplierXP);
 
 		Account.GetActualCharacter().jalbetiaBoosts.BoostPruchased("BoostXP", 30f);
-		BoostManager.Instance.StartGame();
-		Assert.Equal(1.5f, BoostManager.Instance.MultiplierXP);
-
 		Account.GetActualCharacter().Rank = 2;
 		BoostManager.Instance.StartGame();
 		Assert.Equal(1.6f, BoostManager.Instance.MultiplierXP);

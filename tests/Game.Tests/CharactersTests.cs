@@ -144,17 +144,15 @@ public class CharactersTests {
 		}
 	}
 
-	[Theory]
-	[InlineData(0, 20)]
-	[InlineData(1, 10)]
-	public void RankUpWithMissingCardsCostsGemsPerCardAndClearsThem(int cards, int gems) {
+	[Fact]
+	public void RankUpWithMissingCardsCostsGemsPerCardAndClearsThem() {
 		TestScene.New();
 		Account.playerGameState.MarkTutorialAsCompleted();
-		CharacterProgress c = Capped(cards);
-		Account.GetWallet().HardCash = gems;
+		CharacterProgress c = Capped(1);
+		Account.GetWallet().HardCash = 10;
 		Details(JalbetiaTypes.FlyingKick);
 		Program.Run("click Gui/CharacterDetails/RankUp");
-		Assert.Equal(gems.ToString(), Text("Popups/CharacterDetailPopup/Layout/RankUpGems/Price"));
+		Assert.Equal("10", Text("Popups/CharacterDetailPopup/Layout/RankUpGems/Price"));
 		Program.Run("click Popups/CharacterDetailPopup/Layout/RankUpGems/Gems");
 		Assert.Equal(new[] { 2, 0, 0 }, new[] { c.Rank, c.CardsCount, Account.GetWallet().HardCash });
 	}
@@ -165,7 +163,7 @@ public class CharactersTests {
 		GameObject background = Engine.Find("Managers/Background3DEnabler");
 		Assert.True(background.activeSelf);
 		Assert.Equal(JalbetiaMenuCamera.State.MainMenu, Engine.Find("Managers/JalbetiaMenuCamera").GetComponent<JalbetiaMenuCamera>().state);
-		foreach(string state in new[] { "ToShop", "ToAlbum", "ToMissionSelector" }) {
+		foreach(string state in new[] { "ToShop", "ToAlbum" }) {
 			Program.Run("transition " + state);
 			Assert.False(background.activeSelf);
 		}

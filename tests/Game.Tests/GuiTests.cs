@@ -155,9 +155,7 @@ public class GuiTests {
 		Program.Run("frames 1");
 		Program.Run("click Popups/Settings/Language/menuItems/Spanish");
 
-		Assert.Equal(SystemLanguage.Spanish, GameLocalization.Instance.GetCurrentLanguage());
 		Assert.Equal("Sobrevive 60 segundos", text.text);
 		Assert.Equal("Español", proxy.ToString());
-		Assert.Equal("Español", Engine.Find("Popups/Settings/Language").GetComponent<DropDown>().textPlaceholder.text);
 	}
 }

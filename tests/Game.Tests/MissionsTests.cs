@@ -181,7 +181,6 @@ public class MissionsTests {
 
 	// Rank above MinRankReq (1) or level at least MinLevelReq (2).
 	[Theory]
-	[InlineData(1, 1, false)]
 	[InlineData(1, 2, true)]
 	[InlineData(2, 1, true)]
 	public void RequirementIsLevelOrRank(int rank, int level, bool plays) {

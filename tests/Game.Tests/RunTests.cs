@@ -119,6 +119,8 @@ public class RunTests {
 		Go("move 0 0 225", "tap", "frames 12");
 		Assert.Equal(1, ScoreManager.Instance.GetCollectedCountMonssis());
 		Assert.False(Engine.Find("Level/Alien").activeSelf);
+		GameLogic.Instance.ShowResultsScreen();
+		Assert.True(ExperienceManager.Instance.xpMonsiDetail >= 50);
 
 		GameLogic.Instance.ResetGame();
 		Assert.True(Engine.Find("Level/PickUps/SpecialItem").activeSelf);
@@ -272,6 +274,7 @@ public class RunTests {
 		Assert.Equal(BossGameManager.State.Win, BossGameManager.Instance.CurrentState);
 		Assert.Equal(GameLogic.GameState.Results, GameLogic.Instance.CurrentState);
 		Assert.True(Engine.Find("Gui/Results").activeSelf);
+		Assert.Equal("Boss defeated!", Engine.Find("Gui/Results/titleObjectiveText").GetComponent<GUI3DText>().text);
 		Assert.True(MissionManager.Instance.primaryObjectCompleted);
 		Assert.True(PlayerAccount.Instance.GetMissionPrimaryObjectiveState(1, 2));
 	}

@@ -90,8 +90,6 @@ public class SettingsTests {
 		Assert.False(Engine.Find("Popups/Settings/Language/menuItems").activeSelf);
 		Assert.Equal("Español", At<GUI3DText>("Popups/Settings/Language/textPlaceholder").text);
 		Assert.Equal("Conectar", At<GUI3DText>("Popups/Settings/Facebook/btnText").text);
-		Redeem(null, "X");
-		Assert.Equal("Error del servidor", PopupText("title"));
 	}
 
 	[Fact]

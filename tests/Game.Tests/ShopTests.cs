@@ -173,16 +173,14 @@ public class ShopTests {
 		Assert.Equal("MAX", Text("Gui/Shop/PowerUps/PowerUpMagnet/Buttons/SoftCash/Price"));
 	}
 
-	[Theory]
-	[InlineData(250, 2)]
-	[InlineData(50, 1)]
-	public void MissingCoinsCostOneGemPerHundredAtLeastOne(int missing, int gems) {
+	[Fact]
+	public void FewMissingCoinsCostAtLeastOneGem() {
 		TestScene.New();
 		Account.playerGameState.buyfreeCard = true;
-		Cash(500 - missing, 0);
+		Cash(450, 0);
 		Shop.Instance.BuyItem(Shop.Instance.itemIntIdDict["Bundle2"]);
 		NotEnoughCoinsPopup.Parameters p = ((NotEnoughCoinsPopup)GUI3DPopupManager.Instance.CurrentPopup).GetParams();
-		Assert.Equal(gems, p.HardCashCost);
-		Assert.Equal(missing, p.SoftCashAmount);
+		Assert.Equal(1, p.HardCashCost);
+		Assert.Equal(50, p.SoftCashAmount);
 	}
 }

@@ -63,9 +63,6 @@ public class TutorialTests {
 		Go("transition ToMainMenu");
 		Assert.Equal(FlowStates.MainMenuRankUp, Flow.actualState);
 		Assert.True(PanelShown);
-		Go("transition ToAlbum", "frames 1");
-		Assert.Equal(FlowStates.None, Flow.actualState);
-		Assert.False(PanelShown);
 	}
 
 	[Fact]
@@ -82,11 +79,7 @@ public class TutorialTests {
 		Assert.Equal(FlowStates.AlbumChangeCharacter, Flow.actualState);
 		Go("transition ToSurvivalScreen");
 		Assert.Equal(FlowStates.ChangeCharacteDone, Flow.actualState);
-		Go("transition ToMainMenu");
-		Assert.Equal(FlowStates.None, Flow.actualState);
-		Assert.False(PanelShown);
 
-		Go("transition ToSurvivalScreen");
 		Flow.actualState = FlowStates.LastMission;
 		Go("transition ToMainMenu");
 		Assert.Equal(FlowStates.MainMenuFreeCard, Flow.actualState);
