@@ -3,14 +3,9 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 
 public class AfterRunTests {
-
-	static void Go(params string[] commands) {
-		foreach(string c in commands) {
-			Program.Run(c);
-		}
-	}
 
 	static string Text(string path) {
 		return Engine.Find(path).GetComponent<GUI3DText>().text;

@@ -2,14 +2,9 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 public class RunTests {
-
-	static void Go(params string[] commands) {
-		foreach(string c in commands) {
-			Program.Run(c);
-		}
-	}
 
 	static Vector3 PlayerAt {
 		get { return CharHelper.GetPlayerTransform().position; }

@@ -18,6 +18,13 @@ public static class TestScene {
 		return Scene.Build();
 	}
 
+	// Host commands, as typed.
+	public static void Go(params string[] commands) {
+		foreach(string c in commands) {
+			Program.Run(c);
+		}
+	}
+
 	public static void Frames(int n) {
 		Program.Frames(n);
 	}

@@ -1,14 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 
 public class TutorialTests {
-
-	static void Go(params string[] commands) {
-		foreach(string c in commands) {
-			Program.Run(c);
-		}
-	}
 
 	static FlowTutorialManager Flow {
 		get { return FlowTutorialManager.Instance; }
