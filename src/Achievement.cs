@@ -1,4 +1,5 @@
-using System;
+using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// One achievement: its progress against the list's total and the rule of its type.
@@ -62,39 +63,23 @@ public class Achievement {
 	/// The total is the rarity to own (0 Normal, 1 Rare, ...).
 	/// </summary>
 	public void CheckCardRarity() {
-		int best = 0;
-		foreach(CharacterProgress character in PlayerAccount.Instance.characterProgress.Values) {
-			best = Math.Max(best, (int)character.jalbetiaDefinition.rarity);
-		}
-		Reach(best);
+		Reach(Characters.Select(c => (int)c.jalbetiaDefinition.rarity).DefaultIfEmpty(0).Max());
 	}
 
 	public void CheckCharacterFinished() {
-		int count = 0;
-		foreach(CharacterProgress character in PlayerAccount.Instance.characterProgress.Values) {
-			if(character.CharacterFinished) {
-				count++;
-			}
-		}
-		Reach(count);
+		Reach(Characters.Count(c => c.CharacterFinished));
 	}
 
 	public void CheckJalbetiaCapped() {
-		int count = 0;
-		foreach(CharacterProgress character in PlayerAccount.Instance.characterProgress.Values) {
-			if(character.IsCapped) {
-				count++;
-			}
-		}
-		Reach(count);
+		Reach(Characters.Count(c => c.IsCapped));
 	}
 
 	public void CheckJalbetiaRank() {
-		int best = 0;
-		foreach(CharacterProgress character in PlayerAccount.Instance.characterProgress.Values) {
-			best = Math.Max(best, character.Rank);
-		}
-		Reach(best);
+		Reach(Characters.Select(c => c.Rank).DefaultIfEmpty(0).Max());
+	}
+
+	static IEnumerable<CharacterProgress> Characters {
+		get { return PlayerAccount.Instance.characterProgress.Values; }
 	}
 
 	void Reach(int value) {
