@@ -40,20 +40,16 @@ public static class Program {
 				Frames(1);
 				break;
 			case "click":
-				Button b = Get(arg).GetComponent<Button>();
-				if(b == null) {
-					throw new Exception("no button at " + arg);
-				}
-				b.onClick.Invoke();
-				Frames(1);
+				Click(Get(arg).GetComponent<Button>(), arg);
 				break;
 			case "close":
 				GUI3DPopup popup = GUI3DPopupManager.Instance.CurrentPopup;
 				if(popup == null) {
 					throw new Exception("no popup open");
 				}
-				popup.Close((PopupResult) Enum.Parse(typeof(PopupResult), arg, true));
-				Frames(1);
+				// The popup's own buttons answer: Ok/Yes its OkButton, No/Cancel its CloseButton.
+				Button answer = (PopupResult) Enum.Parse(typeof(PopupResult), arg, true) == PopupResult.Yes ? popup.OkButton : popup.CloseButton;
+				Click(answer, popup.name + "/" + (answer ? answer.name : arg));
 				break;
 			case "key":
 				Input.PressKey((KeyCode) Enum.Parse(typeof(KeyCode), arg, true));
@@ -109,6 +105,18 @@ public static class Program {
 				break;
 		}
 		return true;
+	}
+
+	// A player can press only a button that is shown and not locked.
+	static void Click(Button b, string path) {
+		if(b == null) {
+			throw new Exception("no button at " + path);
+		}
+		if(!b.gameObject.activeInHierarchy || !b.interactable) {
+			throw new Exception("button " + path + (b.interactable ? " is hidden" : " is locked"));
+		}
+		b.onClick.Invoke();
+		Frames(1);
 	}
 
 	public static void Frames(int n) {

@@ -22,6 +22,9 @@ public partial class Scene {
 		screen.screenLayout = Layouts(results, "screenLayout", "Mission", "NextMission", "NextLocation", "GoToMainMenuMission", "IdleMission", "Survival", "GoToMainMenuSurvival", "IdleSurvival", "Tutorial");
 		screen.softCashLayout = Layouts(results, "softCashLayout", "Big", "Small");
 		screen.MainMenuBtn = AddChild(results, "MainMenuBtn", typeof(Button)).GetComponent<Button>();
+		// The next-mission and next-location buttons stand in the layouts of their names.
+		screen.NextMissionBtn = AddChild(screen.screenLayout.transform.Find("NextMission").gameObject, "NextMissionBtn", typeof(Button)).GetComponent<Button>();
+		screen.NextLocationBtn = AddChild(screen.screenLayout.transform.Find("NextLocation").gameObject, "NextLocationBtn", typeof(Button)).GetComponent<Button>();
 		screen.characterLvlText = AddChild(results, "characterLvlText", typeof(GUI3DText), typeof(GUI3DGenericTransition)).GetComponent<GUI3DText>();
 		screen.objective = AddChild(results, "objective");
 		RewardsPanel rewards = AddChild(screen.objective, "rewards", typeof(RewardsPanel)).GetComponent<RewardsPanel>();
@@ -58,7 +61,9 @@ public partial class Scene {
 
 		GameObject purchaseRevive = Engine.Find("Popups/PurchaseRevive");
 		UnityEngine.Object.Destroy(purchaseRevive.GetComponent<GUI3DPopup>());
-		purchaseRevive.AddComponent<PurchaseRevive>();
+		// Its Yes comes only from a paid or watched revive: it has no accept button of its own.
+		purchaseRevive.AddComponent<PurchaseRevive>().OkButton = AddChild(purchaseRevive, "OkButton", typeof(Button)).GetComponent<Button>();
+		Engine.Find("Popups/PurchaseRevive/OkButton").SetActive(false);
 
 		// The rate popup: its OkButton rates, its noThanksButton stops asking.
 		GameObject rate = Engine.Find("Popups/RatePopUp");

@@ -74,7 +74,9 @@ public partial class Scene {
 		details.selectJalbetia = select.GetComponent<SelectPrincipalJalbetia>();
 		details.selectJalbetia.btn = select.GetComponent<Button>();
 		details.selectJalbetia.selectedImage = AddChild(select, "Selected", typeof(Image)).GetComponent<Image>();
-		details.rankUpBtn = AddChild(screen, "RankUp", typeof(Button)).GetComponent<Button>();
+		// The rank-up button stands in the layout's RankUp child: a rank-4 character (MaxRank) has none.
+		details.layout = AddChild(screen, "Layout", typeof(GUI3DLayout)).GetComponent<GUI3DLayout>();
+		details.rankUpBtn = AddChild(AddChild(details.layout.gameObject, "RankUp"), "RankUp", typeof(Button)).GetComponent<Button>();
 		details.rankUpBtn.gameObject.AddComponent<OscillateRotation>().enabled = false;
 		details.rankUpBtn.gameObject.AddComponent<OscillateScale>().enabled = false;
 		details.backBtn = AddChild(screen, "Back", typeof(Button)).GetComponent<Button>();
@@ -83,8 +85,6 @@ public partial class Scene {
 			details.rangeStars[i] = AddChild(screen, "Star" + (i + 1));
 			details.rangeStars[i].SetActive(false);
 		}
-		details.layout = AddChild(screen, "Layout", typeof(GUI3DLayout)).GetComponent<GUI3DLayout>();
-		AddChild(details.layout.gameObject, "RankUp");
 		AddChild(details.layout.gameObject, "MaxRank");
 		// The tutorial's context on this screen locks these two buttons.
 		CharacterDetailsTutorialContext context = screen.GetComponent<CharacterDetailsTutorialContext>() ?? screen.AddComponent<CharacterDetailsTutorialContext>();

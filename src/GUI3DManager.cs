@@ -52,7 +52,8 @@ public class GUI3DManager : MonoBehaviorSingleton<GUI3DManager> {
 			parameters = history[history.Count - 1].Value;
 			history.RemoveAt(history.Count - 1);
 		} else {
-			if(!GetTransitions().TryGetValue(transitionName, out screens)) {
+			// The "anew" line of the table is not a transition.
+			if(transitionName == "anew" || !GetTransitions().TryGetValue(transitionName, out screens)) {
 				Debug.LogWarning("No transition " + transitionName);
 				return;
 			}

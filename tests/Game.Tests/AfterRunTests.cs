@@ -99,8 +99,8 @@ public class AfterRunTests {
 		Die(0, 5.5f);
 		PlayerAccount.Instance.playerSettings.ReviveByWatchAdCount = 3;
 		PlayerAccount.Instance.playerSettings.LastReviveByWatchAdDate = DateTime.Now.AddMinutes(-10);
-		Go("click Gui/Revive/reviveBtn", "click Popups/PurchaseRevive/watchVideoBtn");
-		Assert.False(Engine.Find("Popups/PurchaseRevive/watchVideoBtn").GetComponent<Button>().interactable);
+		Go("click Gui/Revive/reviveBtn");
+		Assert.Throws<Exception>(() => Go("click Popups/PurchaseRevive/watchVideoBtn"));
 		Assert.StartsWith("20 ", Text("Popups/PurchaseRevive/watchVideoWaitTxt"));
 		Assert.Equal(GameLogic.GameState.Dead, GameLogic.Instance.CurrentState);
 
@@ -193,11 +193,14 @@ public class AfterRunTests {
 		Assert.Equal(0, LivesManager.Instance.ActualLives);
 		Assert.Equal(GameLogic.GameState.InGame, GameLogic.Instance.CurrentState);
 
-		Die(1);
-		Go("click Gui/Revive/noBtn", "click Gui/Results/NextMissionBtn");
+		Die(0);
+		PlayerAccount.Instance.playerGameState.firstMissionWon = true;
+		Go("click Gui/Revive/noBtn", "click Gui/Results/screenLayout/NextMission/NextMissionBtn");
 		Assert.True(Engine.Find("Gui/MissionSelector").activeSelf);
-		Die(1);
-		Go("click Gui/Revive/noBtn", "click Gui/Results/NextLocationBtn");
+		// Mission 2 (survive 20 s) opens the next location.
+		Die(2, 21);
+		PlayerAccount.Instance.playerGameState.changeCharacter = true;
+		Go("click Gui/Revive/noBtn", "click Gui/Results/screenLayout/NextLocation/NextLocationBtn");
 		Assert.True(Engine.Find("Gui/LocationSelector").activeSelf);
 	}
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -77,7 +78,7 @@ public class CharactersTests {
 		Assert.True(Engine.Find("Gui/CharacterDetails/Star2").activeSelf);
 		Assert.False(Engine.Find("Gui/CharacterDetails/Star3").activeSelf);
 		Assert.Equal("RankUp", Engine.Find("Gui/CharacterDetails/Layout").GetComponent<GUI3DLayout>().CurrentLayout);
-		Program.Run("click Gui/CharacterDetails/RankUp");
+		Program.Run("click Gui/CharacterDetails/Layout/RankUp/RankUp");
 		Assert.Equal("ErrorPopup", GUI3DPopupManager.Instance.CurrentPopup.name);
 
 		TestScene.New();
@@ -85,6 +86,7 @@ public class CharactersTests {
 		Account.GetActualCharacter().Rank = 4;
 		Details(JalbetiaTypes.FlyingKick);
 		Assert.Equal("MaxRank", Engine.Find("Gui/CharacterDetails/Layout").GetComponent<GUI3DLayout>().CurrentLayout);
+		Assert.Throws<Exception>(() => Program.Run("click Gui/CharacterDetails/Layout/RankUp/RankUp"));
 	}
 
 	[Fact]
@@ -109,7 +111,7 @@ public class CharactersTests {
 		CharacterProgress c = Capped(3);
 		Details(JalbetiaTypes.FlyingKick);
 		Details(JalbetiaTypes.FlyingKick);
-		Program.Run("click Gui/CharacterDetails/RankUp");
+		Program.Run("click Gui/CharacterDetails/Layout/RankUp/RankUp");
 		Program.Run("click Popups/CharacterDetailPopup/Layout/RankUpCoins/Coins");
 		Assert.Equal("NotEnoughCoins", GUI3DPopupManager.Instance.CurrentPopup.name);
 		Program.Run("close Cancel");
@@ -151,7 +153,7 @@ public class CharactersTests {
 		CharacterProgress c = Capped(1);
 		Account.GetWallet().HardCash = 10;
 		Details(JalbetiaTypes.FlyingKick);
-		Program.Run("click Gui/CharacterDetails/RankUp");
+		Program.Run("click Gui/CharacterDetails/Layout/RankUp/RankUp");
 		Assert.Equal("10", Text("Popups/CharacterDetailPopup/Layout/RankUpGems/Price"));
 		Program.Run("click Popups/CharacterDetailPopup/Layout/RankUpGems/Gems");
 		Assert.Equal(new[] { 2, 0, 0 }, new[] { c.Rank, c.CardsCount, Account.GetWallet().HardCash });

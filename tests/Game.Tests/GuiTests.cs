@@ -92,23 +92,23 @@ public class GuiTests {
 		GUI3DPopupManager.Instance.ShowPopup("PurchaseLife", (p, r) => results.Add(r));
 		Assert.Equal("PurchaseLife", GUI3DPopupManager.Instance.CurrentPopup.name);
 		Program.Run("close No");
-		Assert.Equal(new[] { PopupResult.No }, results);
+		Assert.Equal(new[] { PopupResult.Cancel }, results);
 		Assert.Same(popup, GUI3DPopupManager.Instance.CurrentPopup);
 		popup.Close(PopupResult.Ok);
 		Assert.False(Active("Popups/ErrorPopup"));
 		Assert.Null(GUI3DPopupManager.Instance.CurrentPopup);
 	}
 
+	// The popup's own buttons answer: the accept button Yes (Ok), the close button Cancel.
 	[Theory]
-	[InlineData(PopupResult.Yes)]
-	[InlineData(PopupResult.No)]
-	[InlineData(PopupResult.Cancel)]
-	public void PopupCallbackGetsEachResult(PopupResult result) {
+	[InlineData("Yes", PopupResult.Yes)]
+	[InlineData("No", PopupResult.Cancel)]
+	public void PopupCallbackGetsEachResult(string typed, PopupResult result) {
 		TestScene.New();
 		List<PopupResult> results = new List<PopupResult>();
 		GUI3DPopup popup = GUI3DPopupManager.Instance.ShowPopup("NotEnoughGems", null, null, null, (p, r) => results.Add(r));
 		popup.PopupCloseEvent += (p, r) => results.Add(r);
-		Program.Run("close " + result);
+		Program.Run("close " + typed);
 		Assert.Equal(new[] { result, result }, results);
 		Assert.False(Active("Popups/NotEnoughGems"));
 	}
@@ -153,6 +153,7 @@ public class GuiTests {
 
 		GUI3DPopupManager.Instance.ShowPopup("Settings");
 		Program.Run("frames 1");
+		Program.Run("click Popups/Settings/Language/dropButton1");
 		Program.Run("click Popups/Settings/Language/menuItems/Spanish");
 
 		Assert.Equal("Sobrevive 60 segundos", text.text);

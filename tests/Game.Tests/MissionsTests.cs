@@ -32,14 +32,12 @@ public class MissionsTests {
 	// Selects the mission in the list and opens its details.
 	static MissionDetailsScreen Open(int mission) {
 		List();
-		Row(mission).button2.onClick.Invoke();
-		TestScene.Frames(1);
+		Program.Run("click Gui/MissionSelector/Items/MissionButton(Clone)[" + mission + "]/button2");
 		return Engine.Find("Gui/MissionDetails").GetComponent<MissionDetailsScreen>();
 	}
 
 	static void Play(MissionDetailsScreen details) {
-		details.PlayButton.onClick.Invoke();
-		TestScene.Frames(1);
+		Program.Run("click Gui/MissionDetails/PlayButton");
 	}
 
 	static bool Shown(string screen) {
@@ -82,8 +80,7 @@ public class MissionsTests {
 		Assert.False(Row(0).sideQuestIcon.enabled);
 		Assert.True(Row(0).sideQuestIcon.myImage.color.a <= 0f);
 
-		Row(1).button2.onClick.Invoke();
-		TestScene.Frames(1);
+		Program.Run("click Gui/MissionSelector/Items/MissionButton(Clone)[1]/button2");
 		Assert.True(Shown("MissionDetails"));
 		Assert.Equal(1, PlayerAccount.Instance.playerSettings.ActualMissionID);
 	}
@@ -133,7 +130,7 @@ public class MissionsTests {
 		Assert.Equal("TutoraMessageMissionDetails", popup.name);
 		Assert.Equal("You need a rank above 1 or level 2.", popup.text.text);
 		Button next = popup.GetComponent<TutoraMissionDetails>().nextMessageBtn;
-		next.onClick.Invoke();
+		Program.Run("click Popups/TutoraMessageMissionDetails/nextMessageBtn");
 		Assert.Equal("Train a little more before this mission.", popup.text.text);
 		Assert.False(next.gameObject.activeSelf);
 		Assert.Equal(5, LivesManager.Instance.ActualLives);
@@ -150,8 +147,7 @@ public class MissionsTests {
 		Play(Open(0));
 		Assert.Equal("PurchaseLife", GUI3DPopupManager.Instance.CurrentPopup.name);
 		Assert.False(Shown("Game"));
-		GUI3DPopupManager.Instance.CurrentPopup.Close(PopupResult.Ok);
-		TestScene.Frames(1);
+		Program.Run("close Ok");
 		Assert.Equal(0, LivesManager.Instance.ActualLives);
 		Assert.True(Shown("Game"));
 	}
@@ -171,6 +167,8 @@ public class MissionsTests {
 	public void BoostButtonsShowARunningBoostAndOpenTheShopBoosts() {
 		TestScene.New();
 		PlayerAccount.Instance.GetActualCharacter().jalbetiaBoosts.ActivateBoost("BoostXP", 30);
+		// The boosts are locked by the flow tutorial until the first mission is won.
+		PlayerAccount.Instance.playerGameState.firstMissionWon = true;
 		Open(0);
 		Assert.True(Engine.Find("Gui/MissionDetails/BoostXP/running").activeSelf);
 		Assert.False(Engine.Find("Gui/MissionDetails/BoostCoin/running").activeSelf);
@@ -206,8 +204,7 @@ public class MissionsTests {
 		Assert.True(Row(2).Locked.activeSelf);
 		Assert.True(Row(2).BackgroundGrayLocked.activeSelf);
 		Assert.False(Row(2).button2.image.enabled);
-		Row(2).button2.onClick.Invoke();
-		TestScene.Frames(1);
+		Program.Run("click Gui/MissionSelector/Items/MissionButton(Clone)[2]/button2");
 		Assert.True(Shown("MissionSelector"));
 		Assert.False(Shown("MissionDetails"));
 	}

@@ -149,7 +149,7 @@ public class ShopTests {
 			Random.InitState(seed);
 			Shop.Instance.BuyItem(Shop.Instance.itemIntIdDict["Bundle1"]);
 			Assert.Equal(JalbetiaTypes.FlyingKick, Shop.Instance.characterJustPurchased.jalbetiaDefinition.jalbetiaType);
-			GUI3DPopupManager.Instance.CurrentPopup.Close(PopupResult.Ok);
+			Program.Run("close Ok");
 		}
 		Account.characterProgress[(int)JalbetiaTypes.FlyingKick].MaxCardsNeeded = true;
 		int cards = Account.GetTotalCharactersCount();

@@ -125,6 +125,18 @@ public class TutorialTests {
 	}
 
 	[Fact]
+	public void ALockedButtonOfAStepRefusesAClickAndTheFreeOneWorks() {
+		TestScene.New();
+		State.firstMissionWon = true;
+		PlayerAccount.Instance.SetActualMissionId(1);
+		Go("transition MissionSelected", "frames 1");
+		Assert.Throws<System.Exception>(() => Go("click Gui/MissionDetails/PlayButton"));
+		Assert.False(Engine.Find("Gui/Game").activeSelf);
+		Go("click Gui/MissionDetails/BoostXP");
+		Assert.True(Engine.Find("Gui/Shop").activeSelf);
+	}
+
+	[Fact]
 	public void OnlyTheFirstPassingEvaluatorStartsAStepAndLastMsgKeepsTheState() {
 		TestScene.New();
 		State.firstTimeSurvivalDeath = true;
