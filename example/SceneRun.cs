@@ -64,23 +64,18 @@ public partial class Scene {
 		coins.CoinPrefab = Prefab("Coin", typeof(PickupSoftCurrency));
 		coins.CoinPrefab.GetComponent<PickupSoftCurrency>().Type = PickupType.SoftCash;
 
-		// The Game screen: the tutorial hint (text and icon) and the resume counter.
+		// The Game screen: the tutorial hint (text and icon), the text for a knocked-out alien and
+		// the resume counter.
 		GameObject game = Engine.Find("Gui/Game") ?? AddScreen("Game", typeof(GUI3D));
-		GameObject hint = AddChild(game, "TutorialHint");
-		GUI3DText hintText = AddChild(hint, "Text", typeof(GUI3DText)).GetComponent<GUI3DText>();
-		RawImage hintIcon = AddChild(hint, "Icon", typeof(RawImage)).GetComponent<RawImage>();
-		hint.SetActive(false);
+		TutorialHint tutorialHint = game.AddComponent<TutorialHint>();
+		tutorialHint.hint = AddChild(game, "TutorialHint");
+		tutorialHint.text = AddChild(tutorialHint.hint, "Text", typeof(GUI3DText)).GetComponent<GUI3DText>();
+		tutorialHint.icon = AddChild(tutorialHint.hint, "Icon", typeof(RawImage)).GetComponent<RawImage>();
+		tutorialHint.hint.SetActive(false);
 		TutorialManager tutorial = AddManager<TutorialManager>();
 		tutorial.swipeIcons = new List<Texture> { new Texture("SwipeLeft"), new Texture("SwipeRight"), new Texture("Tap"), new Texture("Jump"), new Texture("Slide") };
-		tutorial.OnEnterTutorial = (text, icon) => {
-			hintText.SetTags(text);
-			hintIcon.texture = icon;
-			hint.SetActive(true);
-			Debug.Log("hint: " + text + " [" + icon.name + "]");
-		};
-		tutorial.OnExitTutorial = () => hint.SetActive(false);
-		// The Game screen's floating text for a knocked-out alien.
-		AddManager<ExperienceManager>().enemyCatched += (xp, position) => Debug.Log("alien: +" + xp + " XP");
+		AddManager<ExperienceManager>();
+		game.AddComponent<EnemyCatchedText>();
 
 		GameObject counter = AddChild(game, "ResumeCounter", typeof(ResumeCounterPopup));
 		ResumeCounterPopup popup = counter.GetComponent<ResumeCounterPopup>();
@@ -94,24 +89,11 @@ public partial class Scene {
 		logic.ResumeCounter = popup;
 
 		// The Boss screen: the arrow to swipe, shown while the fight is on.
-		BossGameManager boss = AddManager<BossGameManager>();
+		AddManager<BossGameManager>();
 		GameObject bossScreen = Engine.Find("Gui/Boss") ?? AddScreen("Boss", typeof(GUI3D));
-		GameObject content = AddChild(bossScreen, "Content");
-		GUI3DText arrow = AddChild(content, "Arrow", typeof(GUI3DText)).GetComponent<GUI3DText>();
-		boss.Start += () => content.SetActive(true);
-		boss.SpawnArrow += a => {
-			arrow.SetTags(a.Type.ToString());
-			arrow.gameObject.SetActive(true);
-			Debug.Log("boss: arrow " + a.Type);
-		};
-		boss.DestroyArrow += (a, hit) => {
-			arrow.gameObject.SetActive(false);
-			Debug.Log("boss: arrow " + a.Type + (hit ? " hit" : " lost"));
-		};
-		boss.EndOfGame += win => {
-			content.SetActive(false);
-			Debug.Log("boss: " + (win ? "defeated" : "not defeated"));
-		};
+		BossArrow bossArrow = bossScreen.AddComponent<BossArrow>();
+		bossArrow.content = AddChild(bossScreen, "Content");
+		bossArrow.arrow = AddChild(bossArrow.content, "Arrow", typeof(GUI3DText)).GetComponent<GUI3DText>();
 	}
 
 	// What `show run` prints: the run's state, the player and the score.
@@ -176,24 +158,5 @@ public partial class Scene {
 
 	void Trigger(TutorialTriggerType type, float z) {
 		Place(type + "Trigger", 0, 0, z, typeof(TutorialTrigger)).GetComponent<TutorialTrigger>().Type = type;
-	}
-
-	// A trigger volume of the tutorial level: the tutorial run passing it shows its hint.
-	public class TutorialTrigger : MonoBehaviour {
-		public TutorialTriggerType Type;
-		bool entered;
-
-		void OnEnable() {
-			entered = false;
-		}
-
-		void Update() {
-			GameLogic logic = GameLogic.Instance;
-			if(!entered && logic.CurrentMode == GameLogic.GameMode.SurvivalFromTutorial && logic.CurrentState == GameLogic.GameState.InGame
-				&& CharHelper.GetPlayerTransform().position.z >= transform.position.z) {
-				entered = true;
-				TutorialManager.Instance.EnteredTrigger(Type);
-			}
-		}
 	}
 }

@@ -83,6 +83,9 @@ public class GameLogic : MonoBehaviorSingleton<GameLogic> {
 			part.gameObject.SetActive(true);
 		}
 		currentState = GameState.InGame;
+		// The boss fight starts fresh each run. Reset shows the Game screen again, so it comes
+		// once the run is on.
+		MonoBehaviorSingleton<BossGameManager>.Instance.Reset();
 		Debug.Log("run: " + currentMode);
 	}
 

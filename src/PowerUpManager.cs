@@ -14,7 +14,7 @@ public class PowerUpManager : MonoBehaviorSingleton<PowerUpManager> {
 
 	public void OnActivatePowerUp(PowerUpTypes type) {
 		int level = PlayerAccount.Instance.GetPowerUpLevel(type.ToString());
-		timers[type] = BaseDuration + DurationPerLevel * (level - 1);
+		timers[type] = BaseDuration + DurationPerLevel * level;
 	}
 
 	public bool IsPowerUpActivated(PowerUpTypes type) {

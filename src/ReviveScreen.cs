@@ -67,7 +67,7 @@ public class ReviveScreen : MonoBehaviour
                     // Shows the primary objective until it is completed, then the secondary.
                     Objective currentObjective = currentMission.PrimaryObjective.completed ? currentMission.SecondaryObjective : currentMission.PrimaryObjective;
                     objectiveText = currentObjective.Description;
-                    string numUnit = currentObjective.currentProgress.ToString();
+                    string numUnit = ((int)currentObjective.currentProgress).ToString();
                     string unitWord = currentObjective.Unit;
                     progressText = numUnit + " " + unitWord;
                 }

@@ -275,6 +275,19 @@ public class RunTests {
 	}
 
 	[Fact]
+	public void AWonFightDoesNotCountForTheNextRun() {
+		List<Arrow> arrows = StartBoss();
+		for(int i = 0; i < 3; i++) {
+			Go(SwipeFor(arrows[i].Type, true), "wait 1.1");
+		}
+		Go("wait 2.5");
+		Assert.Equal(BossGameManager.State.Win, BossGameManager.Instance.CurrentState);
+		Go("click Gui/Results/RetryBtn", "move 0 0 395", "wait 1", "click Gui/Revive/noBtn");
+		Assert.Equal(0, MissionManager.Instance.CurrentMission.PrimaryObjective.currentProgress);
+		Assert.Equal("The boss won", Engine.Find("Gui/Results/titleObjectiveText").GetComponent<GUI3DText>().text);
+	}
+
+	[Fact]
 	public void WrongSwipesAndCrossingArrowsLoseTheBoss() {
 		List<Arrow> arrows = StartBoss();
 		Go(SwipeFor(arrows[0].Type, false), "wait 1.1", "wait 2.1");
