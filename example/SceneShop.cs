@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public partial class Scene {
 
 	// The shop: its manager, the Shop screen with a tab and an item list per section, the item
-	// button prefab, and the NotEnoughCoins popup's script.
+	// button prefab, and the NotEnoughCoins and PurchasePopup popups' scripts.
 	partial void BuildShop() {
 		AddManager<Shop>();
 		AddManager<TextureManager>();
@@ -25,6 +25,10 @@ public partial class Scene {
 		GameObject popup = Engine.Find("Popups/NotEnoughCoins") ?? AddPopup("NotEnoughCoins");
 		UnityEngine.Object.Destroy(popup.GetComponent<GUI3DPopup>());
 		popup.AddComponent<NotEnoughCoinsPopup>();
+
+		GameObject purchase = Engine.Find("Popups/PurchasePopup");
+		UnityEngine.Object.Destroy(purchase.GetComponent<GUI3DPopup>());
+		purchase.AddComponent<PurchasePopup>();
 	}
 
 	// An item of the shop: name, description, image, power-up level, boost duration, and a buy

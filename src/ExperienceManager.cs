@@ -258,11 +258,14 @@ public class ExperienceManager : MonoBehaviorSingleton<ExperienceManager>
 	}
 
 	/// <summary>
-	/// Only HardCash and Life rewards are applied. Other reward types are ignored.
+	/// SoftCash and HardCash rewards are added to the run's cash, Life rewards to the lives.
 	/// </summary>
 	private void SumRewards(Reward r)
 	{
 		switch (r.Type) {
+			case RewardType.SoftCash:
+				softCash += r.Count;
+				break;
 			case RewardType.HardCash:
 				hardCash += r.Count;
 				break;

@@ -46,7 +46,14 @@ public class ShopScreen : GUI3DScreenWithParameters<ScreenParameters>, IBuyBtnRe
 			boostId = parameters.id;
 		}
 
+		// Only the boosts of the current character's rank are sold: a boost is stored by its type,
+		// and the run gives the bonus of that rank ("Rank02_01_" for rank 2).
+		string rankBoosts = "Rank0" + MonoBehaviorSingleton<PlayerAccount>.Instance.GetActualCharacter().Rank + "_01_";
 		foreach(BuyItemBtn btn in buttons) {
+			ItemDef item = btn.buyLogic.itemDef;
+			if(item.itemType == ShopItemType.BoostXP || item.itemType == ShopItemType.BoostCoin) {
+				btn.gameObject.SetActive(item.id.StartsWith(rankBoosts));
+			}
 			btn.UpdateTutorialState();
 			btn.SetTutorialState(this, boostId);
 		}

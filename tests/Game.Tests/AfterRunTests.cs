@@ -115,7 +115,6 @@ public class AfterRunTests {
 	[Fact]
 	public void ExperienceCarriesOverLevelsAddsTheObjectiveBonusAndUpdatesTheAccountOnce() {
 		Die(0, 3);
-		int coins = ScoreManager.Instance.GetCollectedCount(PickupType.SoftCash);
 		Go("click Gui/Revive/noBtn");
 		ExperienceManager xp = ExperienceManager.Instance;
 		Assert.Equal(50, xp.xpBonusDetail);
@@ -124,8 +123,15 @@ public class AfterRunTests {
 		Assert.InRange(xp.Score, 300, 599);
 		Assert.Equal(3, Character.Level);
 		Assert.Equal(xp.Score - 300, Character.XP);
+	}
+
+	[Fact]
+	public void AWonMissionPaysTheCoinsCollectedAndItsCoinRewardOnce() {
+		Die(0, 3);
+		int coins = ScoreManager.Instance.GetCollectedCount(PickupType.SoftCash);
+		Go("click Gui/Revive/noBtn", "wait 4");
 		Assert.True(coins > 0);
-		Assert.Equal(coins, PlayerAccount.Instance.GetWallet().SoftCash);
+		Assert.Equal(coins + 100, PlayerAccount.Instance.GetWallet().SoftCash);
 	}
 
 	[Fact]

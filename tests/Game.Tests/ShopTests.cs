@@ -35,7 +35,7 @@ public class ShopTests {
 		Assert.Equal("Bundle2", Engine.Find("Gui/Shop/Bundles/Bundle2/Image").GetComponent<UnityEngine.UI.RawImage>().texture.name);
 		Assert.Equal("Rank02-XP", Engine.Find("Gui/Shop/Boosts/Rank02_01_XP/Image").GetComponent<UnityEngine.UI.RawImage>().texture.name);
 		Assert.Equal("50 gems", Text("Gui/Shop/Gems/HardCash1/Name"));
-		Assert.Equal("$0.99", Text("Gui/Shop/Gems/HardCash1/Buttons/Cash/Price"));
+		Assert.Equal("0.99", Text("Gui/Shop/Gems/HardCash1/Buttons/Cash/Price"));
 		Assert.Equal("1000 ballions", Text("Gui/Shop/Coins/SoftCash1/Name"));
 		Assert.True(Engine.Find("Gui/Shop/Bundles").activeSelf);
 		Assert.False(Engine.Find("Gui/Shop/Gems").activeSelf);
@@ -68,6 +68,7 @@ public class ShopTests {
 	[Fact]
 	public void BuyBoostsCoinsAndPowerUps() {
 		TestScene.New();
+		Account.GetActualCharacter().Rank = 2;
 		Program.Run("transition ToShop");
 		Cash(200, 10);
 		Buy("Boosts", "Rank02_01_XP", "SoftCash");
@@ -88,6 +89,34 @@ public class ShopTests {
 		Assert.Equal("ErrorPopup", Popup());
 		Assert.Equal("This power-up is at its top level.", GUI3DPopupManager.Instance.CurrentPopup.text.text);
 		Assert.Equal(900, Account.GetWallet().SoftCash);
+	}
+
+	[Fact]
+	public void TheShopSellsTheBoostsOfTheCharactersRank() {
+		TestScene.New();
+		Program.Run("transition ToShop");
+		Assert.True(Engine.Find("Gui/Shop/Boosts/Rank01_01_XP").activeSelf);
+		Assert.False(Engine.Find("Gui/Shop/Boosts/Rank02_01_Coins").activeSelf);
+		Account.GetActualCharacter().Rank = 2;
+		Program.Run("transition ToMainMenu");
+		Program.Run("transition ToShop");
+		Assert.False(Engine.Find("Gui/Shop/Boosts/Rank01_01_XP").activeSelf);
+		Assert.True(Engine.Find("Gui/Shop/Boosts/Rank02_01_Coins").activeSelf);
+	}
+
+	[Fact]
+	public void ThePurchasePopupShowsTheCardDrawnOrTheItemBought() {
+		TestScene.New();
+		Cash(0, 10);
+		Program.Run("transition ToShop");
+		Buy("Bundles", "Bundle1", "Cash");
+		CharacterProgress card = Shop.Instance.characterJustPurchased;
+		Assert.Equal(new GUI3DLocalizationTextProxy("CharacterNames", card.jalbetiaDefinition.jalbetiaType.ToString()).ToString(), Text("Popups/PurchasePopup/title"));
+		Assert.Equal("You got a card! You hold 1 of its cards.", Text("Popups/PurchasePopup/text"));
+		Program.Run("close Ok");
+		Buy("Coins", "SoftCash1", "HardCash");
+		Assert.Equal("Purchase done!", Text("Popups/PurchasePopup/title"));
+		Assert.Equal("You got 1000 ballions.", Text("Popups/PurchasePopup/text"));
 	}
 
 	[Fact]
