@@ -169,7 +169,7 @@ public static class Program {
 		return go;
 	}
 
-	static readonly string[] Shown = { "text", "fillAmount", "interactable", "value", "CurrentLayout", "lastTrigger", "state" };
+	static readonly string[] Shown = { "text", "fillAmount", "interactable", "value", "CurrentLayout", "lastTrigger", "state", "SoundVolume", "MusicVolume" };
 
 	public static void Show(string path) {
 		if(path == "run") {

@@ -4,11 +4,20 @@ using UnityEngine.UI;
 
 public partial class Scene {
 
-	// The missions: their manager, the mission list with its row prefab, the mission details with
-	// the play and boost buttons (the card prefab is the characters' one), and the requirement popup.
-	// The list's tutorial context comes with the tutorial.
+	// The missions: their manager, the location list and the mission list with their row prefabs,
+	// the mission details with the play and boost buttons (the card prefab is the characters' one),
+	// and the requirement popup. The lists' tutorial contexts come with the tutorial.
 	partial void BuildMissions() {
 		AddManager<MissionManager>();
+
+		// The location list with its row prefab: a button and the lock shown on a location not held.
+		GameObject locations = Engine.Find("Gui/LocationSelector");
+		LocationSelectScreen locationList = locations.AddComponent<LocationSelectScreen>();
+		locationList.items = AddChild(locations, "Items").transform;
+		locationList.locationButton = Prefab("LocationButton", typeof(LocationSelectBtn));
+		LocationSelectBtn location = locationList.locationButton.GetComponent<LocationSelectBtn>();
+		location.button = AddChild(location.gameObject, "button", typeof(Button)).GetComponent<Button>();
+		location.Locked = AddChild(location.gameObject, "Locked");
 
 		GameObject selector = Engine.Find("Gui/MissionSelector");
 		MissionSelectScreen list = selector.AddComponent<MissionSelectScreen>();

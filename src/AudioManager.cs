@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Prints the sounds it is asked to play and keeps the volumes.
+/// Prints the sounds it is asked to play and keeps the volumes, the saved ones once the account
+/// has loaded.
 /// </summary>
 public class AudioManager : MonoBehaviorSingleton<AudioManager> {
 
@@ -14,6 +15,15 @@ public class AudioManager : MonoBehaviorSingleton<AudioManager> {
 
 	public float MusicVolume {
 		get { return musicVolume; }
+	}
+
+	void Start() {
+		MonoBehaviorSingleton<PlayerAccount>.Instance.LoadDone += OnAccountLoaded;
+	}
+
+	void OnAccountLoaded() {
+		soundVolume = MonoBehaviorSingleton<PlayerAccount>.Instance.playerSettings.SoundVolume;
+		musicVolume = MonoBehaviorSingleton<PlayerAccount>.Instance.playerSettings.MusicVolume;
 	}
 
 	public void PlaySound(string soundName, bool overlap = true) {

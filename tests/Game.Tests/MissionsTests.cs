@@ -86,6 +86,17 @@ public class MissionsTests {
 	}
 
 	[Fact]
+	public void TheLocationSelectorOpensTheMissionsOfAHeldLocationOnly() {
+		TestScene.New();
+		Program.Run("transition ToLocationSelector");
+		Assert.Throws<Exception>(() => Program.Run("click Gui/LocationSelector/Items/LocationButton(Clone)[2]/button"));
+		Program.Run("click Gui/LocationSelector/Items/LocationButton(Clone)[1]/button");
+		Assert.True(Shown("MissionSelector"));
+		Assert.Equal(1, PlayerAccount.Instance.playerSettings.ActualLocationID);
+		Assert.Equal("Long run", Row(0).Name.text);
+	}
+
+	[Fact]
 	public void DetailsShowTheObjectiveOfTheCurrentQuestWithItsRewards() {
 		TestScene.New();
 		MissionDetailsScreen details = Open(0);

@@ -73,6 +73,8 @@ public class SettingsTests {
 		Assert.Equal(0.25f, AudioManager.Instance.SoundVolume);
 		Assert.Equal(0.5f, AudioManager.Instance.MusicVolume);
 		TestScene.Restart();
+		// The audio takes the saved volumes at start, before the settings are opened.
+		Assert.Equal(new[] { 0.25f, 0.5f }, new[] { AudioManager.Instance.SoundVolume, AudioManager.Instance.MusicVolume });
 		Run("transition ToSettings");
 		Assert.Equal(0.25f, At<UnityEngine.UI.Slider>("Popups/Settings/Audio/soundSlider").value);
 		Assert.Equal(0.5f, At<UnityEngine.UI.Slider>("Popups/Settings/Audio/musicSlider").value);
