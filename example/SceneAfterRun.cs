@@ -62,8 +62,9 @@ public partial class Scene {
 		GameObject purchaseRevive = Engine.Find("Popups/PurchaseRevive");
 		UnityEngine.Object.Destroy(purchaseRevive.GetComponent<GUI3DPopup>());
 		// Its Yes comes only from a paid or watched revive: it has no accept button of its own.
-		purchaseRevive.AddComponent<PurchaseRevive>().OkButton = AddChild(purchaseRevive, "OkButton", typeof(Button)).GetComponent<Button>();
-		Engine.Find("Popups/PurchaseRevive/OkButton").SetActive(false);
+		PurchaseRevive revivePopup = purchaseRevive.AddComponent<PurchaseRevive>();
+		revivePopup.OkButton = AddChild(purchaseRevive, "OkButton", typeof(Button)).GetComponent<Button>();
+		revivePopup.OkButton.gameObject.SetActive(false);
 
 		// The rate popup: its OkButton rates, its noThanksButton stops asking.
 		GameObject rate = Engine.Find("Popups/RatePopUp");
