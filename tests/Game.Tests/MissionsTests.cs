@@ -36,7 +36,7 @@ public class MissionsTests {
 		return Engine.Find("Gui/MissionDetails").GetComponent<MissionDetailsScreen>();
 	}
 
-	static void Play(MissionDetailsScreen details) {
+	static void Play() {
 		Program.Run("click Gui/MissionDetails/PlayButton");
 	}
 
@@ -124,7 +124,8 @@ public class MissionsTests {
 	public void PlaySpendsALifeAndStartsTheRun() {
 		TestScene.New();
 		LivesCount();
-		Play(Open(0));
+		Open(0);
+		Play();
 		Assert.Equal(4, LivesManager.Instance.ActualLives);
 		Assert.True(Shown("Game"));
 	}
@@ -136,7 +137,7 @@ public class MissionsTests {
 		PrimaryDone(1);
 		MissionDetailsScreen details = Open(2);
 		Assert.Equal("MainQuestLocked", CardLayout(details));
-		Play(details);
+		Play();
 		GUI3DPopup popup = GUI3DPopupManager.Instance.CurrentPopup;
 		Assert.Equal("TutoraMessageMissionDetails", popup.name);
 		Assert.Equal("You need a rank above 1 or level 2.", popup.text.text);
@@ -155,7 +156,8 @@ public class MissionsTests {
 		for(int i = 0; i < 5; i++) {
 			LivesManager.Instance.LifeConsumed();
 		}
-		Play(Open(0));
+		Open(0);
+		Play();
 		Assert.Equal("PurchaseLife", GUI3DPopupManager.Instance.CurrentPopup.name);
 		Assert.False(Shown("Game"));
 		Program.Run("close Ok");
@@ -199,7 +201,8 @@ public class MissionsTests {
 		CharacterProgress character = PlayerAccount.Instance.GetActualCharacter();
 		character.Rank = rank;
 		character.Level = level;
-		Play(Open(2));
+		Open(2);
+		Play();
 		Assert.Equal(plays, Shown("Game"));
 		Assert.Equal(plays ? null : "TutoraMessageMissionDetails", GUI3DPopupManager.Instance.CurrentPopup?.name);
 	}
@@ -234,7 +237,7 @@ public class MissionsTests {
 		MissionDetailsScreen details = Open(2);
 		Assert.Equal("Run 1000 meters", details.ObjectiveDescriptionTxt.text);
 		Assert.Equal(plays ? "Normal" : "SideQuest", CardLayout(details));
-		Play(details);
+		Play();
 		Assert.Equal(plays, Shown("Game"));
 		Assert.Equal(plays ? 4 : 5, LivesManager.Instance.ActualLives);
 		if(!plays) {
