@@ -90,6 +90,8 @@ public static class Program {
 			case "adfail":
 				if(arg == "request") {
 					MoPub.FailNextRequest = true;
+				} else if(arg == "reward") {
+					MoPub.CloseNextShowEarly = true;
 				} else {
 					MoPub.FailNextShow = true;
 				}

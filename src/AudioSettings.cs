@@ -21,6 +21,12 @@ public class AudioSettings : MonoBehaviour
         musicSlider.onValueChanged.AddListener(OnMusicChanged);
     }
 
+    void OnDisable()
+    {
+        soundSlider.onValueChanged.RemoveListener(OnSoundChanged);
+        musicSlider.onValueChanged.RemoveListener(OnMusicChanged);
+    }
+
     private void OnSoundChanged(float vol)
     {
         MonoBehaviorSingleton<PlayerAccount>.Instance.playerSettings.SetSoundVolume(vol);

@@ -86,9 +86,10 @@ public class BallManager : MonoBehaviorSingleton<BallManager>
         }
         else                            // if pool was empty, there are no available instances we need to instantiate new one
         {
-			// A ball made here when the pool is empty is not added to ballAlive and does not play
-			// the kick sound. It stays active and is not tracked for collisions.
+			// A ball made here when the pool is empty does not play the kick sound, but it is
+			// tracked in ballAlive like a pooled one.
 			go = Instantiate(type);
+			ballAlive.Add(go);
         }
         return go; 
     }

@@ -112,9 +112,8 @@ public class BoostManager : MonoBehaviorSingleton<BoostManager> {
             List<BoostView> boostsExpired = new List<BoostView>();
 			foreach(BoostView boost in enabledBoosts)
 			{
-				// timeExpire is parsed with the current culture and compared with local time, so
-				// its stored format has to match.
-				DateTime timeExpire = Convert.ToDateTime(boost.timeExpire);
+				// timeExpire is stored as invariant text and compared with local time.
+				DateTime timeExpire = Convert.ToDateTime(boost.timeExpire, System.Globalization.CultureInfo.InvariantCulture);
 				if (DateTime.Compare(timeExpire, DateTime.Now) < 0)
 				{
                     // Expired boosts are collected first and removed after the loop, because

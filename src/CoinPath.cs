@@ -24,13 +24,13 @@ public class CoinPath : MonoBehaviour, IDrawbleItem
         {
             if (currentCoinsPath != null)
             {
-				// The splice bounds are clamped into range. A SpliceTo of 0 or less means the end
-				// of the path.
+				// The splice bounds are clamped into range. A SpliceTo of 0 or less, or past the
+				// last point, means the end of the path.
 				if (SpliceFrom < 0)
 				    SpliceFrom = 0;
 				if (SpliceFrom >= currentCoinsPath.Count)
 				    SpliceFrom = currentCoinsPath.Count - 1;
-				if (SpliceTo <= 0)
+				if (SpliceTo <= 0 || SpliceTo > currentCoinsPath.Count)
 				    SpliceTo = currentCoinsPath.Count;
 				// Coin positions are computed here but spawned in LateUpdate, after other objects
 				// have finished enabling.

@@ -164,7 +164,7 @@ public class ExperienceManager : MonoBehaviorSingleton<ExperienceManager>
 			MonoBehaviorSingleton<AchievementsManager>.Instance.SetAchievementsCurrentValues(true, new AchievementsType[] {AchievementsType.SideQuest});
 			MonoBehaviorSingleton<AchievementsManager>.Instance.CheckAchievementsDone(new AchievementsType[] {AchievementsType.SideQuest});
 		}else{
-			PlaySound(false);
+			PlaySound(currentMission.CheckPrimaryObjective());
 		}
 
 		// CalculateExp runs after the bonus XP so that level-ups include it.

@@ -80,13 +80,13 @@ public class JalbetiaBoosts
     {
         if (enabledBoosts.ContainsKey(boostId))
         {
-            System.DateTime dateTimeValue = System.Convert.ToDateTime(enabledBoosts[boostId]);
-            enabledBoosts[boostId] = dateTimeValue.AddMinutes(time).ToString();
+            System.DateTime dateTimeValue = System.Convert.ToDateTime(enabledBoosts[boostId], System.Globalization.CultureInfo.InvariantCulture);
+            enabledBoosts[boostId] = dateTimeValue.AddMinutes(time).ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
         else
         {
             System.DateTime dateTimeValue = System.DateTime.Now.AddMinutes(time);
-            enabledBoosts[boostId] = dateTimeValue.ToString();
+            enabledBoosts[boostId] = dateTimeValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 
@@ -110,7 +110,7 @@ public class JalbetiaBoosts
         {
 	        if (boost.Split('x')[0] == boostId)
             {
-                System.DateTime expireDate = System.Convert.ToDateTime(enabledBoosts[boost]);
+                System.DateTime expireDate = System.Convert.ToDateTime(enabledBoosts[boost], System.Globalization.CultureInfo.InvariantCulture);
                 int result = System.DateTime.Compare(expireDate, System.DateTime.Now);
 
                 if (result < 0)

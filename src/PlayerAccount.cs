@@ -235,7 +235,7 @@ public class PlayerAccount : MonoBehaviorSingleton<PlayerAccount>
 			if(((EarthRushServer) EarthRushServer.Instance).IsReady)
 			{Init();}
 		}
-		else
+		else if(isReady)
 		{enabled = false;}
 	}
 	

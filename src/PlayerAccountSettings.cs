@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class PlayerAccountSettings {
 	private int actualCharId;
@@ -147,14 +148,14 @@ public class PlayerAccountSettings {
 		result["maxScoreSurvival"] = maxScoreSurvival;
         result["uniqueId"] = uniqueId;
         result["lifes"] = lifes;
-        // Dates are stored as text and read back with DateTime.Parse in Deserialize.
-        result["nextDateGainLive"] = nextDateGainLive.ToString();
+        // Dates are stored as culture-invariant text and read back the same way in Deserialize.
+        result["nextDateGainLive"] = nextDateGainLive.ToString(CultureInfo.InvariantCulture);
         result["soundVolume"] = soundVolume;
         result["musicVolume"] = musicVolume;
 		result["connectFBNeverShow"] = connectFBNeverShow;
 		result["contSessions"] = contSessions;
         result["reviveByWatchAdCount"] = reviveByWatchAdCount;
-        result["lastReviveByWatchAdDate"] = lastReviveByWatchAdDate.ToString();
+        result["lastReviveByWatchAdDate"] = lastReviveByWatchAdDate.ToString(CultureInfo.InvariantCulture);
 		result["contMissionSessions"] = contMissionSessions;
 		result["contSurvivalSessions"] = contSurvivalSessions;
 		result["lastLocationIDPlayed"] = lastLocationIDPlayed;
@@ -188,15 +189,15 @@ public class PlayerAccountSettings {
 			if (playerSettings.ContainsKey("maxScoreSurvival")) { maxScoreSurvival = Convert.ToInt32(playerSettings["maxScoreSurvival"]); }
             if (playerSettings.ContainsKey("uniqueId")) { uniqueId = Convert.ToString(playerSettings["uniqueId"]); }
             if (playerSettings.ContainsKey("lifes")) { lifes = Convert.ToInt32(playerSettings["lifes"]); }
-            // The date was stored with ToString and is parsed back as text, so writing and reading
-            // must use the same date format.
-            if (playerSettings.ContainsKey("nextDateGainLive")) { nextDateGainLive = DateTime.Parse((string)playerSettings["nextDateGainLive"]); }
+            // The date was stored as invariant text, so it reads back whatever the device's
+            // language or region is now.
+            if (playerSettings.ContainsKey("nextDateGainLive")) { nextDateGainLive = DateTime.Parse((string)playerSettings["nextDateGainLive"], CultureInfo.InvariantCulture); }
             if (playerSettings.ContainsKey("soundVolume")) { soundVolume = Convert.ToSingle(playerSettings["soundVolume"]); }
             if (playerSettings.ContainsKey("musicVolume")) { musicVolume = Convert.ToSingle(playerSettings["musicVolume"]); }
 			if (playerSettings.ContainsKey("connectFBNeverShow")) { connectFBNeverShow = Convert.ToBoolean(playerSettings["connectFBNeverShow"]); }
 			if (playerSettings.ContainsKey("contSessions")) { contSessions = Convert.ToInt32(playerSettings["contSessions"]); }
             if (playerSettings.ContainsKey("reviveByWatchAdCount")) { reviveByWatchAdCount = Convert.ToInt32(playerSettings["reviveByWatchAdCount"]); }
-            if (playerSettings.ContainsKey("lastReviveByWatchAdDate")) { lastReviveByWatchAdDate = DateTime.Parse((string)playerSettings["lastReviveByWatchAdDate"]); }
+            if (playerSettings.ContainsKey("lastReviveByWatchAdDate")) { lastReviveByWatchAdDate = DateTime.Parse((string)playerSettings["lastReviveByWatchAdDate"], CultureInfo.InvariantCulture); }
 			if (playerSettings.ContainsKey("contMissionSessions")) { contMissionSessions = Convert.ToInt32(playerSettings["contMissionSessions"]); }
 			if (playerSettings.ContainsKey("contSurvivalSessions")) { contSurvivalSessions = Convert.ToInt32(playerSettings["contSurvivalSessions"]); }
 			if (playerSettings.ContainsKey("lastLocationIDPlayed")) { lastLocationIDPlayed = Convert.ToInt32(playerSettings["lastLocationIDPlayed"]); }

@@ -93,9 +93,9 @@ public class PurchaseRevive : GUI3DPopup
 
             //Timer
             System.TimeSpan ts = System.DateTime.Now - lastReviveByWatchAdDate;
-            // Example: with a 30 minute penalty and 12.4 minutes elapsed, this gives 30 - 12 = 18.
+            // Example: with a 30 minute penalty and 12:24 elapsed, this gives 30 - 12 - 1 = 17.
             // Seconds come from ts.Seconds: at 24 s elapsed, 60 - 25 = 35.
-            int timeLeftMinutes = watchVideoPenalty - (int)ts.TotalMinutes;
+            int timeLeftMinutes = watchVideoPenalty - (int)ts.TotalMinutes - 1;
             int timeLeftSeconds = 60 - (ts.Seconds % 60 + 1);
 
             string minutesStr = string.Empty;

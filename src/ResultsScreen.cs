@@ -143,7 +143,7 @@ public class ResultsScreen : MonoBehaviour
 			{
 				if (currentMission.unlockNextLocation && !missionManager.primaryAlreadyDone)
 				{
-					if (!playerGameState.changeCharacter)
+					if (playerGameState.changeCharacter)
 					{
 						CheckIfShouldShowTutorial("NextLocation");
 					} 
@@ -474,10 +474,10 @@ public class ResultsScreen : MonoBehaviour
 					if (!missionManager.bothObjectivesDone) 
 					{
 						// A boss mission or the last mission index of the location leads on to the
-						// next location.
+						// next location, or to the main menu in the last location.
 						if (currentMission.isBossMission || currentMission.Id >= missionManager.Locations[playerAccount.playerSettings.ActualLocationID].Missions.Count - 1) 
 						{
-							screenLayout.LoadFromLayout("NextLocation");
+							screenLayout.LoadFromLayout(missionManager.Locations.Count - 1 == playerAccount.playerSettings.ActualLocationID ? "GoToMainMenuMission" : "NextLocation");
 						} 
 						else 
 						{
@@ -536,10 +536,14 @@ public class ResultsScreen : MonoBehaviour
 	void RefreshTexts(string language)
 	{
 		// The localized unit is looked up before the null check, because survival runs have no
-		// mission to refresh.
+		// mission to refresh but still show the title and amount.
 		string description = GUI3DLocalization.Instance.GetText("ObjectiveUnit",this.description, "!BAD_TEXT!");
 		if (currentMission == null)
+		{
+			titleObjectiveText.SetTags(new object[] { GUI3DLocalization.Instance.GetText("Results",title, "!BAD_TEXT!") });
+			amountObjectiveDoneText.SetTags (new object[] { ((int)amount).ToString() + " " + description});
 			return;
+		}
 		
 		currentMission.PrimaryObjective.LoadDescription ();
 		objectiveText.SetTags (new object[] { currentMission.PrimaryObjective.Description });
@@ -549,10 +553,13 @@ public class ResultsScreen : MonoBehaviour
 			titleObjectiveText.SetTags(new object[] { GUI3DLocalization.Instance.GetText("Results",title, "!BAD_TEXT!") });
 			amountObjectiveDoneText.SetTags (new object[] { ((int)amount).ToString() + " " + description});
 			currentMission.SecondaryObjective.LoadDescription ();
+			// As in LoadObjectivesData, the secondary objective is shown when only it was completed.
+			if (!missionManager.primaryObjectCompleted && missionManager.secondaryObjectCompleted)
+				objectiveText.SetTags (new object[] { currentMission.SecondaryObjective.Description });
 		}
 		else 
 		{
-			titleObjectiveText.SetTags(new object[] { GUI3DLocalization.Instance.GetText("Results",title, "!BAD_TEXT!") });
+			titleObjectiveText.SetTags(new object[] { GUI3DLocalization.Instance.GetText("Results",currentMission.CheckPrimaryObjective() ? "BossDefeatedTxt" : "BossNotDefeatedTxt", "!BAD_TEXT!") });
 			amountObjectiveDoneText.SetTags (new object[] { " " });
 		}
 	}

@@ -58,7 +58,7 @@ public class VideoAdManager : MonoBehaviorSingleton<VideoAdManager>
         if (shouldShow)
         {
             shouldShow = false;
-            MoPub.showInterstitialAd(interstitialAdUnit);
+            MoPub.showRewardedVideo(interstitialAdUnit);
         }
     }
 
@@ -85,6 +85,8 @@ public class VideoAdManager : MonoBehaviorSingleton<VideoAdManager>
         showingAd = false;
         AnalyticsManager.LogEvent("onRewardedVideoExpiredEvent");
         Debug.Log("onRewardedVideoExpiredEvent: " + evt);
+        isIncentivizedAdLoaded = false;
+        FetchIncentivizedAd();
     }
 
     /// <summary>
@@ -117,8 +119,8 @@ public class VideoAdManager : MonoBehaviorSingleton<VideoAdManager>
     }
 
     /// <summary>
-    /// Both this and the closed event call the callback with true; clearing it after the first call
-    /// means the second finds null and the caller is notified only once.
+    /// The reward calls the callback with true and clears it, so the closed event that follows
+    /// finds null; a video closed before its reward reports false there.
     /// </summary>
     private void onRewardedVideoReceivedRewardEvent(MoPubManager.RewardedVideoData evt)
     {
@@ -145,7 +147,7 @@ public class VideoAdManager : MonoBehaviorSingleton<VideoAdManager>
         isIncentivizedAdLoaded = false;
         if (callback != null)
         {
-            callback(true);
+            callback(false);
         }
         callback = null;
         FetchIncentivizedAd();
@@ -212,8 +214,9 @@ public class VideoAdManager : MonoBehaviorSingleton<VideoAdManager>
     }
 
     /// <summary>
-    /// Replaces any earlier pending callback. If a load is already in flight only the callback is
-    /// stored; it is then resolved by the failure, reward or close events.
+    /// Replaces any earlier pending callback. With no video loaded the video is shown once the load,
+    /// or the one already in flight, finishes; the callback is resolved by the failure, reward or
+    /// close events.
     /// </summary>
     public void ShowRewarded(AdDelegate cbk)
     {
@@ -228,7 +231,7 @@ public class VideoAdManager : MonoBehaviorSingleton<VideoAdManager>
             Debug.Log("Showing Rewarded");
             MoPub.showRewardedVideo(interstitialAdUnit);
         }
-        else if (!fetchingIncentivizedAd)
+        else
         {
             Debug.Log("Should Show Later");
             shouldShow = true;

@@ -1,12 +1,13 @@
-// Stands in for the MoPub ads SDK (rewarded video and interstitial calls). A request answers
-// loaded at once; a show plays at once (shown, reward received, closed). The host or a test can
-// make the next request or the next show fail.
+// Stands in for the MoPub ads SDK (rewarded video calls). A request answers loaded at once; a
+// show plays at once (shown, reward received, closed). The host or a test can make the next
+// request or the next show fail, or the next show be closed before its reward.
 using System.Collections.Generic;
 
 public static class MoPub {
 
 	public static bool FailNextRequest;
 	public static bool FailNextShow;
+	public static bool CloseNextShowEarly;
 
 	public static void initializeRewardedVideo() {
 	}
@@ -26,10 +27,8 @@ public static class MoPub {
 			MoPubManager.RaiseFailedToPlay(adUnitId);
 			return;
 		}
-		MoPubManager.RaiseShownRewardClosed(adUnitId);
-	}
-
-	public static void showInterstitialAd(string adUnitId) {
-		showRewardedVideo(adUnitId);
+		bool rewarded = !CloseNextShowEarly;
+		CloseNextShowEarly = false;
+		MoPubManager.RaiseShownRewardClosed(adUnitId, rewarded);
 	}
 }

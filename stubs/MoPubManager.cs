@@ -35,9 +35,11 @@ public static class MoPubManager {
 		Raise(ref onRewardedVideoFailedToPlayEvent, adUnitId);
 	}
 
-	internal static void RaiseShownRewardClosed(string adUnitId) {
+	internal static void RaiseShownRewardClosed(string adUnitId, bool rewarded) {
 		Raise(ref onRewardedVideoShownEvent, adUnitId);
-		Raise(ref onRewardedVideoReceivedRewardEvent, new RewardedVideoData { adUnitId = adUnitId });
+		if(rewarded) {
+			Raise(ref onRewardedVideoReceivedRewardEvent, new RewardedVideoData { adUnitId = adUnitId });
+		}
 		Raise(ref onRewardedVideoClosedEvent, adUnitId);
 	}
 

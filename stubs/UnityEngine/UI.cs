@@ -39,6 +39,10 @@ namespace UnityEngine.Events {
 			calls.Add(call);
 		}
 
+		public void RemoveListener(UnityAction<T0> call) {
+			calls.RemoveAll(c => c.Equals(call));
+		}
+
 		public void Invoke(T0 arg0) {
 			foreach(UnityAction<T0> call in calls.ToArray()) {
 				call(arg0);

@@ -84,6 +84,41 @@ public class AccountTests {
 	}
 
 	[Fact]
+	public void TheAccountWaitsForAServerThatComesLater() {
+		TestScene.New();
+		Engine.Reset();
+		new GameObject("PlayerAccount").AddComponent<PlayerAccount>();
+		Engine.Step(1f / 30f);
+		new GameObject("EarthRushServer").AddComponent<EarthRushServer>();
+		Engine.Step(1f / 30f);
+		Engine.Step(1f / 30f);
+		Assert.True(Account.IsReady);
+	}
+
+	[Fact]
+	public void SavedDatesReadBackAfterTheRegionChanges() {
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		try {
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			TestScene.New();
+			DateTime revive = new DateTime(2026, 6, 7, 20, 9, 10);
+			Account.playerSettings.LastReviveByWatchAdDate = revive;
+			Account.GetActualCharacter().jalbetiaBoosts.ActivateBoost("BoostXP", 30f);
+			string id;
+			DateTime expiry = Convert.ToDateTime(Account.GetActualCharacter().jalbetiaBoosts.BoostExpireTime("BoostXP", out id), CultureInfo.InvariantCulture);
+			Account.Save();
+
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			TestScene.Restart();
+			Assert.True(Account.IsReady);
+			Assert.Equal(revive, Account.playerSettings.LastReviveByWatchAdDate);
+			Assert.Equal(expiry, Convert.ToDateTime(Account.GetActualCharacter().jalbetiaBoosts.BoostExpireTime("BoostXP", out id), CultureInfo.InvariantCulture));
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	[Fact]
 	public void EmptyOrBrokenSaveGivesFreshDefaults() {
 		TestScene.New();
 		Account.AddSoftCash(50);

@@ -89,7 +89,11 @@ public class AfterRunTests {
 		Go("click Gui/Revive/reviveBtn", "click Popups/PurchaseRevive/watchVideoBtn");
 		Assert.Equal("No internet connection.", Text("Popups/ErrorPopup/text"));
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		Go("close Ok", "click Popups/PurchaseRevive/watchVideoBtn");
+		// A video closed before its reward revives nothing; the next one, loaded 5 s later, does.
+		Go("close Ok", "adfail reward", "click Popups/PurchaseRevive/watchVideoBtn");
+		Assert.Equal(GameLogic.GameState.Dead, GameLogic.Instance.CurrentState);
+		Assert.Equal("PurchaseRevive", Popup());
+		Go("wait 5", "click Popups/PurchaseRevive/watchVideoBtn");
 		Assert.Equal(GameLogic.GameState.Resuming, GameLogic.Instance.CurrentState);
 		Assert.Equal(1, PlayerAccount.Instance.playerSettings.ReviveByWatchAdCount);
 	}
@@ -98,10 +102,11 @@ public class AfterRunTests {
 	public void AdRevivesAreCappedUntilThePenaltyHasPassed() {
 		Die(0, 5.5f);
 		PlayerAccount.Instance.playerSettings.ReviveByWatchAdCount = 3;
-		PlayerAccount.Instance.playerSettings.LastReviveByWatchAdDate = DateTime.Now.AddMinutes(-10);
+		PlayerAccount.Instance.playerSettings.LastReviveByWatchAdDate = DateTime.Now.AddSeconds(-(12 * 60 + 24));
 		Go("click Gui/Revive/reviveBtn");
 		Assert.Throws<Exception>(() => Go("click Popups/PurchaseRevive/watchVideoBtn"));
-		Assert.StartsWith("20 ", Text("Popups/PurchaseRevive/watchVideoWaitTxt"));
+		// 12:24 of the 30 minutes have passed: 17:35 and a fraction are left.
+		Assert.Equal("17 35", Text("Popups/PurchaseRevive/watchVideoWaitTxt"));
 		Assert.Equal(GameLogic.GameState.Dead, GameLogic.Instance.CurrentState);
 
 		Go("close Cancel");
@@ -206,8 +211,30 @@ public class AfterRunTests {
 		// Mission 2 (survive 20 s) opens the next location.
 		Die(2, 21);
 		PlayerAccount.Instance.playerGameState.changeCharacter = true;
+		PlayerAccount.Instance.playerGameState.boughtPowerUp = true;
 		Go("click Gui/Revive/noBtn", "click Gui/Results/screenLayout/NextLocation/NextLocationBtn");
 		Assert.True(Engine.Find("Gui/LocationSelector").activeSelf);
+	}
+
+	[Fact]
+	public void AWinThatOpensTheNextLocationShowsAPendingHintOrInTheLastLocationTheMainMenu() {
+		// Past the guided tutorial the magnet hint comes first while the player can afford one.
+		Die(2, 21);
+		PlayerAccount.Instance.playerGameState.changeCharacter = true;
+		Go("click Gui/Revive/noBtn");
+		Assert.Equal("IdleMission", Layout("Gui/Results/screenLayout"));
+
+		TestScene.New();
+		PlayerAccount.Instance.SetAppOpenedByFirstTime();
+		Character.Level = 12;
+		PlayerAccount.Instance.CreateLocation(3);
+		PlayerAccount.Instance.SetActualLocationId(3);
+		PlayerAccount.Instance.SetActualMissionId(1);
+		Go("transition MissionSelected", "click Gui/MissionDetails/PlayMissionBtn", "move 0 0 2010");
+		GameLogic.Instance.EndRun();
+		Go("frames 1");
+		Assert.True(MissionManager.Instance.primaryObjectCompleted);
+		Assert.Equal("GoToMainMenuMission", Layout("Gui/Results/screenLayout"));
 	}
 
 	[Fact]

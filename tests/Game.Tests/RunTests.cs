@@ -101,6 +101,12 @@ public class RunTests {
 		}
 		Go("frames 3");
 		Assert.Contains(coins, c => c.Key.transform.position.z < c.Value - 3);
+
+		// A splice end past the last point stops at the end of the path.
+		Engine.Find("Level/Coins1").GetComponent<CoinPath>().SpliceTo = 99;
+		GameLogic.Instance.ResetGame();
+		Go("frames 1");
+		Assert.Equal(CoinsManager.Instance.PrecreateCount - 20, Pooled());
 	}
 
 	[Fact]
@@ -189,6 +195,18 @@ public class RunTests {
 			Assert.Equal(GameLogic.GameState.InGame, GameLogic.Instance.CurrentState);
 			Assert.True(PlayerAt.z > z + 10);
 		}
+	}
+
+	[Fact]
+	public void ABallMadeBeyondThePoolIsTrackedAndPutAway() {
+		StartMission(0, 0);
+		Go("move 0 0 60", "tap", "tap", "tap", "tap", "tap", "tap", "frames 1");
+		List<BallBehaviour> balls = new List<BallBehaviour>(UnityEngine.Object.FindObjectsOfType<BallBehaviour>());
+		Assert.Equal(6, balls.Count);
+		balls.Sort((a, b) => a.transform.position.z.CompareTo(b.transform.position.z));
+		Assert.True(BallManager.Instance.CheckCollision(balls[0].transform.position));
+		GameLogic.Instance.ResetGame();
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<BallBehaviour>());
 	}
 
 	[Fact]
