@@ -40,6 +40,7 @@ public class CharacterDetails : GUI3DScreenWithParameters<CharacterScreenParamet
     public GUI3DLayout layout;
 
     private RankUpPopUpParameters parameters = new RankUpPopUpParameters();
+    private Sprite rankUpSprite;
 
     protected override void OnGui3DInit(CharacterScreenParameters parameters)
     {
@@ -53,7 +54,9 @@ public class CharacterDetails : GUI3DScreenWithParameters<CharacterScreenParamet
         // model.
         MonoBehaviorSingleton<Background3DEnabler>.Instance.RefreshMesh(actualChar.jalbetiaDefinition.MeshName);
 
-        // Listeners are added on every init and never removed, so repeated inits stack handlers.
+        // Listeners from an earlier init are removed first, so repeated inits do not stack handlers.
+        rankUpBtn.onClick.RemoveListener(OnRankUpBtn);
+        backBtn.onClick.RemoveListener(OnBackBtn);
         rankUpBtn.onClick.AddListener(OnRankUpBtn);
         backBtn.onClick.AddListener(OnBackBtn);
 
@@ -92,17 +95,24 @@ public class CharacterDetails : GUI3DScreenWithParameters<CharacterScreenParamet
         characterNameTxt.SetTags(new object[]{ GUI3DLocalization.Instance.GetText("CharacterNames", charNameId, "Jalbetia") });
         characterLevelTxt.SetTags(new object[]{ level });
 
-        // Rank 1 shows no stars; rank r lights stars 0 to r-2, for example rank 3 lights two.
-        for (int i = 1; i < rank; ++i)
+        // Rank 1 shows no stars; rank r lights stars 0 to r-2, for example rank 3 lights two, and
+        // the others are off.
+        for (int i = 1; i <= rangeStars.Length; ++i)
         {
-            rangeStars[i-1].SetActive(true);
+            rangeStars[i-1].SetActive(i < rank);
         }
 
         // The button shows its disabled sprite when the character is not capped or is already at
-        // rank 4, but it stays clickable.
+        // rank 4, but it stays clickable; otherwise it shows its normal sprite.
+        if (rankUpSprite == null)
+            rankUpSprite = rankUpBtn.image.sprite;
         if (!actualChar.IsCapped || actualChar.Rank == 4)
         {
             rankUpBtn.image.sprite = rankUpBtn.spriteState.disabledSprite;
+        }
+        else
+        {
+            rankUpBtn.image.sprite = rankUpSprite;
         }
 
         LevelExperienceEntry levelEntry = MasterList<LevelExperienceMasterList, LevelExperienceEntry>.Instance.GetEntryById(level.ToString());

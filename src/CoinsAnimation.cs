@@ -123,11 +123,13 @@ public class CoinsAnimation : MonoBehaviour
         {
             if (coin.isActive)
             {
-                // Move returns false on arrival, which plays a sound and pulses the top bar icon.
+                // Move returns false on arrival, which plays a sound and pulses the top bar icon, if
+                // there was a top bar.
                 if (!coin.Move())
                 {
                     MonoBehaviorSingleton<AudioManager>.Instance.PlaySound("Coin");
-                    iconTopBar.StartTransition();
+                    if (iconTopBar != null)
+                        iconTopBar.StartTransition();
                 }
             }
         }

@@ -194,6 +194,7 @@ public class FlowTutorialManager : MonoBehaviorSingleton<FlowTutorialManager> {
 					// Hooks whichever popup a listener opened, so closing it can hide the tutorial
 					// panel once the state is None.
 					if(GUI3DPopupManager.Instance.CurrentPopup != null) {
+						GUI3DPopupManager.Instance.CurrentPopup.PopupCloseEvent -= OnPopUpClose;
 						GUI3DPopupManager.Instance.CurrentPopup.PopupCloseEvent += OnPopUpClose;
 					}
 				}
@@ -276,6 +277,7 @@ public class FlowTutorialManager : MonoBehaviorSingleton<FlowTutorialManager> {
 			evn2.On(actualState);
 
 			if(GUI3DPopupManager.Instance.CurrentPopup != null) {
+				GUI3DPopupManager.Instance.CurrentPopup.PopupCloseEvent -= OnPopUpClose;
 				GUI3DPopupManager.Instance.CurrentPopup.PopupCloseEvent += OnPopUpClose;
 			}
 		}

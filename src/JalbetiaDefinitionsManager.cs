@@ -34,9 +34,9 @@ public class JalbetiaDefinitionsManager : MonoBehaviorSingleton<JalbetiaDefiniti
 
     public void InitCatalogs()
     {
-        // Only the definitions table is rebuilt. jalbetiaPerRarity keeps its lists, so a second
-        // InitCatalogs call adds every type again.
+        // Both tables are rebuilt, so a second InitCatalogs call does not add every type again.
         jalbetiaDefinitionsDict = new Dictionary<int, JalbetiaDefinition>() ;
+        jalbetiaPerRarity = new Dictionary<RarityTypes, List<JalbetiaTypes>>();
 
         List<string> entries = MasterList<JalbetiaMasterList, JalbetiaEntry>.Instance.GetEntriesKeys();
 

@@ -270,8 +270,10 @@ public class MissionDetailsScreen : MonoBehaviour, IBoostButtons
         actualMission.Name = GUI3DLocalization.Instance.GetText(actualMission.XML, actualMission.TextIdName, "!BAD_TEXT");
         missionName.SetTags(actualMission.Name);
 
-        actualMission.PrimaryObjective.LoadDescription();
-        ObjectiveDescriptionTxt.SetTags(actualMission.PrimaryObjective.Description);
+        // The objective shown is the one Start chose for the state.
+        Objective objection = actualState == MissionState.MainQuest ? actualMission.PrimaryObjective : actualMission.SecondaryObjective;
+        objection.LoadDescription();
+        ObjectiveDescriptionTxt.SetTags(objection.Description);
     }
 
     void OnPopUpClose(GUI3DPopup popup, PopupResult result)

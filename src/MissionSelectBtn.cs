@@ -34,7 +34,7 @@ public class MissionSelectBtn : MonoBehaviour
     CounterTimer timer;
     bool locked = true;
 
-    void Start()
+    void OnEnable()
     {
         button1.onClick.AddListener(OnPlayBtn);
         button2.onClick.AddListener(OnPlayBtn);

@@ -38,6 +38,7 @@ public class MissionSelectScreen : GUI3DScreenWithParameters<UnlockNewItem>
     /// </summary>
     protected override void OnGui3DInit(UnlockNewItem parameters = null)
     {
+        unlockedMissionGO = false;
         int locationId = PlayerAccount.Instance.playerSettings.ActualLocationID;
         Location currentLocation = MissionManager.Instance.Locations[locationId];
 
@@ -107,5 +108,6 @@ public class MissionSelectScreen : GUI3DScreenWithParameters<UnlockNewItem>
         }
         missionUnlocked.UnlockMission();
         missionUnlocked = null;
+        uiScrollToSelection.Finished -= OnMissionScrollSelected;
     }
 }

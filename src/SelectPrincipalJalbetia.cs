@@ -14,7 +14,8 @@ public class SelectPrincipalJalbetia : MonoBehaviour
     {
         this.idChar = idChar;
 
-        // Called on every screen init, so this listener is added again each time.
+        // Called on every screen init, so the listener of an earlier call is removed first.
+        btn.onClick.RemoveListener(OnClick);
         btn.onClick.AddListener(OnClick);
 
         selectedImage.enabled = idChar == MonoBehaviorSingleton<PlayerAccount>.Instance.GetActualCharacter().Id;

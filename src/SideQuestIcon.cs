@@ -15,11 +15,16 @@ public class SideQuestIcon : MonoBehaviour
     public float delayDuration = 2;
 
     /// <summary>
-    /// Resets only the delay, not t or alpha, so a second call finds the fade already at its end.
+    /// Resets the delay, the fade and the alphas, so a second call shows the icon again.
     /// </summary>
     public void StartAnim()
     {
         delayDuration = 2;
+        t = 0;
+        alpha = 1;
+        shadow.effectColor = new Color(shadow.effectColor.r, shadow.effectColor.g, shadow.effectColor.b, alpha - 0.04f);
+        txt.color = new Color(txt.color.r, txt.color.g, txt.color.b, alpha - 0.04f);
+        myImage.color = new Color(myImage.color.r, myImage.color.g, myImage.color.b, alpha);
         this.gameObject.SetActive(true);
         this.enabled = true;
         animPos.enabled = true;
