@@ -1,301 +1,166 @@
 using UnityEngine;
-using UnityEngine.UI;
+using System.Collections.Generic;
+
 
 /// <summary>
-/// Fires only if the boost was bought while the boost tutorial is not showing.
+/// Singleton that shows one tutorial hint at a time, slows time while it is up and closes it as
+/// soon as the player performs any action.
 /// </summary>
-public class BoostPurchasedAloneEval : TutorialEvaluator {          
-    public BoostPurchasedAloneEval(FlowStates st) : base(st) {
-	}
-	public override void Load()
-	{
-        isDone = MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.boostPurchasedAlone;
-	}
-	public override bool Evaluate()
-	{
-        if (!isDone && MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.boostPurchasedAlone && MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.showBoostTutorial == false)
-		{
-			isDone = true;
-			return isDone;
-		}
-		return false;
-	}
-}
+public class TutorialManager : MonoBehaviorSingleton<TutorialManager>
+{
+    public List<Texture> swipeIcons;
+    public bool SkipTutorial = false;
 
-public class BoostTutorialEval : TutorialEvaluator {
-    public BoostTutorialEval(FlowStates st) : base(st){
-  	}
+    private TimeScaleSlowMotion slowMotion;
+    private TutorialTriggerType actualTrigger = TutorialTriggerType.Idle;
+    public System.Action<string, Texture> OnEnterTutorial;
+    public System.Action OnExitTutorial;
 
-	public override void Load()
-	{
-		isDone = MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.tutorialBoostStarted;
-	}
 
-  	public override bool Evaluate(){
-		if (!isDone && MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.tutorialBoostStarted)
-		{
-			isDone = true;
-			return isDone;
-		}
-		return false;		
-	}
+    public int winTutorialXP = 1000;
 
-}
-
-public class BougthFirstJalbetiaEval : TutorialEvaluator {
-    public BougthFirstJalbetiaEval(FlowStates st) : base(st) {
-	}
-	public override void Load()
-	{
-		isDone = MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.buyfreeCard;
-	}
-	public override bool Evaluate()
-	{
-		if (!isDone && MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.buyfreeCard)
-		{
-			isDone = true;
-			return isDone;
-		}
-		return false;
-	}
-
-}
-
-public class BuyPowerUpEval : TutorialEvaluator {
-    public BuyPowerUpEval(FlowStates st) : base(st) {
-	}
-	public override void Load()
-	{
-		isDone = MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.buyPowerUp;
-	}
-	public override bool Evaluate()
-	{
-        // Fires only while boughtPowerUp is still false.
-        if (!isDone && MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.buyPowerUp && !MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.boughtPowerUp)
-		{
-			isDone = true;
-			return isDone;
-		}
-		return false;
-	}
-}
-
-public class FirstMissionEval : TutorialEvaluator {
-    public FirstMissionEval(FlowStates st) : base(st) {
-    }
-    
-	public override void Load()
-	{
-		isDone = MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.firstMissionWon;
-	}
-	
-    public override bool Evaluate(){
-		if (!isDone && MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.firstMissionWon)
-		{
-			isDone = true;
-			return isDone;
-		}
-		return false;
-	}
-
-}
-
-/// <summary>
-/// Not persisted: it is recalculated every session. It fires once when the current mission unlocks
-/// the next location and its primary objective is not done yet, then resets once those conditions
-/// stop holding.
-/// </summary>
-public class LocationUnlockedEval : TutorialEvaluator {
-    public LocationUnlockedEval(FlowStates st) : base(st){
-    }
-    public override void Load()
-	{
-		isDone = false;
-	}
-	
-	public override bool Evaluate()
-	{
-		if (!isDone && MonoBehaviorSingleton<MissionManager>.Instance.CurrentMission != null &&
-			MonoBehaviorSingleton<MissionManager>.Instance.CurrentMission.unlockNextLocation == true &&
-			MonoBehaviorSingleton<MissionManager>.Instance.primaryAlreadyDone == false)
-		{
-			isDone = true;
-			return isDone;
-		}
-		if(isDone)
-		{
-			if(MonoBehaviorSingleton<MissionManager>.Instance.CurrentMission == null ||
-				MonoBehaviorSingleton<MissionManager>.Instance.CurrentMission.unlockNextLocation == false ||
-				MonoBehaviorSingleton<MissionManager>.Instance.primaryAlreadyDone == true)
-			{	
-				// Going back to false here returns false, so the reset is never reported as a
-				// trigger.
-				isDone = false;
-				return isDone;
-			}
-		}
-		return false;
-	}
-
-}
-
-public class LocationsFinishedEval : TutorialEvaluator {
-    public LocationsFinishedEval(FlowStates st) : base(st) {
-	}
-	public override void Load()
-	{
-        isDone = MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.allLocationsUnlocked;
-	}
-	public override bool Evaluate()
-	{
-		if (!isDone && MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.allLocationsUnlocked)
-		{
-			isDone = true;
-			return isDone;
-		}
-		return false;
-	}
-}
-
-public class JalbetiaCardRepeatedEval : TutorialEvaluator {
-    public JalbetiaCardRepeatedEval(FlowStates st) : base(st){
-    }
-
-	public override void Load()
-	{
-        isDone = MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.jalbetiaCardRepeated;
-	}
-
-	public override bool Evaluate()
-	{
-		if (!isDone && MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.jalbetiaCardRepeated)
-		{
-			isDone = true;
-			return isDone;
-		}
-		return false;
-	}
-}
-
-public class JalbetiaRarityEval : TutorialEvaluator {
-    public JalbetiaRarityEval(FlowStates st) : base(st) {
-	}
-	public override void Load()
-	{
-        isDone = MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.jalbetiaRarity;
-	}
-	public override bool Evaluate()
-	{
-		if (!isDone && MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.jalbetiaRarity)
-		{
-			isDone = true;
-			return isDone;
-		}
-		return false;
-	}
-}
-
-public class PlayerCappedEval : TutorialEvaluator {
-    public PlayerCappedEval(FlowStates st) : base(st) {
-	}
-	public override void Load()
-	{
-        isDone = MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.playerCapped;
-	}
-	public override bool Evaluate()
-	{
-		if (!isDone && MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.playerCapped)
-		{
-			isDone = true;
-			return isDone;
-		}
-		return false;
-	}
-}
-
-public class RankUpPowerEval : TutorialEvaluator {
-    public RankUpPowerEval(FlowStates st) : base(st) {
-	}
-	public override void Load()
-	{
-        isDone = MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.rankUpPowerFullAndCap;
-	}
-	public override bool Evaluate()
-	{
-		if (!isDone && MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.rankUpPowerFullAndCap)
-		{
-			isDone = true;
-			return isDone;
-		}
-		return false;
-	}
-}
-
-public class SideQuestSpecificJalbetiaEval : TutorialEvaluator {
-    public SideQuestSpecificJalbetiaEval(FlowStates st) : base(st) {
-	}
-
-	public override void Load()
-	{
-        isDone = MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.sideQuest;
-	}
-
-	public override bool Evaluate()
-	{
-		if (!isDone && MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.sideQuest)
-		{
-			isDone = true;
-			return isDone;
-		}
-		return false;
-	}
-}
-
-public class SurvivalFirstDeathEval : TutorialEvaluator {
-    public SurvivalFirstDeathEval(FlowStates st) : base(st) {
-	}
-	public override void Load()
-	{
-        isDone = MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.firstTimeSurvivalDeath;
-	}
-	public override bool Evaluate()
-	{
-        if (!isDone && MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.firstTimeSurvivalDeath)
-		{
-			isDone = true;
-			return isDone;
-		}
-		return false;
-	}
-}
-
-/// <summary>
-/// The base class for one tutorial check. Load sets isDone from a saved flag whenever PlayerAccount
-/// fires LoadDone. Evaluate returns true only once, on the call where the flag first becomes set,
-/// so each hint shows a single time.
-/// </summary>
-public class TutorialEvaluator {
-	public FlowStates state;
-    protected bool isDone;
-
-    public TutorialEvaluator (FlowStates st)
+    protected override void Initialize()
     {
-        state = st;
-        // The evaluator subscribes at construction, so PlayerAccount must already exist, and any
-        // load that finished before this point is not replayed.
-        MonoBehaviorSingleton<PlayerAccount>.Instance.LoadDone += OnLoad;
+        SkipTutorial = false;
     }
-
-	private void OnLoad()
-	{
-		Load();
-	}
-
-    public virtual void Load()
+    /// <summary>
+    /// Records the trigger, tells ActionHelper which action is expected, raises OnEnterTutorial
+    /// with localized text and icon, then starts a slow-motion ramp. OnEnterTutorial must have a
+    /// subscriber or this call throws.
+    /// </summary>
+    public void EnteredTrigger(TutorialTriggerType triggerType)
     {
+        actualTrigger = triggerType;
+        ActionHelper.SetExpectedAction(ConvertFromTutorialToAction(triggerType));
+
+        // The text key is the trigger name plus "Txt", e.g. SwipeLeft reads "SwipeLeftTxt" from
+        // the "Tutorial" table.
+        string msg = GUI3DLocalization.Instance.GetText("Tutorial", triggerType.ToString() + "Txt", "!BAD_TEXT");
+        OnEnterTutorial(msg, ConvertFromTutorialToTexture(actualTrigger));
+        //Tutotial Triggers
+        if (triggerType != TutorialTriggerType.DoubleJump)
+            slowMotion = new TimeScaleSlowMotion(0.5f, 0, 1.5f);
+        else
+            slowMotion = new TimeScaleSlowMotion(0.5f, 0, 400 / 1000.0f);
+    }
+    /// <summary>
+    /// Only runs while a trigger is active; any non-None action closes the hint, and the
+    /// slow-motion object is dropped once it reports Finished.
+    /// </summary>
+    void Update()
+    {
+        //Control the Action
+        if (actualTrigger != TutorialTriggerType.Idle)
+        {
+            var currentAction = ActionHelper.GetCurrentAction();
+            if (currentAction != ActionHelper.Action.None)
+            {
+                // CloseTutorial sets slowMotion to null, so the null check below skips the update
+                // in the same frame.
+                CloseTutorial();
+            }
+            //SlowMotion Logic
+            if (slowMotion != null)
+            {
+                slowMotion.OnUpdate();
+                if (slowMotion.Finished)
+                {
+                    slowMotion = null;
+                }
+            }
+        }
     }
 
-    public virtual bool Evaluate(){
-        return false;
+    /// <summary>
+    /// Restores normal time before notifying listeners, then goes back to Idle so Update stops
+    /// polling. OnExitTutorial must have a subscriber or this throws.
+    /// </summary>
+    public void CloseTutorial()
+    {
+        Time.timeScale = 1;
+        slowMotion = null;
+        OnExitTutorial();
+        actualTrigger = TutorialTriggerType.Idle;
+        ActionHelper.SetExpectedAction(ActionHelper.Action.None);
+    }
+
+    /// <summary>
+    /// Tap and the shoot-style enemy triggers share Shoot, the jump-style ones share JumpDown;
+    /// unlisted triggers map to None.
+    /// </summary>
+    private ActionHelper.Action ConvertFromTutorialToAction(TutorialTriggerType type)
+    {
+        var res = ActionHelper.Action.None;
+        switch (type)
+        {
+            case TutorialTriggerType.SwipeLeft:
+                res = ActionHelper.Action.MoveLeft;
+                break;
+            case TutorialTriggerType.SwipeRight:
+                res = ActionHelper.Action.MoveRight;
+                break;
+            case TutorialTriggerType.Tap://Jump + Shoot Triggers
+            case TutorialTriggerType.AirEnemy_2:
+            case TutorialTriggerType.RobustoEnemy_3:
+            case TutorialTriggerType.RobustoEnemy_4:
+            case TutorialTriggerType.FlyingEnemy_1:
+                res = ActionHelper.Action.Shoot;
+                break;
+            case TutorialTriggerType.Jump:
+            case TutorialTriggerType.DoubleJump:
+            case TutorialTriggerType.Goalkepper_1:
+            case TutorialTriggerType.AirEnemy_1:
+            case TutorialTriggerType.RobustoEnemy_1:
+            case TutorialTriggerType.RobustoEnemy_2:
+                res = ActionHelper.Action.JumpDown;
+                break;
+            case TutorialTriggerType.Slide:
+            case TutorialTriggerType.Smash:
+            case TutorialTriggerType.Goalkepper_2:
+                res = ActionHelper.Action.Slide;
+                break;
+        }
+        return res;
+    }
+    /// <summary>
+    /// Indexes 0..4 of swipeIcons must exist; unlisted triggers fall back to index 0.
+    /// </summary>
+    private Texture ConvertFromTutorialToTexture(TutorialTriggerType type)
+    {
+        Texture res = null;
+        switch (type)
+        {
+            case TutorialTriggerType.SwipeLeft:
+                res = swipeIcons[0];
+                break;
+            case TutorialTriggerType.SwipeRight:
+                res = swipeIcons[1];
+                break;
+            case TutorialTriggerType.Tap://Jump + Shoot Triggers
+            case TutorialTriggerType.AirEnemy_2:
+            case TutorialTriggerType.RobustoEnemy_3:
+            case TutorialTriggerType.RobustoEnemy_4:
+            case TutorialTriggerType.FlyingEnemy_1:
+                res = swipeIcons[2];
+                break;
+            case TutorialTriggerType.Jump:
+            case TutorialTriggerType.DoubleJump:
+            case TutorialTriggerType.Goalkepper_1:
+            case TutorialTriggerType.AirEnemy_1:
+            case TutorialTriggerType.RobustoEnemy_1:
+            case TutorialTriggerType.RobustoEnemy_2:
+                res = swipeIcons[3];
+                break;
+            case TutorialTriggerType.Smash:
+            case TutorialTriggerType.Slide:
+            case TutorialTriggerType.Goalkepper_2:
+                res = swipeIcons[4];
+                break;
+            default:
+                res = swipeIcons[0];
+                break;
+        }
+
+        return res;
     }
 }
