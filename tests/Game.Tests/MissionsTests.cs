@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 7: the mission list, the mission details, playing a mission and the boost buttons, in the
+// The mission list, the mission details, playing a mission and the boost buttons, in the
 // first location (missions "First steps", "Alien hunt" and "Stay alive", which needs a rank above 1
 // or level 2 and whose side quest needs Bicycle Kick).
 public class MissionsTests {
