@@ -174,8 +174,7 @@ public class PlayerAccountSettings {
 		// Only the nested "playerSettings" table is read, so a table shaped like the one Serialize
 		// returns must be wrapped under that key first.
 		if (ht.ContainsKey("playerSettings")) {
-			Hashtable playerSettings = new Hashtable();
-			playerSettings = (Hashtable)ht["playerSettings"];
+			Hashtable playerSettings = (Hashtable)ht["playerSettings"];
 			
             // A missing key leaves the current value as it is, so run FillData first if defaults
             // are wanted for absent fields.
@@ -202,8 +201,7 @@ public class PlayerAccountSettings {
 			if (playerSettings.ContainsKey("contSurvivalSessions")) { contSurvivalSessions = Convert.ToInt32(playerSettings["contSurvivalSessions"]); }
 			if (playerSettings.ContainsKey("lastLocationIDPlayed")) { lastLocationIDPlayed = Convert.ToInt32(playerSettings["lastLocationIDPlayed"]); }
 			if (playerSettings.Contains("inventory")) {
-				Hashtable shopItemsHT = new Hashtable();
-				shopItemsHT = (Hashtable)playerSettings["inventory"];
+				Hashtable shopItemsHT = (Hashtable)playerSettings["inventory"];
 				// Inventory entries are merged: keys in the table overwrite counts, and items
 				// absent from it keep their current amounts.
 				foreach (string key in shopItemsHT.Keys)

@@ -101,14 +101,13 @@ public class PurchaseRevive : GUI3DPopup
             string minutesStr = string.Empty;
             string secondsStr = string.Empty;
 
-            // A leading "0" is added for values under 10. PRICE_REVIVE happens to equal 10, so
-            // changing the price also changes this padding threshold.
-            if (timeLeftMinutes < PRICE_REVIVE)
+            // A leading "0" is added for values under 10.
+            if (timeLeftMinutes < 10)
             {
                 minutesStr += "0";
             }
 
-            if (timeLeftSeconds < PRICE_REVIVE)
+            if (timeLeftSeconds < 10)
             {
                 secondsStr += "0";
             }
@@ -182,7 +181,7 @@ public class PurchaseRevive : GUI3DPopup
             GUI3D shopGUI = MonoBehaviorSingleton<GUI3DManager>.Instance.GetActiveGUI("Shop");
             if (shopGUI != null)
             {
-                UnityEngine.Debug.Log("never");
+                Debug.Log("never");
                 ShopScreen shopScreen = shopGUI.GetComponent<ShopScreen>();
                 shopScreen.UnfoldSection(1);
             }
@@ -196,7 +195,7 @@ public class PurchaseRevive : GUI3DPopup
 
     private void OnShowRewardedVideo(bool shown)
     {
-        UnityEngine.Debug.Log("Shown: " + shown);
+        Debug.Log("Shown: " + shown);
         // The count and the timestamp are only updated when the ad was actually shown. They are
         // saved before Close so the cooldown persists even if the game exits.
         if (shown)

@@ -242,8 +242,8 @@ public class ResultsScreen : MonoBehaviour
 		if(currentMission == null || !currentMission.isBossMission)
 		{
 			titleObjectiveText.SetTags(new object[] { GUI3DLocalization.Instance.GetText("Results",title, "!BAD_TEXT!") });
-			string description = GUI3DLocalization.Instance.GetText("ObjectiveUnit",this.description, "!BAD_TEXT!");
-			amountObjectiveDoneText.SetTags (new object[] { ((int)amount).ToString() + " " + description});
+			string unitText = GUI3DLocalization.Instance.GetText("ObjectiveUnit",description, "!BAD_TEXT!");
+			amountObjectiveDoneText.SetTags (new object[] { ((int)amount).ToString() + " " + unitText});
 		}
 		else if (currentMission.CheckPrimaryObjective())
 		{
@@ -272,8 +272,7 @@ public class ResultsScreen : MonoBehaviour
 	{
 		if (MonoBehaviorSingleton<GameLogic>.Instance.CurrentMode == GameLogic.GameMode.Mission) 
 		{
-			ObjectiveType objType = currentMission.PrimaryObjective.Type;
-			switch (objType) {
+			switch (currentMission.PrimaryObjective.Type) {
 			case ObjectiveType.CollectItem:
 
 				PickupType pickupType = currentMission.PrimaryObjective.PickupType;
@@ -524,7 +523,7 @@ public class ResultsScreen : MonoBehaviour
 			// When both objectives are done, -2 is sent instead of the mission id.
 			idNextMission = -2;
 		}
-		MonoBehaviorSingleton<GameLogic>.Instance.BackToMenu("ToMissionSelector",new UnlockNewItem((int)idNextMission));
+		MonoBehaviorSingleton<GameLogic>.Instance.BackToMenu("ToMissionSelector",new UnlockNewItem(idNextMission));
 	}
 
 	private void OnNextLocationClick()
@@ -537,11 +536,11 @@ public class ResultsScreen : MonoBehaviour
 	{
 		// The localized unit is looked up before the null check, because survival runs have no
 		// mission to refresh but still show the title and amount.
-		string description = GUI3DLocalization.Instance.GetText("ObjectiveUnit",this.description, "!BAD_TEXT!");
+		string unitText = GUI3DLocalization.Instance.GetText("ObjectiveUnit",description, "!BAD_TEXT!");
 		if (currentMission == null)
 		{
 			titleObjectiveText.SetTags(new object[] { GUI3DLocalization.Instance.GetText("Results",title, "!BAD_TEXT!") });
-			amountObjectiveDoneText.SetTags (new object[] { ((int)amount).ToString() + " " + description});
+			amountObjectiveDoneText.SetTags (new object[] { ((int)amount).ToString() + " " + unitText});
 			return;
 		}
 		
@@ -551,7 +550,7 @@ public class ResultsScreen : MonoBehaviour
 		if (!currentMission.isBossMission)
 		{
 			titleObjectiveText.SetTags(new object[] { GUI3DLocalization.Instance.GetText("Results",title, "!BAD_TEXT!") });
-			amountObjectiveDoneText.SetTags (new object[] { ((int)amount).ToString() + " " + description});
+			amountObjectiveDoneText.SetTags (new object[] { ((int)amount).ToString() + " " + unitText});
 			currentMission.SecondaryObjective.LoadDescription ();
 			// As in LoadObjectivesData, the secondary objective is shown when only it was completed.
 			if (!missionManager.primaryObjectCompleted && missionManager.secondaryObjectCompleted)

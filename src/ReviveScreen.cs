@@ -58,8 +58,8 @@ public class ReviveScreen : MonoBehaviour
                 {
                     objectiveText = GUI3DLocalization.Instance.GetText("RevivePopup", "ProgressSurvivalTxt", "!BAD_TEXT");
                     string numSecs = MonoBehaviorSingleton<ScoreManager>.Instance.GetTime().ToString("#");
-                    string FrasePuntos = GUI3DLocalization.Instance.GetText("ObjectiveUnit", "Seconds", "!BAD_TEXT");
-                    progressText = numSecs + " " + FrasePuntos;
+                    string unitWord = GUI3DLocalization.Instance.GetText("ObjectiveUnit", "Seconds", "!BAD_TEXT");
+                    progressText = numSecs + " " + unitWord;
                 }
                 else if (MonoBehaviorSingleton<GameLogic>.Instance.CurrentMode == GameLogic.GameMode.Mission)
                 {

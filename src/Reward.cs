@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 
-[System.Serializable]
+[Serializable]
 public class Reward
 {
     public RewardType Type;
@@ -15,10 +15,10 @@ public class Reward
     /// <summary>
     /// Copy constructor; both fields are value copies, so the new reward is independent.
     /// </summary>
-    public Reward(Reward obj)
+    public Reward(Reward other)
     {
-        Type = obj.Type;
-        Count = obj.Count;
+        Type = other.Type;
+        Count = other.Count;
     }
 
 }

@@ -32,7 +32,7 @@ public class Robot_01MovingASide : RobotsBehaviour
 
     private float rayDistance = 5f;
     private int goToPos = 2;
-    private int sum = 1;
+    private int direction = 1;
     private List<float> movePos = new List<float> { -3.5f, 0, 3.5f };
     private float rotateNum = 180;
     private float rotFactor = 1f;
@@ -47,7 +47,7 @@ public class Robot_01MovingASide : RobotsBehaviour
             {
                 transform.rotation = Quaternion.Euler(0, 180, 0);
                 goToPos = 0;
-                sum = -1;
+                direction = -1;
                 rotFactor = -1;
             }
         }
@@ -142,10 +142,10 @@ public class Robot_01MovingASide : RobotsBehaviour
             else
             {
                 movementState = MovingState.Rotating;
-                sum *= -1;
+                direction *= -1;
             }
 
-            goToPos += sum;
+            goToPos += direction;
             endPosition.x = movePos[goToPos];
         }
     }
@@ -186,7 +186,7 @@ public class Robot_01MovingASide : RobotsBehaviour
             movePos.RemoveAt(2);
             transform.rotation = Quaternion.Euler(0, 180, 0);
             goToPos = 0;
-            sum = -1;
+            direction = -1;
             rotFactor = -1;
             return true;
         }
@@ -204,7 +204,7 @@ public class Robot_01MovingASide : RobotsBehaviour
             movePos.RemoveAt(2);
             transform.rotation = Quaternion.Euler(0, 180, 0);
             goToPos = 0;
-            sum = -1;
+            direction = -1;
             rotFactor = -1;
             return true;
         }
