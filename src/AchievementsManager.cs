@@ -286,10 +286,7 @@ public class AchievementsManager : MonoBehaviorSingleton<AchievementsManager>
     /// </param>
     private void ReportAchievement(SocialManagerKeys keys, float percentage)
     {
-        string key = string.Empty;
-        key = keys.androidKey;
-
-        SocialManager.Instance.ReportAchievement(key, percentage);
+        SocialManager.Instance.ReportAchievement(keys.androidKey, percentage);
     }
 
     /// <summary>

@@ -33,7 +33,7 @@ public class AlbumScreen : GUI3DScreenWithParameters<ScreenParameters>
                 continue;
             }
 
-            GameObject newCard = Instantiate(cardPrefab) as GameObject;
+            GameObject newCard = Instantiate(cardPrefab);
 
             // The card is parented without keeping world space, then reset to sit centered at unit
             // scale in the slot.

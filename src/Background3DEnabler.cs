@@ -114,7 +114,7 @@ public class Background3DEnabler : MonoBehaviorSingleton<Background3DEnabler>
     {
         // Visibility is only toggled when it actually changes, avoiding redundant
         // OnEnable/OnDisable calls.
-        var enableThisState = Enable(state);
+        var enableThisState = IsEnabledIn(state);
         if (enableThisState && !gameObject.activeSelf)
         {
             gameObject.SetActive(true);
@@ -133,7 +133,7 @@ public class Background3DEnabler : MonoBehaviorSingleton<Background3DEnabler>
         }
     }
 
-    private bool Enable(string state)
+    private bool IsEnabledIn(string state)
     {
         foreach (var st in EnableOnState)
         {

@@ -28,17 +28,17 @@ public class BallManager : MonoBehaviorSingleton<BallManager>
         // init balls
         for (int i = 0; i < Count; i++)
         {
-			BallBehaviour go = Instantiate(ShootType.Ground);
-			go.gameObject.SetActive(false);
-			normalPool.Add(go);
+			BallBehaviour ball = Instantiate(ShootType.Ground);
+			ball.gameObject.SetActive(false);
+			normalPool.Add(ball);
 
-            go = Instantiate(ShootType.Jump);
-            go.gameObject.SetActive(false);
-            airKickPool.Add(go);
+            ball = Instantiate(ShootType.Jump);
+            ball.gameObject.SetActive(false);
+            airKickPool.Add(ball);
 
-            go = Instantiate(ShootType.DoubleJump);
-            go.gameObject.SetActive(false);
-            bicycleKickPool.Add(go);
+            ball = Instantiate(ShootType.DoubleJump);
+            ball.gameObject.SetActive(false);
+            bicycleKickPool.Add(ball);
         }
 	}
 
@@ -74,37 +74,37 @@ public class BallManager : MonoBehaviorSingleton<BallManager>
 
     public BallBehaviour GetBall(ShootType type)
     {
-        BallBehaviour go = null;
+        BallBehaviour ball = null;
 		List<BallBehaviour> pool = GetPool(type);
         if (pool.Count > 0)
         {
             AudioManager.Instance.PlaySound("BallKicked",false);
-			go = pool[0];
-			ballAlive.Add(go);
+			ball = pool[0];
+			ballAlive.Add(ball);
 			pool.RemoveAt(0);
-            go.gameObject.SetActive(true);
+            ball.gameObject.SetActive(true);
         }
         else                            // if pool was empty, there are no available instances we need to instantiate new one
         {
 			// A ball made here when the pool is empty does not play the kick sound, but it is
 			// tracked in ballAlive like a pooled one.
-			go = Instantiate(type);
-			ballAlive.Add(go);
+			ball = Instantiate(type);
+			ballAlive.Add(ball);
         }
-        return go; 
+        return ball; 
     }
 
-    public void Recycle(BallBehaviour go)
+    public void Recycle(BallBehaviour ball)
     {
 		// A recycled ball goes back to the pool for its own type. It is not removed from ballAlive
 		// here, which is why SetBallsOff clears that list after recycling.
-		List<BallBehaviour> pool = GetPool(go.type);
-        go.gameObject.SetActive(false); // disable the instance
+		List<BallBehaviour> pool = GetPool(ball.type);
+        ball.gameObject.SetActive(false); // disable the instance
 
         // The Contains check stops a ball from being added to its pool twice if it is recycled
         // twice.
-        if (!pool.Contains(go))
-            pool.Add(go);
+        if (!pool.Contains(ball))
+            pool.Add(ball);
     }
 
 	List<BallBehaviour> GetPool(ShootType type)
@@ -127,27 +127,27 @@ public class BallManager : MonoBehaviorSingleton<BallManager>
 
     BallBehaviour Instantiate(ShootType type)
     {
-        GameObject prefab = null;
+        GameObject instance = null;
         switch (type)
         {
             case ShootType.Ground:
-                prefab = GameObject.Instantiate(BallPrefab);
+                instance = GameObject.Instantiate(BallPrefab);
                 break;
             case ShootType.Jump:
-                prefab = GameObject.Instantiate(BallAirKickPrefab);
+                instance = GameObject.Instantiate(BallAirKickPrefab);
                 break;
             case ShootType.DoubleJump:
-                prefab = GameObject.Instantiate(BallBicycleKickPrefab);
+                instance = GameObject.Instantiate(BallBicycleKickPrefab);
                 break;
         }
-        // An unknown ShootType leaves prefab null, and this line then throws.
-        return prefab.GetComponent<BallBehaviour>();
+        // An unknown ShootType leaves instance null, and this line then throws.
+        return instance.GetComponent<BallBehaviour>();
     }
 
 	public void SetBallsOff()
 	{
-		foreach (BallBehaviour go in ballAlive )
-			Recycle(go);
+		foreach (BallBehaviour ball in ballAlive )
+			Recycle(ball);
 		
 		ballAlive.Clear();
 	}

@@ -65,8 +65,7 @@ public class BoostManager : MonoBehaviorSingleton<BoostManager> {
         {
             // This returns only the extra coins from the boost, rounded up. Example: 7 coins at
             // 1.5 give ceil(10.5 - 7), which is 4.
-            int result = (int)Math.Ceiling(coinsCollectedWhileBoost * (decimal)multiplierCoin - coinsCollectedWhileBoost);
-            return result;
+            return (int)Math.Ceiling(coinsCollectedWhileBoost * (decimal)multiplierCoin - coinsCollectedWhileBoost);
         }
     }
     public float XpWhileBoost
@@ -74,8 +73,7 @@ public class BoostManager : MonoBehaviorSingleton<BoostManager> {
         get
         {
             // This returns only the extra XP, for example 100 XP at a 1.2 multiplier gives 20.
-            float result =  xpGainedWhileBoost * multiplerXP - xpGainedWhileBoost;
-            return result;
+            return xpGainedWhileBoost * multiplerXP - xpGainedWhileBoost;
         }
     }
     

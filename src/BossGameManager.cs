@@ -50,7 +50,7 @@ public class BossGameManager : MonoBehaviorSingleton<BossGameManager>
     /// <summary>
     /// List of destroyable arrows
     /// </summary>
-    private List<Arrow> destroy = new List<Arrow>();
+    private List<Arrow> arrowsToDestroy = new List<Arrow>();
     #endregion
 
     #region States
@@ -133,7 +133,7 @@ public class BossGameManager : MonoBehaviorSingleton<BossGameManager>
         // Unlike Reset, this also clears the success count.
         currentMisses = currentSuccess = 0;
         arrows.Clear();
-        destroy.Clear();
+        arrowsToDestroy.Clear();
 
         state = State.Playing;
 
@@ -152,7 +152,7 @@ public class BossGameManager : MonoBehaviorSingleton<BossGameManager>
     {        
         currentMisses = 0;
         arrows.Clear();
-        destroy.Clear();
+        arrowsToDestroy.Clear();
         
         state = State.None;
 
@@ -290,11 +290,11 @@ public class BossGameManager : MonoBehaviorSingleton<BossGameManager>
         {
             if (UpdateArrow(a))
             {
-                destroy.Add(a);
+                arrowsToDestroy.Add(a);
             }
         }
 
-        foreach (Arrow a in destroy)
+        foreach (Arrow a in arrowsToDestroy)
         {
             arrows.Remove(a);
 
@@ -316,7 +316,7 @@ public class BossGameManager : MonoBehaviorSingleton<BossGameManager>
             if (StartEnding != null)
                 StartEnding(false);
         }
-        destroy.Clear();
+        arrowsToDestroy.Clear();
     }
 
     /// <summary>

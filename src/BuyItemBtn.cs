@@ -54,7 +54,7 @@ public class BuyItemBtn : MonoBehaviour
 
     public void SetLayout(string layoutName)
     {
-        layout = base.gameObject.GetComponent<GUI3DLayout>();
+        layout = gameObject.GetComponent<GUI3DLayout>();
         layout.LoadFromLayout(layoutName);
 
         // The price buttons prefer hard cash, then soft cash. If neither price is set, the item is
@@ -143,22 +143,22 @@ public class BuyItemBtn : MonoBehaviour
             // highlighted.
             if (flowTutorialManager.actualState == FlowStates.ShopFreeCard || !MonoBehaviorSingleton<PlayerAccount>.Instance.playerGameState.buyfreeCard)
             {
-                    SetBtnState("Bundle1");
+                    SetBtnState(FlowTutorialManager.freeCardBundleId);
             }
             else if (MonoBehaviorSingleton<FlowTutorialManager>.Instance.actualState == FlowStates.BoostScreenFindAlone || 
                 MonoBehaviorSingleton<FlowTutorialManager>.Instance.actualState == FlowStates.FreeBoostScreen)
             {
-                string state = string.Empty;
+                string boostItemId;
                 if (boostId.Contains("Coin"))
-                    state = "Rank01_01_Coins";
+                    boostItemId = FlowTutorialManager.freeBoostBundleIdCoin;
                 else
-                    state = "Rank01_01_XP";
+                    boostItemId = FlowTutorialManager.freeBoostBundleIdXP;
                 int rank = MonoBehaviorSingleton<PlayerAccount>.Instance.GetActualCharacter().Rank;
                 // Example: rank 3 turns "Rank01_01_Coins" into "Rank03_01_Coins". This form only
                 // holds for ranks 1 through 9.
                 if (rank > 1)
-                    state = state.Replace("Rank01", "Rank0" + rank);
-                SetBtnState(state);
+                    boostItemId = boostItemId.Replace("Rank01", "Rank0" + rank);
+                SetBtnState(boostItemId);
             }
         }
     }
@@ -183,7 +183,7 @@ public class BuyItemBtn : MonoBehaviour
     {
         if (MonoBehaviorSingleton<FlowTutorialManager>.IsAvailable() && flowTutorialManager.IsTutorialActive())
         {
-            if (buyLogic.itemDef.id == "Bundle1" && flowTutorialManager.actualState == FlowStates.ShopBoughtFreeCard)
+            if (buyLogic.itemDef.id == FlowTutorialManager.freeCardBundleId && flowTutorialManager.actualState == FlowStates.ShopBoughtFreeCard)
             {
                 buyButton3.interactable = false;
                 buyButton3.gameObject.GetComponent<OscillateRotation>().enabled = false;
@@ -235,7 +235,7 @@ public class BuyItemBtn : MonoBehaviour
 
             // Below level 5, the buy buttons are switched to match the cost currency of the next
             // level.
-            if (MonoBehaviorSingleton<PlayerAccount>.Instance.GetPowerUpLevel(buyLogic.itemDef.id) < 5)
+            if (MonoBehaviorSingleton<PlayerAccount>.Instance.GetPowerUpLevel(buyLogic.itemDef.id) < PowerUpUI.MaxLevel)
             {
                 if (cashType == PlayerAccount.CashTypes.Soft)
                     buttonsLayout.LoadFromLayout("SoftCash");

@@ -39,7 +39,7 @@ public class CharacterDetails : GUI3DScreenWithParameters<CharacterScreenParamet
 
     public GUI3DLayout layout;
 
-    private RankUpPopUpParameters parameters = new RankUpPopUpParameters();
+    private RankUpPopUpParameters rankUpParameters = new RankUpPopUpParameters();
     private Sprite rankUpSprite;
 
     protected override void OnGui3DInit(CharacterScreenParameters parameters)
@@ -137,7 +137,7 @@ public class CharacterDetails : GUI3DScreenWithParameters<CharacterScreenParamet
 
         currentMultiplier.SetTags(new object[] { multiplier });
 
-        parameters.currentMultiplier = multiplier;
+        rankUpParameters.currentMultiplier = multiplier;
 
         // Ranks below 4 show the rank-up panel and fill the popup parameters; rank 4 is the
         // maximum.
@@ -159,11 +159,11 @@ public class CharacterDetails : GUI3DScreenWithParameters<CharacterScreenParamet
             // of gems.
             barCardsAmount.fillAmount = actualChar.CardsCount / (float) rankUpEntry.cards;
 
-            parameters.idChar = actualChar.Id;
-            parameters.nextMultiplier = multiplier;
-            parameters.cardsAmount = actualChar.CardsCount;
-            parameters.cardsMax = rankUpEntry.cards;
-            parameters.softCash = rankUpEntry.softCash;
+            rankUpParameters.idChar = actualChar.Id;
+            rankUpParameters.nextMultiplier = multiplier;
+            rankUpParameters.cardsAmount = actualChar.CardsCount;
+            rankUpParameters.cardsMax = rankUpEntry.cards;
+            rankUpParameters.softCash = rankUpEntry.softCash;
         }
         else
         {
@@ -175,7 +175,7 @@ public class CharacterDetails : GUI3DScreenWithParameters<CharacterScreenParamet
     {
         if (actualChar.IsCapped)
         {
-            GUI3DPopupManager.Instance.ShowPopup("CharacterDetailPopup", OnPopUpClose, parameters);
+            GUI3DPopupManager.Instance.ShowPopup("CharacterDetailPopup", OnPopUpClose, rankUpParameters);
             // The tutorial check always uses the Rank01 requirement, whatever the character's rank
             // is.
             RankUpPowerEntry rankUpEntry = MasterList<RankUpPowerMasterList, RankUpPowerEntry>.Instance.GetEntryById("Rank01");
