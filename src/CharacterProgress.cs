@@ -16,7 +16,7 @@ public class CharacterProgress
 	private int level = 1;
 	
 	// Character rank
-	private int range = 1;
+	private int rank = 1;
 	
 	// Character xp
 	private int xP=0;
@@ -73,8 +73,8 @@ public class CharacterProgress
 
 	public int Rank
 	{
-		get{return range;}
-		set{range=value;}
+		get{return rank;}
+		set{rank=value;}
 	}
 	public int XP
 	{
@@ -129,7 +129,7 @@ public class CharacterProgress
         ht["id"] = id;
         ht["level"] = level;
         // The rank keeps the key "range" so existing saves still load.
-        ht["range"] = range;
+        ht["range"] = rank;
         ht["xP"] = xP;
         ht["levelCap"]=levelCap;
         ht["isCapped"] = isCapped;
@@ -163,7 +163,7 @@ public class CharacterProgress
 
         if (ht.ContainsKey("range"))
         {
-            range = System.Convert.ToInt32(ht["range"]);
+            rank = System.Convert.ToInt32(ht["range"]);
         }
 
         if (ht.ContainsKey("xP"))

@@ -34,7 +34,7 @@ public class CoinPath : MonoBehaviour, IDrawbleItem
 				    SpliceTo = currentCoinsPath.Count;
 				// Coin positions are computed here but spawned in LateUpdate, after other objects
 				// have finished enabling.
-				GenerateCoins(5);
+				GenerateCoins(CoinsManager.Separation);
                 createCoins = true;
 			}
 		}
@@ -42,14 +42,14 @@ public class CoinPath : MonoBehaviour, IDrawbleItem
 
 	public int GetCoinsCount()
 	{
-        // This must use the same separation of 5 as OnEnable so the count matches the coins
+        // This must use the same separation as OnEnable so the count matches the coins
         // actually spawned.
-        float separation = 5.0f;
+        float separation = CoinsManager.Separation;
         int count = 0;
 		if (currentCoinsPath != null && currentCoinsPath.Count > 0)
         {
 	        Vector3 lastPosition = Vector3.zero;
-	        lastPosition.y = 1;
+	        lastPosition.y = CoinsManager.DefaultHeight;
 	
 	        for (int i = SpliceFrom; i < SpliceTo; i++)
 	        {
@@ -74,7 +74,7 @@ public class CoinPath : MonoBehaviour, IDrawbleItem
 		        }
 		        else
 		        {
-			        m = 2f;
+			        m = CoinsManager.SidesLanesFactor;
 		        }
 		        // The first point is always taken.
 		        if (i == SpliceFrom || (lastPosition - v).magnitude >= separation / m)
@@ -130,7 +130,7 @@ public void Apply()
 		if (currentCoinsPath != null && currentCoinsPath.Count > 0)
 		{
 			Vector3 lastPosition = Vector3.zero;
-			lastPosition.y = 1;
+			lastPosition.y = CoinsManager.DefaultHeight;
 			
 			coinsToGenerate.Clear();
 			
@@ -156,7 +156,7 @@ public void Apply()
 				}
 				else
 				{
-					m = 2f;
+					m = CoinsManager.SidesLanesFactor;
 				}
 				
 				if (i == SpliceFrom || (lastPosition - v).magnitude >= separation / m)

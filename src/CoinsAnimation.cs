@@ -64,9 +64,9 @@ public class CoinsAnimation : MonoBehaviour
         GUI3D activeGUITopBar = GUI3DManager.Instance.GetActiveGUI("TopBar");
         if (activeGUITopBar != null)
         {
-            GameObject coins = (activeGUITopBar.GetComponent<TopBarScreenEnabler>().coinsIcons);
-            iconTopBar = coins.GetComponent<GUI3DGenericTransition>();
-            position = coins.GetComponent<RectTransform>().position;
+            GameObject coinsIcon = activeGUITopBar.GetComponent<TopBarScreenEnabler>().coinsIcons;
+            iconTopBar = coinsIcon.GetComponent<GUI3DGenericTransition>();
+            position = coinsIcon.GetComponent<RectTransform>().position;
         }
         else
         {

@@ -40,7 +40,7 @@ public class CoinsManager : MonoBehaviorSingleton<CoinsManager>
 		{
 			for(int i=0; i<PrecreateCount; i++)
 			{
-				GameObject go = MonoBehaviour.Instantiate(CoinPrefab) as GameObject;
+				GameObject go = MonoBehaviour.Instantiate(CoinPrefab);
 				go.transform.SetParent(transform,false);
 				go.SetActive(false);
 				coins.Add(go);
@@ -203,7 +203,7 @@ public class CoinsManager : MonoBehaviorSingleton<CoinsManager>
 			else
 			{
 				// New coin
-				go = MonoBehaviour.Instantiate(CoinPrefab) as GameObject;
+				go = MonoBehaviour.Instantiate(CoinPrefab);
 				go.transform.SetParent(transform,false);
 			}
 
@@ -225,7 +225,7 @@ public class CoinsManager : MonoBehaviorSingleton<CoinsManager>
 		}
 		else
 		{
-			go = MonoBehaviour.Instantiate(CoinPrefab) as GameObject;
+			go = MonoBehaviour.Instantiate(CoinPrefab);
 		}
 		go.transform.position = pos;
 		return go;

@@ -197,12 +197,12 @@ public class ExperienceManager : MonoBehaviorSingleton<ExperienceManager>
         if (MonoBehaviorSingleton<GameLogic>.Instance.PrevGameMode == GameLogic.GameMode.SurvivalFromTutorial)
             tutorialXP = MonoBehaviorSingleton<TutorialManager>.Instance.winTutorialXP;
 
-        int levelClearXP = (int)Math.Ceiling(((float)scoreManager.XpPlaying() * xpMultiplier));
-        int comboXP = (int)Math.Ceiling(((float)MonoBehaviorSingleton<ComboManager>.Instance.XpGainedWhileCombo * xpMultiplier));
+        int levelClearXP = (int)Math.Ceiling(scoreManager.XpPlaying() * xpMultiplier);
+        int comboXP = (int)Math.Ceiling(MonoBehaviorSingleton<ComboManager>.Instance.XpGainedWhileCombo * xpMultiplier);
         // Boost XP does not get the rank multiplier, unlike the other sources.
-        int boostXP = (int)Math.Ceiling(((float)MonoBehaviorSingleton<BoostManager>.Instance.XpWhileBoost));
+        int boostXP = (int)Math.Ceiling(MonoBehaviorSingleton<BoostManager>.Instance.XpWhileBoost);
         // monstersKilledXP is cleared right after use, so kills are counted only once per result.
-        int monstersXP = (int)Math.Ceiling(((float)monstersKilledXP * xpMultiplier));
+        int monstersXP = (int)Math.Ceiling(monstersKilledXP * xpMultiplier);
         
         monstersKilledXP = 0;
         
@@ -234,11 +234,11 @@ public class ExperienceManager : MonoBehaviorSingleton<ExperienceManager>
 		if (rank <= 4 && actualCharacter.Level < actualCharacter.LevelCap) {
 			// The threshold tables only cover ranks 1 to 4, indexed by rank - 1. That is why the
 			// block checks rank <= 4.
-			int remainingExp = LevelExperienceList.GetEntryById (lvl.ToString ()).experiencePerRange [rank - 1];
-			while (lvl < actualCharacter.LevelCap && xp + expGained >= remainingExp) {
-				expGained -= remainingExp - xp;
+			int levelThreshold = LevelExperienceList.GetEntryById (lvl.ToString ()).experiencePerRange [rank - 1];
+			while (lvl < actualCharacter.LevelCap && xp + expGained >= levelThreshold) {
+				expGained -= levelThreshold - xp;
 				lvl++;
-				remainingExp = LevelExperienceList.GetEntryById (lvl.ToString ()).experiencePerRange [rank - 1];
+				levelThreshold = LevelExperienceList.GetEntryById (lvl.ToString ()).experiencePerRange [rank - 1];
 				xp = 0;
 			}
 			xp += expGained;
@@ -295,7 +295,7 @@ public class ExperienceManager : MonoBehaviorSingleton<ExperienceManager>
     #region sounds
     void PlaySound(bool done)
     {
-        Location selectedLocation = (Location)missionManager.Locations[playerAccount.playerSettings.ActualLocationID];
+        Location selectedLocation = missionManager.Locations[playerAccount.playerSettings.ActualLocationID];
 		
 		if (done)
 		{

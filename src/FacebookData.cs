@@ -112,9 +112,8 @@ public class FacebookData
 	{
 		if(ht.ContainsKey("facebookData"))
 		{
-			Hashtable deserializedData = new Hashtable();
 			// The entry must be a Hashtable or the cast throws.
-			deserializedData = (Hashtable)ht["facebookData"];
+			Hashtable deserializedData = (Hashtable)ht["facebookData"];
 
 			if(deserializedData.ContainsKey("userId"))
 			{
@@ -125,47 +124,47 @@ public class FacebookData
 
 			if (deserializedData.ContainsKey("minAge"))
 			{
-				minAge = System.Convert.ToInt32(deserializedData["minAge"]);
+				minAge = Convert.ToInt32(deserializedData["minAge"]);
 			}
 			
 			if (deserializedData.ContainsKey("maxAge"))
 			{
-				maxAge = System.Convert.ToInt32(deserializedData["maxAge"]);
+				maxAge = Convert.ToInt32(deserializedData["maxAge"]);
 			}
 
 			if (deserializedData.ContainsKey("timezone"))
 			{
-				timezone = System.Convert.ToInt32(deserializedData["timezone"]);
+				timezone = Convert.ToInt32(deserializedData["timezone"]);
 			}
 			
 			if (deserializedData.ContainsKey("name"))
 			{
-				name = System.Convert.ToString(deserializedData["name"]);
+				name = Convert.ToString(deserializedData["name"]);
 			}
 
 			if (deserializedData.ContainsKey("link"))
 			{
-				link = System.Convert.ToString(deserializedData["link"]);
+				link = Convert.ToString(deserializedData["link"]);
 			}
 			
 			if (deserializedData.ContainsKey("gender"))
 			{
-				gender =  System.Convert.ToString(deserializedData["gender"]);
+				gender =  Convert.ToString(deserializedData["gender"]);
 			}
 
 			if (deserializedData.ContainsKey("locale"))
 			{
-				locale =  System.Convert.ToString(deserializedData["locale"]);
+				locale =  Convert.ToString(deserializedData["locale"]);
 			}
 			
 			if (deserializedData.ContainsKey("hometown"))
 			{
-				hometown = System.Convert.ToString(deserializedData["hometown"]);
+				hometown = Convert.ToString(deserializedData["hometown"]);
 			}
 
 			if (deserializedData.ContainsKey("verified"))
 			{
-				verified = System.Convert.ToBoolean(deserializedData["verified"]);
+				verified = Convert.ToBoolean(deserializedData["verified"]);
 			}
 		}
 	}

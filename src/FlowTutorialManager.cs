@@ -187,9 +187,9 @@ public class FlowTutorialManager : MonoBehaviorSingleton<FlowTutorialManager> {
 
 				actualState = eval.state;
 
-				foreach(ITutorialEvent evn in screens) {
+				foreach(ITutorialEvent screen in screens) {
 					tutorialActive = true;
-					evn.On(actualState);
+					screen.On(actualState);
 				
 					// Hooks whichever popup a listener opened, so closing it can hide the tutorial
 					// panel once the state is None.
@@ -273,8 +273,8 @@ public class FlowTutorialManager : MonoBehaviorSingleton<FlowTutorialManager> {
 			return;
 		}
 
-		foreach(ITutorialEvent evn2 in screens) {
-			evn2.On(actualState);
+		foreach(ITutorialEvent screen in screens) {
+			screen.On(actualState);
 
 			if(GUI3DPopupManager.Instance.CurrentPopup != null) {
 				GUI3DPopupManager.Instance.CurrentPopup.PopupCloseEvent -= OnPopUpClose;
