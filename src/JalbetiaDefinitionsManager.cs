@@ -38,9 +38,9 @@ public class JalbetiaDefinitionsManager : MonoBehaviorSingleton<JalbetiaDefiniti
         jalbetiaDefinitionsDict = new Dictionary<int, JalbetiaDefinition>() ;
         jalbetiaPerRarity = new Dictionary<RarityTypes, List<JalbetiaTypes>>();
 
-        List<string> entries = MasterList<JalbetiaMasterList, JalbetiaEntry>.Instance.GetEntriesKeys();
+        List<string> keys = MasterList<JalbetiaMasterList, JalbetiaEntry>.Instance.GetEntriesKeys();
 
-        foreach(string key in entries) {
+        foreach(string key in keys) {
             JalbetiaEntry entry = MasterList<JalbetiaMasterList, JalbetiaEntry>.Instance.GetEntryById(key);
 
             // Add throws if two entries share a type.

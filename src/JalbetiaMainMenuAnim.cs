@@ -121,8 +121,7 @@ public class JalbetiaMainMenuAnim : MonoBehaviour
         if (timerAnimOn >= 0)
             return;
 
-        var anim = Random.value;
-        if (anim <= SALUTE_PROB)
+        if (Random.value <= SALUTE_PROB)
         {
             SelectSalute();
         }

@@ -87,7 +87,7 @@ public class MissionDetailsScreen : MonoBehaviour, IBoostButtons
             actualState = MissionState.BothCompleted;
         }
 
-        Objective objection = null;
+        Objective objective = null;
 
         switch (actualState)
         {
@@ -96,23 +96,23 @@ public class MissionDetailsScreen : MonoBehaviour, IBoostButtons
                 // but is never read.
                 CheckIfCanPlayMission();
 
-                objection = actualMission.PrimaryObjective;
+                objective = actualMission.PrimaryObjective;
 
-                ObjectiveReward.SetRewards(actualMission.PrimaryObjectiveReward, objection.completed);
+                ObjectiveReward.SetRewards(actualMission.PrimaryObjectiveReward, objective.completed);
                 missionObjectiveTitle.SetTags(GUI3DLocalization.Instance.GetText("MissionDetails", "ObjectivesTxt"));
                 break;
             case MissionState.SideQuest:
                 case MissionState.BothCompleted:
                 {
-                    objection = actualMission.SecondaryObjective;
-                    ObjectiveReward.SetRewards(actualMission.SecondaryObjectiveReward, objection.completed);
+                    objective = actualMission.SecondaryObjective;
+                    ObjectiveReward.SetRewards(actualMission.SecondaryObjectiveReward, objective.completed);
                     missionObjectiveTitle.SetTags(GUI3DLocalization.Instance.GetText("MissionDetails", "TitleObjectiveTypeTxt"));
 
             }
             break;
         }
         //Check jalbetia needed to play side quest
-        int jalbetiaType = -1;
+        int jalbetiaType = (int)JalbetiaTypes.None;
         if (actualState == MissionState.SideQuest && !actualMission.anyJalbetiaForSideQuest && actualCharacter.Id != (int)actualMission.jalbetiaTypeSideQuest)
         {
             jalbetiaType = (int)actualMission.jalbetiaTypeSideQuest;
@@ -130,9 +130,9 @@ public class MissionDetailsScreen : MonoBehaviour, IBoostButtons
         
 
 
-        // objection is set in every switch branch, so it is never null here.
-        ObjectiveDescriptionTxt.SetTags(objection.Description);
-        ObjectiveDone.SetActive(objection.completed);
+        // objective is set in every switch branch, so it is never null here.
+        ObjectiveDescriptionTxt.SetTags(objective.Description);
+        ObjectiveDone.SetActive(objective.completed);
 
         // The card is spawned fresh each time the screen starts and is parented with its local
         // position and scale reset, so it sits at the anchor.
@@ -212,7 +212,7 @@ public class MissionDetailsScreen : MonoBehaviour, IBoostButtons
         // reach SideQuest state anyway.
         if (!actualMission.isBossMission && actualMission.PrimaryObjective.completed && !actualMission.anyJalbetiaForSideQuest && actualCharacter.Id != (int)actualMission.jalbetiaTypeSideQuest)
         {
-            string jalbetiaName = GUI3DLocalization.Instance.GetText("CharacterNames", actualMission.jalbetiaTypeSideQuest.ToString(), actualMission.jalbetiaTypeSideQuest.ToString().ToString());
+            string jalbetiaName = GUI3DLocalization.Instance.GetText("CharacterNames", actualMission.jalbetiaTypeSideQuest.ToString(), actualMission.jalbetiaTypeSideQuest.ToString());
             string titleText = GUI3DLocalization.Instance.GetText("MissionDetails", "CardNeededToPlayTitleTxt");
             string actualText = GUI3DLocalization.Instance.GetText("MissionDetails", "CardNeededToPlayDescrTxt");
             actualText = string.Format(actualText, jalbetiaName);
@@ -271,9 +271,9 @@ public class MissionDetailsScreen : MonoBehaviour, IBoostButtons
         missionName.SetTags(actualMission.Name);
 
         // The objective shown is the one Start chose for the state.
-        Objective objection = actualState == MissionState.MainQuest ? actualMission.PrimaryObjective : actualMission.SecondaryObjective;
-        objection.LoadDescription();
-        ObjectiveDescriptionTxt.SetTags(objection.Description);
+        Objective objective = actualState == MissionState.MainQuest ? actualMission.PrimaryObjective : actualMission.SecondaryObjective;
+        objective.LoadDescription();
+        ObjectiveDescriptionTxt.SetTags(objective.Description);
     }
 
     void OnPopUpClose(GUI3DPopup popup, PopupResult result)

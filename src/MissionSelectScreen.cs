@@ -24,7 +24,7 @@ public class MissionSelectScreen : GUI3DScreenWithParameters<UnlockNewItem>
     [HideInInspector]
     public bool newMissionUnlocked;
 
-    private bool unlockedMissionGO;
+    private bool missionWasUnlocked;
 
     private MissionSelectBtn missionSideQuestUnlocked;
 
@@ -38,7 +38,7 @@ public class MissionSelectScreen : GUI3DScreenWithParameters<UnlockNewItem>
     /// </summary>
     protected override void OnGui3DInit(UnlockNewItem parameters = null)
     {
-        unlockedMissionGO = false;
+        missionWasUnlocked = false;
         int locationId = PlayerAccount.Instance.playerSettings.ActualLocationID;
         Location currentLocation = MissionManager.Instance.Locations[locationId];
 
@@ -55,17 +55,17 @@ public class MissionSelectScreen : GUI3DScreenWithParameters<UnlockNewItem>
             }
 
             //Nova missio desbloquejada
-            bool b = (parameters.id + 1 == i);
+            bool newlyUnlocked = (parameters.id + 1 == i);
             bool sideQuestOfThisMission = (parameters.id == i);
             GameObject btn = Instantiate(missionButton);
-            btn.GetComponent<MissionSelectBtn>().SetData(currentLocation.Missions[i], i, b);
+            btn.GetComponent<MissionSelectBtn>().SetData(currentLocation.Missions[i], i, newlyUnlocked);
 
             if (sideQuestOfThisMission)
                 missionSideQuestUnlocked = btn.GetComponent<MissionSelectBtn>();
 
             btn.transform.SetParent(items, false);
 
-            if (b)
+            if (newlyUnlocked)
             {
                 // A new unlock becomes last played and is saved, so it wins the scroll target over
                 // the older last-played row.
@@ -74,7 +74,7 @@ public class MissionSelectScreen : GUI3DScreenWithParameters<UnlockNewItem>
                 missionUnlocked = btn.GetComponent<MissionSelectBtn>();
                 uiScrollToSelection.SelectGameObject(missionUnlocked.gameObject, 100, 2);
                 uiScrollToSelection.Finished += OnMissionScrollSelected;
-                unlockedMissionGO = true;
+                missionWasUnlocked = true;
             }
 
             if (!PlayerAccount.Instance.playerGameState.firstMissionWon && i == 0)
@@ -91,7 +91,7 @@ public class MissionSelectScreen : GUI3DScreenWithParameters<UnlockNewItem>
 
         // A newly unlocked mission takes priority for scrolling; otherwise the list scrolls to the
         // last played row.
-        if (!unlockedMissionGO)
+        if (!missionWasUnlocked)
             uiScrollToSelection.SelectGameObject(lastMissionPlayed, 100, 50);
 
         // Each location must have exactly one mission that unlocks the next location.
@@ -104,7 +104,7 @@ public class MissionSelectScreen : GUI3DScreenWithParameters<UnlockNewItem>
         // Side quest icon starts alongside the unlock, after scrolling ends.
         if (missionSideQuestUnlocked != null)
         {
-            missionSideQuestUnlocked.GetComponent<MissionSelectBtn>().EnableSideQuest();
+            missionSideQuestUnlocked.EnableSideQuest();
         }
         missionUnlocked.UnlockMission();
         missionUnlocked = null;

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class PickupSoftCurrency : PickUpItem
 {
-    private bool coinSum;
+    private bool pulledToPlayer;
 
     /// <summary>
     /// Clears the pull state so a pooled coin does not fly toward the player when reused.
@@ -14,7 +14,7 @@ public class PickupSoftCurrency : PickUpItem
     public override void Reset()
     {
         base.Reset();
-        coinSum = false;
+        pulledToPlayer = false;
     }
 
     void Update()
@@ -25,15 +25,15 @@ public class PickupSoftCurrency : PickUpItem
             if (Vector3.Distance(transform.position, CharHelper.GetPlayerTransform().position) < 35)
             {
                 // Only coins within 35 units and still ahead of the player start moving; once set,
-                // coinSum stays true until Reset.
+                // pulledToPlayer stays true until Reset.
                 if (transform.position.z > CharHelper.GetPlayerTransform().position.z)
                 {
-                    coinSum = true;
+                    pulledToPlayer = true;
                 }
             }
         }
 
-        if (coinSum)
+        if (pulledToPlayer)
         {
             // Moves at 50 units per second toward the player.
             transform.position = Vector3.MoveTowards(transform.position,

@@ -120,14 +120,14 @@ public class PlayerAccount : MonoBehaviorSingleton<PlayerAccount>
 		return characterProgress.Count;
 	}
 
-	public int GetTotalCharactersCount()
+	public int GetTotalCardsCount()
 	{
-		int a = 0;
+		int total = 0;
 		foreach(CharacterProgress p in characterProgress.Values)
 		{
-			a += p.TotalCardsCount;
+			total += p.TotalCardsCount;
 		}
-		return a;
+		return total;
 	}
 	
 	public CharacterProgress GetActualCharacter()
@@ -160,8 +160,7 @@ public class PlayerAccount : MonoBehaviorSingleton<PlayerAccount>
 	
 	public int GetLocationsUnlocked()
 	{
-		int acum = locationProgress.Count;
-		return acum;
+		return locationProgress.Count;
 	}
 	
 	public LocationProgress GetLocationProgress(int id)
@@ -408,12 +407,12 @@ public class PlayerAccount : MonoBehaviorSingleton<PlayerAccount>
 		characterProgress.Clear();
 		if(ht.ContainsKey("characterProgress"))
 		{
-			ArrayList a = ht["characterProgress"] as ArrayList;
-			foreach(Hashtable _ht in a)
+			ArrayList list = ht["characterProgress"] as ArrayList;
+			foreach(Hashtable entry in list)
 			{
-				CharacterProgress t = new CharacterProgress();
-				t.Deserialize(_ht);
-				characterProgress.Add(t.Id, t);
+				CharacterProgress character = new CharacterProgress();
+				character.Deserialize(entry);
+				characterProgress.Add(character.Id, character);
 			}
 		}
 	}
@@ -425,17 +424,17 @@ public class PlayerAccount : MonoBehaviorSingleton<PlayerAccount>
 		locationProgress.Clear();
 		if(ht.ContainsKey("locationProgress"))
 		{
-			ArrayList a = ht["locationProgress"] as ArrayList;
-			foreach(Hashtable _ht in a)
+			ArrayList list = ht["locationProgress"] as ArrayList;
+			foreach(Hashtable entry in list)
 			{
-				LocationProgress t = new LocationProgress();
-				t.Deserialize(_ht);
-				locationProgress.Add(t.Id, t);
+				LocationProgress location = new LocationProgress();
+				location.Deserialize(entry);
+				locationProgress.Add(location.Id, location);
 			}
 		}
 	}
 
-	public void EndSurvival(float xpGained, int level, int score, int softC, int hardC)
+	public void EndSurvival(float newXp, int level, int score, int softC, int hardC)
 	{
 		int actualCharId = playerSettings.ActualCharId;
 		
@@ -454,7 +453,7 @@ public class PlayerAccount : MonoBehaviorSingleton<PlayerAccount>
 		}
 		
 		// XP and level are replaced with the given values, not added.
-		characterProgress[actualCharId].XP = (int)xpGained;
+		characterProgress[actualCharId].XP = (int)newXp;
 		characterProgress[actualCharId].Level = level;
 
 		Save ();
@@ -619,22 +618,22 @@ public class PlayerAccount : MonoBehaviorSingleton<PlayerAccount>
 		return characterProgress[jalbetiaTypeId];
 	}
 
-	void CheckJalbetiaMaxCards(JalbetiaTypes m)
+	void CheckJalbetiaMaxCards(JalbetiaTypes jalbetiaType)
 	{
-		int id = (int) m;
+		int id = (int) jalbetiaType;
 		if(characterProgress.ContainsKey(id))
 		{
-			int r = 0;
+			int cardsNeeded = 0;
 			// This sums the cards needed for every rank from the current one up to 3. For example,
 			// rank 2 needs the Rank02 plus Rank03 entries.
 			for(int i = characterProgress[id].Rank; i < 4; i++)
 			{
-				r += MasterList<RankUpPowerMasterList,RankUpPowerEntry>.Instance.GetEntryById("Rank0" + i).cards;
+				cardsNeeded += MasterList<RankUpPowerMasterList,RankUpPowerEntry>.Instance.GetEntryById("Rank0" + i).cards;
 			}
 
 			// Once the cards held cover all remaining ranks, the character is excluded from later
 			// bundle draws.
-			if(characterProgress[id].CardsCount >= r)
+			if(characterProgress[id].CardsCount >= cardsNeeded)
 			{
 				characterProgress[id].MaxCardsNeeded = true;
 			}

@@ -181,10 +181,10 @@ public class ShopTests {
 			Program.Run("close Ok");
 		}
 		Account.characterProgress[(int)JalbetiaTypes.FlyingKick].MaxCardsNeeded = true;
-		int cards = Account.GetTotalCharactersCount();
+		int cards = Account.GetTotalCardsCount();
 		Shop.Instance.BuyItem(Shop.Instance.itemIntIdDict["Bundle1"]);
 		Assert.Equal("ErrorPopup", Popup());
-		Assert.Equal(cards, Account.GetTotalCharactersCount());
+		Assert.Equal(cards, Account.GetTotalCardsCount());
 	}
 
 	[Fact]
