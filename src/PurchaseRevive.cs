@@ -183,7 +183,7 @@ public class PurchaseRevive : GUI3DPopup
             {
                 Debug.Log("never");
                 ShopScreen shopScreen = shopGUI.GetComponent<ShopScreen>();
-                shopScreen.UnfoldSection(1);
+                shopScreen.UnfoldSection(ShopScreen.GemsSection);
             }
             else
             {

@@ -107,9 +107,9 @@ public class Shop : MonoBehaviorSingleton<Shop>, IInitCatalogs
 
     public ItemDef CreateBoostXP(ShopEntry se)
     {
-        BoostXPEntry bc = BoostXPMasterList.Instance.GetEntryById(se.Id);
+        BoostXPEntry bx = BoostXPMasterList.Instance.GetEntryById(se.Id);
 
-        return new BoostDef(se.Type, bc.Id, bc.Multiplier, bc.Duration, se.Amount, se.PriceSoftCash, se.PriceHardCash, se.LocalizationId);
+        return new BoostDef(se.Type, bx.Id, bx.Multiplier, bx.Duration, se.Amount, se.PriceSoftCash, se.PriceHardCash, se.LocalizationId);
     }
 
     public ItemDef CreateBundle(ShopEntry se)
@@ -495,7 +495,7 @@ public class Shop : MonoBehaviorSingleton<Shop>, IInitCatalogs
             if (shopScreen != null)
             {
                 ShopScreen shopController = shopScreen.GetComponent<ShopScreen>();
-                shopController.UnfoldSection(1);
+                shopController.UnfoldSection(ShopScreen.GemsSection);
             }
             else
             {

@@ -24,7 +24,7 @@ public class VideoAdManager : MonoBehaviorSingleton<VideoAdManager>
     private float lastTimeFetch;
     private bool showingAd;
 
-    private string interstitialAdUnit = "YOUR_MOPUB_AD_UNIT_ID";
+    private string rewardedVideoAdUnit = "YOUR_MOPUB_AD_UNIT_ID";
 
     protected override void Initialize()
     {
@@ -58,7 +58,7 @@ public class VideoAdManager : MonoBehaviorSingleton<VideoAdManager>
         if (shouldShow)
         {
             shouldShow = false;
-            MoPub.showRewardedVideo(interstitialAdUnit);
+            MoPub.showRewardedVideo(rewardedVideoAdUnit);
         }
     }
 
@@ -205,7 +205,7 @@ public class VideoAdManager : MonoBehaviorSingleton<VideoAdManager>
             isIncentivizedAdLoaded = false;
             fetchingIncentivizedAd = true;
             AnalyticsManager.LogEvent("requestRewardedVideo");
-            MoPub.requestRewardedVideo(interstitialAdUnit, null, null, 99999d, 99999d);
+            MoPub.requestRewardedVideo(rewardedVideoAdUnit, null, null, 99999d, 99999d);
         }
         else
         {
@@ -229,7 +229,7 @@ public class VideoAdManager : MonoBehaviorSingleton<VideoAdManager>
             isIncentivizedAdLoaded = false;
             AnalyticsManager.LogEvent("showRewardedVideo");
             Debug.Log("Showing Rewarded");
-            MoPub.showRewardedVideo(interstitialAdUnit);
+            MoPub.showRewardedVideo(rewardedVideoAdUnit);
         }
         else
         {
