@@ -92,8 +92,8 @@ public class CharacterDetails : GUI3DScreenWithParameters<CharacterScreenParamet
         int level = actualChar.Level;
         string charNameId = actualChar.jalbetiaDefinition.jalbetiaType.ToString();
 
-        characterNameTxt.SetTags(new object[]{ GUI3DLocalization.Instance.GetText("CharacterNames", charNameId, "Jalbetia") });
-        characterLevelTxt.SetTags(new object[]{ level });
+        characterNameTxt.SetTags(GUI3DLocalization.Instance.GetText("CharacterNames", charNameId, "Jalbetia"));
+        characterLevelTxt.SetTags(level);
 
         // Rank 1 shows no stars; rank r lights stars 0 to r-2, for example rank 3 lights two, and
         // the others are off.
@@ -124,18 +124,18 @@ public class CharacterDetails : GUI3DScreenWithParameters<CharacterScreenParamet
         // Negative XP needed is shown as 0.
         if (xpForRank < 0)
             xpForRank = 0;
-        xpTxt.SetTags(new object[] { actualChar.XP, xpForRank});
+        xpTxt.SetTags(actualChar.XP, xpForRank);
 
-        maxLvlTxt.SetTags(new object[] { actualChar.LevelCap });
+        maxLvlTxt.SetTags(actualChar.LevelCap);
 
         MultipliersPerRankMasterList multipliersMasterList = MasterList<MultipliersPerRankMasterList, MultipliersEntry>.Instance;
         // Ids are "Rank01" to "Rank04"; this only works for single-digit ranks.
         string multiplierKey = "Rank0" + rank;
         float multiplier = multipliersMasterList.GetEntryById(multiplierKey).multiplier;
 
-        characterMultiplierTxt.SetTags(new object[] { multiplier });
+        characterMultiplierTxt.SetTags(multiplier);
 
-        currentMultiplier.SetTags(new object[] { multiplier });
+        currentMultiplier.SetTags(multiplier);
 
         rankUpParameters.currentMultiplier = multiplier;
 
@@ -146,14 +146,14 @@ public class CharacterDetails : GUI3DScreenWithParameters<CharacterScreenParamet
             layout.LoadFromLayout("RankUp");
             RankUpPowerEntry rankUpEntry = MasterList<RankUpPowerMasterList, RankUpPowerEntry>.Instance.GetEntryById(multiplierKey);
 
-            rankUpPowerTxt.SetTags(new object[] { actualChar.CardsCount, rankUpEntry.cards });
+            rankUpPowerTxt.SetTags(actualChar.CardsCount, rankUpEntry.cards);
 
             // Inside this branch rank is below 4, so the next key is always "Rank0" followed by
             // rank + 1.
             multiplierKey = actualChar.Rank >= 4 ? "Rank04" : "Rank0" + (rank + 1);
             multiplier = multipliersMasterList.GetEntryById(multiplierKey).multiplier;
 
-            nextMultiplier.SetTags(new object[]{ multiplier });
+            nextMultiplier.SetTags(multiplier);
 
             // A full bar means the cards requirement is met; the popup then offers coins instead
             // of gems.

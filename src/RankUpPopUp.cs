@@ -52,9 +52,9 @@ public class RankUpPopUp : GUI3DPopup
 
         parameters = (RankUpPopUpParameters) popUpParams;
 
-        cardsAmountTxt.SetTags(new object[]{ parameters.cardsAmount, parameters.cardsMax });
-        currentMultiplierTxt.SetTags(new object[]{ parameters.currentMultiplier });
-        nextMultiplierTxt.SetTags(new object[]{ parameters.nextMultiplier });
+        cardsAmountTxt.SetTags(parameters.cardsAmount, parameters.cardsMax);
+        currentMultiplierTxt.SetTags(parameters.currentMultiplier);
+        nextMultiplierTxt.SetTags(parameters.nextMultiplier);
 
         barCardsAmount.fillAmount = parameters.cardsAmount/(float) parameters.cardsMax;
 
@@ -67,14 +67,14 @@ public class RankUpPopUp : GUI3DPopup
         {
             layout.LoadFromLayout("RankUpGems");
 
-            cardsNeededTxt.SetTags(new object[]{ cardsToGetToRankUp });
-            disabledSoftCashTxt.SetTags(new object[]{ "0" });
+            cardsNeededTxt.SetTags(cardsToGetToRankUp);
+            disabledSoftCashTxt.SetTags("0");
 
             SettingEntry setting = MasterList<SettingsMasterList, SettingEntry>.Instance.GetEntryById("RankUpGemsPerCardNeeded");
 
             hardCashToPay = cardsToGetToRankUp * setting.IntValue;
 
-            hardCashTxt.SetTags(new object[]{ hardCashToPay });
+            hardCashTxt.SetTags(hardCashToPay);
 
             hardCashBtn.onClick.AddListener(OnRankUpHardCash);
         }
@@ -82,7 +82,7 @@ public class RankUpPopUp : GUI3DPopup
         {
             layout.LoadFromLayout("RankUpCoins");
 
-            softCashTxt.SetTags(new object[]{ parameters.softCash });
+            softCashTxt.SetTags(parameters.softCash);
 
             softCashBtn.onClick.AddListener(OnRankUpSoftCash);
         }

@@ -232,8 +232,8 @@ public class ResultsScreen : MonoBehaviour
 		//Top data
 		ExperienceManager experienceManager = MonoBehaviorSingleton<ExperienceManager>.Instance;
 		previousLevel = experienceManager.PreviousLvl;
-		totalXPToSumText.SetTags(new object[] { "+ " + experienceManager.Score });
-		characterLvlText.SetTags(new object[] { previousLevel });
+		totalXPToSumText.SetTags("+ " + experienceManager.Score);
+		characterLvlText.SetTags(previousLevel);
 
 		//Left data
 		SetObjetiveData ();
@@ -241,19 +241,19 @@ public class ResultsScreen : MonoBehaviour
 		//Data of Objectives
 		if(currentMission == null || !currentMission.isBossMission)
 		{
-			titleObjectiveText.SetTags(new object[] { GUI3DLocalization.Instance.GetText("Results",title, "!BAD_TEXT!") });
+			titleObjectiveText.SetTags(GUI3DLocalization.Instance.GetText("Results",title, "!BAD_TEXT!"));
 			string unitText = GUI3DLocalization.Instance.GetText("ObjectiveUnit",description, "!BAD_TEXT!");
-			amountObjectiveDoneText.SetTags (new object[] { ((int)amount).ToString() + " " + unitText});
+			amountObjectiveDoneText.SetTags (((int)amount).ToString() + " " + unitText);
 		}
 		else if (currentMission.CheckPrimaryObjective())
 		{
-			titleObjectiveText.SetTags(new object[] { GUI3DLocalization.Instance.GetText("Results","BossDefeatedTxt", "!BAD_TEXT!") });
-			amountObjectiveDoneText.SetTags (new object[] { " " });
+			titleObjectiveText.SetTags(GUI3DLocalization.Instance.GetText("Results","BossDefeatedTxt", "!BAD_TEXT!"));
+			amountObjectiveDoneText.SetTags (" ");
 		} 
 		else 
 		{
-			titleObjectiveText.SetTags(new object[] { GUI3DLocalization.Instance.GetText("Results","BossNotDefeatedTxt", "!BAD_TEXT!") });
-			amountObjectiveDoneText.SetTags (new object[] { " " });
+			titleObjectiveText.SetTags(GUI3DLocalization.Instance.GetText("Results","BossNotDefeatedTxt", "!BAD_TEXT!"));
+			amountObjectiveDoneText.SetTags (" ");
 		}
 
 		//xp bar
@@ -327,12 +327,12 @@ public class ResultsScreen : MonoBehaviour
 			if(missionManager.primaryObjectCompleted)
 			{
 				rP.SetRewards(missionManager.CurrentMission.PrimaryObjectiveReward);
-				objectiveText.SetTags (new object[] { missionManager.CurrentMission.PrimaryObjective.Description });
+				objectiveText.SetTags (missionManager.CurrentMission.PrimaryObjective.Description);
 			}
 			else if(missionManager.secondaryObjectCompleted)
 			{
 				rP.SetRewards(missionManager.CurrentMission.SecondaryObjectiveReward);
-				objectiveText.SetTags (new object[] { missionManager.CurrentMission.SecondaryObjective.Description });
+				objectiveText.SetTags (missionManager.CurrentMission.SecondaryObjective.Description);
 			}
 		}
 	}
@@ -363,7 +363,7 @@ public class ResultsScreen : MonoBehaviour
 			// Wrapping advances the displayed level by one and restarts the bar from empty.
 			previousLevel++;
 			characterLvlText.gameObject.GetComponent<GUI3DGenericTransition>().StartIntroTransition();
-			characterLvlText.SetTags(new object[] {previousLevel});
+			characterLvlText.SetTags(previousLevel);
 			xpBar.fillAmount = 0;
 		}
 	}
@@ -539,27 +539,27 @@ public class ResultsScreen : MonoBehaviour
 		string unitText = GUI3DLocalization.Instance.GetText("ObjectiveUnit",description, "!BAD_TEXT!");
 		if (currentMission == null)
 		{
-			titleObjectiveText.SetTags(new object[] { GUI3DLocalization.Instance.GetText("Results",title, "!BAD_TEXT!") });
-			amountObjectiveDoneText.SetTags (new object[] { ((int)amount).ToString() + " " + unitText});
+			titleObjectiveText.SetTags(GUI3DLocalization.Instance.GetText("Results",title, "!BAD_TEXT!"));
+			amountObjectiveDoneText.SetTags (((int)amount).ToString() + " " + unitText);
 			return;
 		}
 		
 		currentMission.PrimaryObjective.LoadDescription ();
-		objectiveText.SetTags (new object[] { currentMission.PrimaryObjective.Description });
+		objectiveText.SetTags (currentMission.PrimaryObjective.Description);
 
 		if (!currentMission.isBossMission)
 		{
-			titleObjectiveText.SetTags(new object[] { GUI3DLocalization.Instance.GetText("Results",title, "!BAD_TEXT!") });
-			amountObjectiveDoneText.SetTags (new object[] { ((int)amount).ToString() + " " + unitText});
+			titleObjectiveText.SetTags(GUI3DLocalization.Instance.GetText("Results",title, "!BAD_TEXT!"));
+			amountObjectiveDoneText.SetTags (((int)amount).ToString() + " " + unitText);
 			currentMission.SecondaryObjective.LoadDescription ();
 			// As in LoadObjectivesData, the secondary objective is shown when only it was completed.
 			if (!missionManager.primaryObjectCompleted && missionManager.secondaryObjectCompleted)
-				objectiveText.SetTags (new object[] { currentMission.SecondaryObjective.Description });
+				objectiveText.SetTags (currentMission.SecondaryObjective.Description);
 		}
 		else 
 		{
-			titleObjectiveText.SetTags(new object[] { GUI3DLocalization.Instance.GetText("Results",currentMission.CheckPrimaryObjective() ? "BossDefeatedTxt" : "BossNotDefeatedTxt", "!BAD_TEXT!") });
-			amountObjectiveDoneText.SetTags (new object[] { " " });
+			titleObjectiveText.SetTags(GUI3DLocalization.Instance.GetText("Results",currentMission.CheckPrimaryObjective() ? "BossDefeatedTxt" : "BossNotDefeatedTxt", "!BAD_TEXT!"));
+			amountObjectiveDoneText.SetTags (" ");
 		}
 	}
 }

@@ -12,10 +12,10 @@ public class ResultsXpDetails : MonoBehaviour {
 
 	void Start () {
 		ExperienceManager experienceManager = MonoBehaviorSingleton<ExperienceManager>.Instance;
-		xpDistance.SetTags (new object[] { experienceManager.xpLevelDetail });
-		xpMonssi.SetTags (new object[] { experienceManager.xpMonsiDetail} );
-		xpBoost.SetTags (new object[] { experienceManager.xpBoostDetail} );
-		xpBonus.SetTags (new object[] { experienceManager.xpBonusDetail} );
+		xpDistance.SetTags (experienceManager.xpLevelDetail);
+		xpMonssi.SetTags (experienceManager.xpMonsiDetail);
+		xpBoost.SetTags (experienceManager.xpBoostDetail);
+		xpBonus.SetTags (experienceManager.xpBonusDetail);
 
 	}
 }

@@ -15,7 +15,7 @@ public class ResumeCounterPopup : MonoBehaviour
 
 	void Awake()
 	{
-		Text.SetTags (new object[]{4f});
+		Text.SetTags (4f);
 	}
 
 	void OnEnable()
@@ -38,7 +38,7 @@ public class ResumeCounterPopup : MonoBehaviour
 			{
 				lastTimer = timer;
 				if(timer != 0)
-					Text.SetTags (new object[]{timer});
+					Text.SetTags (timer);
 				else {
 
 					TitleText.enabled = false;

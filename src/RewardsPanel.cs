@@ -24,7 +24,7 @@ public class RewardsPanel : MonoBehaviour {
 			if (reward.Type == RewardType.SoftCash) 
 			{
 				money.SetActive (true);
-				moneyText.SetTags (new object[] { reward.Count });
+				moneyText.SetTags (reward.Count);
 				
 				if(completed && moneyAlpha)
 				{
@@ -34,7 +34,7 @@ public class RewardsPanel : MonoBehaviour {
 			else 
 			{
 				life.SetActive (true);
-				lifeText.SetTags (new object[] { reward.Count });
+				lifeText.SetTags (reward.Count);
 				
 				if(completed && lifeAlpha)
 				{
