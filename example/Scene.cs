@@ -39,9 +39,9 @@ public partial class Scene {
 		s.Popups.SetActive(true);
 		// The first frames: the server gets ready, the account loads, the first screen shows.
 		for(int i = 0; i < 10 && !PlayerAccount.Instance.IsReady; i++) {
-			Engine.Step(1f / 30f);
+			Engine.Step(Program.FrameTime);
 		}
-		Engine.Step(1f / 30f);
+		Engine.Step(Program.FrameTime);
 		return s;
 	}
 
